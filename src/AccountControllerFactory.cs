@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class AccountControllerFactory : IAccountControllerFactory
+{
+    /// <summary>
+    /// Creates the account controller, which takes no dependencies.
+    /// </summary>
+    public AccountControllerFactory()
+    {
+        Controller = new AccountController();
+	}
+
+	public IAccountController Controller{
+		get;
+		private set;
+	}
+}

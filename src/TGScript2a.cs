@@ -1,0 +1,30 @@
+using UnityEngine;
+using UnityEngine.Events;
+using UnityEngine.UI;
+
+/// <summary>
+/// The second Quick Match screen only exposes Skip; the move to the next step is raised by
+/// TGScript2.
+/// </summary>
+public class TGScript2a : MonoBehaviour {
+
+    [SerializeField] private Button m_Skip;
+
+    public event UnityAction<TutorialScreen.TutorialScreens, bool> onQuickMatch2EventHandler = delegate {
+    };
+
+    // Use this for initialization
+    void Start () {
+        m_Skip.onClick.AddListener(() =>
+        {
+            onQuickMatch2EventHandler(TutorialScreen.TutorialScreens.SkipTutorial, true);
+            // Skip comes before clearing AllState, the same order as the other tutorial screens.
+            onQuickMatch2EventHandler(TutorialScreen.TutorialScreens.AllState, false);
+        });
+    }
+	
+	// Update is called once per frame
+	void Update () {
+		
+	}
+}
