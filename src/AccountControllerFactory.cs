@@ -1,4 +1,5 @@
 using UnityEngine;
+using GameFootball.Novice;
 
 public class AccountControllerFactory : IAccountControllerFactory
 {

@@ -198,7 +198,7 @@ public class BannerScreen : HTScreen
         {
             // Each page is assumed to be one viewport wide, so page n sits at x = -width * n; with
             // width 720, page 2 is at -1440.
-            float width = m_SRBanner.transform.rectTransform().sizeDelta.x;
+            float width = m_SRBanner.rectTransform().sizeDelta.x;
             if (_animate)
             {
                 m_SRBanner.content.transform.DOLocalMove(new Vector3(-width * _index, 0, 0), 0.5f, true);

@@ -1,6 +1,4 @@
 using UnityEngine;
-using Sfs2X.Entities;
-using Sfs2X.Entities.Data;
 using System;
 
 /// <summary>

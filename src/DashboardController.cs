@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using NodeServer;
+using static NodeServer;
 
 /// <summary>
 /// Main-menu controller: subscribes to socket, account, match, Facebook and store model events plus

@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using NodeServer;
+using static NodeServer;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using PELLAVEL.Extension.Controls;
@@ -184,7 +184,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 
 	private Coroutine levelupRouter;
 
-	private DeviceSettingData deviceSetting = null;
+	private DeviceSettingData deviceSetting;
 
 	public HTUser User
 	{

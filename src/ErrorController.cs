@@ -1,5 +1,5 @@
 using UnityEngine;
-using NodeServer;
+using static NodeServer;
 
 /// <summary>
 /// Turns socket and match failures into player messages, re-login requests or a return to the
@@ -102,12 +102,12 @@ public class ErrorController : IErrorController
 					accountModelInstance.InitUserRequest();
 					break;
 				
-				// Unlisted errors other than NO_ERROR are treated as a connection failure: landing
+				// Unlisted errors other than NONE are treated as a connection failure: landing
 				// screen and socket closed. Dismissing that message retries via CONNECTION_FAILURE
 				// below.
 				default:
 					// Show gameError for any other serverError.
-					if (e.ErrorType != HTSocketModel.GameErrorType.NO_ERROR)
+					if (e.ErrorType != HTSocketModel.GameErrorType.NONE)
 					{
 						errorScreenInstance.ShowMessage (AppError.CONNECTION_FAILURE, string.Empty);
 						ScreenControllerInstance.ShowLanding (false);

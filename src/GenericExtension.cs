@@ -5,7 +5,7 @@ using Random = UnityEngine.Random;
 using UnityEngine;
 using System.Text;
 
-public class GenericExtension
+public static class GenericExtension
 {
     public static T RandomEnumValue<T>()
     {
@@ -25,7 +25,7 @@ public class GenericExtension
     /// <summary>
     /// 秒數轉為分鐘
     /// </summary>
-    public static string SecondsToMinutes(int s)
+    public static string SecondsToMinutes(this int s)
     {
         // Minutes are not capped: 125 gives "02:05", 3725 gives "62:05".
         int m = Mathf.FloorToInt(s / 60f);
@@ -35,7 +35,7 @@ public class GenericExtension
     /// <summary>
     /// 秒數轉為時間
     /// </summary>
-    public static string SecondsToHours(int s)
+    public static string SecondsToHours(this int s)
     {
         // 3725 gives "01:02:05"; the divisions are integer divisions.
         int hour = Mathf.FloorToInt(s / 60 / 60);
@@ -47,7 +47,7 @@ public class GenericExtension
     /// 時間轉為秒數
     /// </summary>
     /// <param name="h"> 得到他的string，為 hour:minute:second 這三個格式</param>
-    public static int HoursToSeconds(string h)
+    public static int HoursToSeconds(this string h)
     {
         // Needs at least three ':' parts; fewer throws IndexOutOfRangeException, and non-numbers
         // throw FormatException.

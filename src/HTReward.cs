@@ -1,6 +1,4 @@
 using UnityEngine;
-using Sfs2X.Entities;
-using Sfs2X.Entities.Data;
 
 /// <summary>
 /// Reward record for weekly leaderboard, level-up, achievement or tournament results; tournament

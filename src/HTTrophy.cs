@@ -1,6 +1,4 @@
 using UnityEngine;
-using Sfs2X.Entities;
-using Sfs2X.Entities.Data;
 
 /// <summary>
 /// Value type: copies made from an array element do not write back to the array.

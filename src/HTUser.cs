@@ -1,6 +1,4 @@
 using UnityEngine;
-using Sfs2X.Entities;
-using Sfs2X.Entities.Data;
 using System.Collections.Generic;
 
 /// <summary>
@@ -237,7 +235,7 @@ public class HTUser {
         for (int i = 0; i < user.TournamentResuts.Length; i++) {
             user.TournamentResuts[i] = new HTTournament();
             user.TournamentResuts[i].TrophyURL = trophyURL[UnityEngine.Random.Range(0, trophyURL.Length)];
-            user.TournamentResuts[i].TotalWin = UnityEngine.Random.Range(0, 10);
+            user.TournamentResuts[i].TotalWon = UnityEngine.Random.Range(0, 10);
         }
 
         return user;

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using NodeServer;
+using static NodeServer;
 
 /// <summary>
 /// Routes the sign-up and login flow: socket connect starts the account, account responses pick the
@@ -93,7 +93,7 @@ public class LandingController : ILandingController
 			case AccountResponse.registered :
 				// Users without a social login still need an avatar, while social users already
 				// have a photo and go straight to daily rewards.
-				if (e.User.SocialConnectType == User.SocailLoginTypes.NONE)
+				if (e.User.SocialConnectType == HTUser.SocialType.NONE)
 				{
 					/*
 					 * New user - Queue in a screen for photo selection

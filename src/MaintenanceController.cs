@@ -1,4 +1,4 @@
-using NodeServer;
+using static NodeServer;
 using UnityEngine;
 
 /// <summary>

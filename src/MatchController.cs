@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using NodeServer;
+using static NodeServer;
 
 /// <summary>
 /// Bridges match model responses and match screen input for the spin wheel, categories, questions,

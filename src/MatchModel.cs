@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using NodeServer;
+using static NodeServer;
 using SocketIO;
 using System;
 

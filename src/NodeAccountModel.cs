@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System;
 using SocketIO;
-using NodeServer;
+using static NodeServer;
 
 public class AccountModelMassageEventArgs : EventArgs
 {

@@ -231,7 +231,7 @@ public class PlaystoreScreen : HTScreen, IPlaystoreScreen
         {
             // Pages are one container width apart, so page n sits at -width*n; with a width of
             // 720, page 2 is at x = -1440.
-            var width = m_SRStoreContainer.transform.rectTransform().sizeDelta.x;
+            var width = m_SRStoreContainer.rectTransform().sizeDelta.x;
             // The animated move is used for toggle selection; button taps jump straight there.
             if (_animate)
                 m_SRStoreContainer.content.transform.DOLocalMove(new Vector3(-width * _index, 0, 0), 0.5f, true);

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using NodeServer;
+using static NodeServer;
 
 /// <summary>
 /// Owns the models and creates or tears down each screen's controller, keeping at most one of

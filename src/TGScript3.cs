@@ -3,11 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 using DG.Tweening;
-using GAF.Core;
-using GAF.Assets;
-using GAF.Object;
 using PELLAVEL.Extension;
-using PELLAVEL.Core;
 using UnityEngine.Events;
 
 /// <summary>

@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
-using GAF.Core;
 
 /// <summary>
 /// First question tutorial: it introduces the timer and tricks, then the answer, response panel and

@@ -4,7 +4,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.Events;
 using PELLAVEL.Extension;
-using PELLAVEL.Core;
 
 /// <summary>
 /// Dashboard tutorial: it shows the waiting match card, walks through the navigation menu, then

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 
-using GameFootballServer;
 
 using GameFootball.Novice;
 
@@ -565,7 +564,7 @@ public class UnitTestMain : MonoBehaviour
 		// The list is assigned before ShowNotification so the dashboard can find the notification
 		// it is asked to show.
 		dashboardScreenInstance.NotificationList = notifications;
-		dashboardScreenInstance.ShowNotification (NodeServer.Notification.ACHIEVEMENT_UNLOCKED);
+		dashboardScreenInstance.ShowNotification (NodeServer.Notification.ACHIEVEMENT_UNLOCKED, null);
 	}
 
 	#endregion

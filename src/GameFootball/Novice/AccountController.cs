@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameFootballServer;
 namespace GameFootball.Novice
 {
 	public class AccountController : IAccountController

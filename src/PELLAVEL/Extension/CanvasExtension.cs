@@ -174,7 +174,7 @@ namespace PELLAVEL.Extension
         /// <summary>
         /// Uses the same template for every row.
         /// </summary>
-        public static void UpdateScrollVecticalContent(this ScrollRect scrollRect, RectTransform source, int length, Action<RectTransform,int> updateContent, int padding, bool hideObject = false)
+        public static void UpdateScrollVecticalContent(this ScrollRect scrollRect, RectTransform source, int length, Action<RectTransform,int> updateContent, int padding = 0, bool hideObject = false)
         {
             RectTransform[] _sources = new RectTransform[length];
             for (int i = 0; i < length; i++)

@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the account model.
+/// </summary>
+public interface IAccountModelFactory
+{
+	IAccountModel Model { get; }
+}

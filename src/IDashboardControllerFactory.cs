@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the dashboard controller.
+/// </summary>
+public interface IDashboardControllerFactory
+{
+	IDashboardController Controller { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the dashboard screen.
+/// </summary>
+public interface IDashboardViewFactory
+{
+	IDashboardScreen View { get; }
+}

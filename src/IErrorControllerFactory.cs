@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the error controller.
+/// </summary>
+public interface IErrorControllerFactory
+{
+	IErrorController Controller { get; }
+}

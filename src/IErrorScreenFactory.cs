@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the error screen.
+/// </summary>
+public interface IErrorScreenFactory
+{
+	IErrorScreen View { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the Facebook model.
+/// </summary>
+public interface IFacebookModelFactory
+{
+	IFacebookModel Model { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the socket model.
+/// </summary>
+public interface IHTSocketModelFactory
+{
+	IHTSocketModel Model { get; }
+}

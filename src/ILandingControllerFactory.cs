@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the landing controller.
+/// </summary>
+public interface ILandingControllerFactory
+{
+	ILandingController Controller { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the landing screen.
+/// </summary>
+public interface ILandingViewFactory
+{
+	ILandingScreen View { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the maintenance screen.
+/// </summary>
+public interface IMaintenaceScreenFactory
+{
+	IMaintenanceScreen View { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Controller of the maintenance screen.
+/// </summary>
+public interface IMaintenanceController
+{
+	IMaintenanceScreen MaintanceScreenInstance { get; }
+}

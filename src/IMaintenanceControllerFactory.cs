@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the maintenance controller.
+/// </summary>
+public interface IMaintenanceControllerFactory
+{
+	IMaintenanceController Controller { get; }
+}

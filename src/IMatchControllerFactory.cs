@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the match controller.
+/// </summary>
+public interface IMatchControllerFactory
+{
+	IMatchController Controller { get; }
+}

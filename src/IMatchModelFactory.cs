@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the match model.
+/// </summary>
+public interface IMatchModelFactory
+{
+	IMatchModel Model { get; }
+}

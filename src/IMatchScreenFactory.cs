@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the match screen.
+/// </summary>
+public interface IMatchScreenFactory
+{
+	IMatchScreen View { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the push notification model.
+/// </summary>
+public interface IOneSignalModelFactory
+{
+	IOneSignalModel Model { get; }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Builds the screen controller.
+/// </summary>
+public interface IScreenControllerFactory
+{
+}

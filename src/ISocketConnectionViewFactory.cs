@@ -1,0 +1,6 @@
+/// <summary>
+/// Builds the socket test screen.
+/// </summary>
+public interface ISocketConnectionViewFactory
+{
+}

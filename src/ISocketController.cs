@@ -1,0 +1,6 @@
+/// <summary>
+/// Controller of the socket test screen.
+/// </summary>
+public interface ISocketController
+{
+}

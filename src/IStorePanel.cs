@@ -1,0 +1,11 @@
+using System;
+
+/// <summary>
+/// One item panel of the store.
+/// </summary>
+public interface IStorePanel
+{
+	event Action<HTStore> OnPurchaseClick;
+
+	void SetItemDetails(HTStore ht);
+}

@@ -1,0 +1,9 @@
+/// <summary>
+/// Controller of the tutorial screen.
+/// </summary>
+public interface ITutorialController
+{
+	IScreenController ScreenControllerInstance { set; }
+
+	void OnDestroy();
+}

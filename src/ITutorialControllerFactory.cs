@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the tutorial controller.
+/// </summary>
+public interface ITutorialControllerFactory
+{
+	ITutorialController Controller { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Builds the tutorial screen.
+/// </summary>
+public interface ITutorialScreenFactory
+{
+	ITutorialScreen View { get; }
+}

@@ -1,0 +1,219 @@
+// Host example standing in for the Unity player: builds the scenes, runs the frames and reads the player's commands.
+using System;
+using System.Collections.Concurrent;
+using System.Globalization;
+using System.Linq;
+using System.Text;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static class Player
+{
+	public static string GameServer
+	{
+		get { return Environment.GetEnvironmentVariable("GAME_SERVER") ?? "http://127.0.0.1:4567"; }
+	}
+
+	/// <summary>
+	/// One builder per scene, as the project's scenes hold them (scenes are not written as files).
+	/// </summary>
+	public static void RegisterScenes()
+	{
+		EngineHost.RegisterScene("SCN_Loading_Code", () =>
+		{
+			camera();
+			EngineHost.Build("LoadingScreen", "Canvas LoadingScreen\nm_NextScene = SCN_FootballKing");
+		});
+		EngineHost.RegisterScene("SCN_FootballKing", () =>
+		{
+			camera();
+			EngineHost.Build("MediaManager", "MediaManager");
+			EngineHost.Build("FootballKing", "FootballKing\nsocketIOComponent.url = " + GameServer + "\nsocketIOComponent.autoConnect = false");
+		});
+		EngineHost.RegisterScene("UnitTestMain", () =>
+		{
+			camera();
+			EngineHost.Build("MediaManager", "MediaManager");
+			EngineHost.Build("UnitTestMain", "UnitTestMain");
+		});
+		EngineHost.RegisterScene("TestConnectionMain", () =>
+		{
+			camera();
+			EngineHost.Build("TestConnectionMain", "TestConnectionMain\nsocketIOComponent.url = " + GameServer + "\nsocketIOComponent.autoConnect = false\nsocketConnectionScreen: Canvas SocketConnectionScreen");
+		});
+		EngineHost.RegisterScene("TestGAF", () =>
+		{
+			camera();
+			EngineHost.Build("TestGAF", "TestGAF");
+		});
+		EngineHost.RegisterScene("ProjectManager", () =>
+		{
+			camera();
+			EngineHost.Build("ProjectManager", "ProjectManager");
+		});
+	}
+
+	static void camera()
+	{
+		GameObject go = EngineHost.Build("Main Camera", "Camera");
+		go.tag = "MainCamera";
+	}
+
+	public static int Main(string[] args)
+	{
+		bool exitAtEof = args.Contains("--exit-at-eof");
+		string scene = args.FirstOrDefault(a => !a.StartsWith("--")) ?? "SCN_Loading_Code";
+		RegisterScenes();
+		var commands = new BlockingCollection<string>();
+		var reader = new Thread(() =>
+		{
+			string line;
+			while ((line = Console.ReadLine()) != null)
+			{
+				commands.Add(line);
+			}
+			commands.CompleteAdding();
+		});
+		reader.IsBackground = true;
+		reader.Start();
+
+		UnityEngine.SceneManagement.SceneManager.LoadScene(scene);
+		float waitUntil = 0;
+		var clock = System.Diagnostics.Stopwatch.StartNew();
+		while (!EngineHost.QuitRequested)
+		{
+			double frameStart = clock.Elapsed.TotalSeconds;
+			EngineHost.Frame();
+			string command;
+			if (Time.time >= waitUntil && commands.TryTake(out command))
+			{
+				waitUntil = Run(command, waitUntil);
+			}
+			else if (exitAtEof && commands.IsCompleted && Time.time >= waitUntil)
+			{
+				break;
+			}
+			int fps = Application.targetFrameRate > 0 ? Application.targetFrameRate : 30;
+			double rest = 1.0 / fps - (clock.Elapsed.TotalSeconds - frameStart);
+			if (rest > 0)
+			{
+				Thread.Sleep(TimeSpan.FromSeconds(rest));
+			}
+		}
+		return 0;
+	}
+
+	/// <summary>
+	/// Runs one command of the player's; returns the game time before which no next command is taken.
+	/// </summary>
+	public static float Run(string command, float waitUntil = 0)
+	{
+		string[] parts = command.Trim().Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+		if (parts.Length == 0)
+		{
+			return waitUntil;
+		}
+		string name = parts.Length > 1 ? parts[1] : "";
+		string rest = parts.Length > 2 ? parts[2] : "";
+		switch (parts[0])
+		{
+		case "show":
+			Console.Write(Show());
+			break;
+		case "click":
+			Button button = find<Button>(name);
+			if (button != null)
+			{
+				if (button.interactable) button.onClick.Invoke();
+				else Console.WriteLine(name + " is not interactable");
+			}
+			break;
+		case "type":
+			InputField input = find<InputField>(name);
+			if (input != null)
+			{
+				input.text = rest;
+				input.onEndEdit.Invoke(rest);
+			}
+			break;
+		case "toggle":
+			Toggle toggle = find<Toggle>(name);
+			if (toggle != null) toggle.isOn = !toggle.isOn;
+			break;
+		case "slide":
+			Slider slider = find<Slider>(name);
+			if (slider != null) slider.value = float.Parse(rest, CultureInfo.InvariantCulture);
+			break;
+		case "key":
+			EngineHost.PressKeys(name.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray());
+			break;
+		case "tap":
+			EngineHost.Tap();
+			break;
+		case "wait":
+			return Time.time + float.Parse(name, CultureInfo.InvariantCulture);
+		case "pause":
+			EngineHost.Pause(true);
+			break;
+		case "resume":
+			EngineHost.Pause(false);
+			break;
+		case "quit":
+			EngineHost.Quit();
+			break;
+		default:
+			Console.WriteLine("unknown command: " + parts[0]);
+			break;
+		}
+		return waitUntil;
+	}
+
+	static T find<T>(string name) where T : Component
+	{
+		GameObject go = EngineHost.FindActive(name);
+		T component = go != null ? go.GetComponent<T>() : null;
+		if (component == null)
+		{
+			Console.WriteLine("no active " + typeof(T).Name + " " + name);
+		}
+		return component;
+	}
+
+	/// <summary>
+	/// The active objects that hold UI, one line each.
+	/// </summary>
+	public static string Show()
+	{
+		var sb = new StringBuilder();
+		foreach (GameObject root in EngineHost.Roots.ToList())
+		{
+			foreach (Transform t in root.GetComponentsInChildren<Transform>())
+			{
+				GameObject go = t.gameObject;
+				if (!go.activeInHierarchy)
+				{
+					continue;
+				}
+				var items = new StringBuilder();
+				Text text = go.GetComponent<Text>();
+				if (text != null) items.Append(" text=\"" + text.text + "\"");
+				InputField input = go.GetComponent<InputField>();
+				if (input != null) items.Append(" input=\"" + input.text + "\"");
+				Button button = go.GetComponent<Button>();
+				if (button != null) items.Append(button.interactable ? " [button]" : " [button, not interactable]");
+				Toggle toggle = go.GetComponent<Toggle>();
+				if (toggle != null) items.Append(" toggle=" + (toggle.isOn ? "on" : "off"));
+				Slider slider = go.GetComponent<Slider>();
+				if (slider != null) items.Append(" slider=" + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
+				Image image = go.GetComponent<Image>();
+				if (image != null && image.sprite != null) items.Append(" sprite=" + image.sprite.name);
+				if (items.Length > 0)
+				{
+					sb.AppendLine(EngineHost.Path(go) + items);
+				}
+			}
+		}
+		return sb.ToString();
+	}
+}

@@ -1,0 +1,24 @@
+// Stand-in for Unity's UnityEngine.UI.Image: holds sprite and fillAmount; nothing is drawn.
+namespace UnityEngine.UI
+{
+	public class Image : MaskableGraphic
+	{
+		[SerializeField] private Sprite m_Sprite;
+		[SerializeField] private float m_FillAmount = 1f;
+
+		public Sprite sprite
+		{
+			get { return m_Sprite; }
+			set { m_Sprite = value; }
+		}
+
+		public float fillAmount
+		{
+			get { return m_FillAmount; }
+			set { m_FillAmount = Mathf.Clamp01(value); }
+		}
+
+		// Sizing to the sprite only matters for drawing, which is not rebuilt.
+		public virtual void SetNativeSize() { }
+	}
+}
