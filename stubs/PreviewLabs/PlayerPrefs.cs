@@ -8,6 +8,7 @@ namespace PreviewLabs
 	public static class PlayerPrefs
 	{
 		static Dictionary<string, object> values;
+		static string loadedFrom;
 
 		static string FilePath
 		{
@@ -18,9 +19,10 @@ namespace PreviewLabs
 		{
 			get
 			{
-				if (values == null)
+				if (values == null || loadedFrom != FilePath)
 				{
 					values = new Dictionary<string, object>();
+					loadedFrom = FilePath;
 					if (File.Exists(FilePath))
 					{
 						using (JsonDocument doc = JsonDocument.Parse(File.ReadAllText(FilePath)))

@@ -75,7 +75,9 @@ namespace UnityEngine
 				foreach (Object o in batch)
 					DestroyNow(o);
 			}
-			if (s_PendingScene != null)
+			if (s_PendingScene != null && s_PendingLoad.m_Progress < 0f)
+				s_PendingLoad.m_Progress = 0.9f;
+			else if (s_PendingScene != null)
 				DoLoadScene();
 		}
 

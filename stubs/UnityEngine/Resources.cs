@@ -10,7 +10,8 @@ namespace UnityEngine
 		internal Func<bool> m_Poll; // set for operations that finish elsewhere (a web request)
 
 		public bool isDone { get { return m_Done || (m_Poll != null && (m_Done = m_Poll())); } }
-		public float progress { get { return isDone ? 1f : 0f; } }
+		internal float m_Progress; // an async scene load stands at 0.9 for a frame before it activates, as Unity's does
+		public float progress { get { return isDone ? 1f : m_Progress; } }
 
 		internal void Complete() { m_Done = true; }
 	}

@@ -16,7 +16,10 @@ namespace UnityEngine.SceneManagement
 
 		public static AsyncOperation LoadSceneAsync(string sceneName)
 		{
-			return EngineHost.LoadScene(sceneName);
+			AsyncOperation op = EngineHost.LoadScene(sceneName);
+			if (op != null)
+				op.m_Progress = -1f;
+			return op;
 		}
 
 		public static Scene GetActiveScene()

@@ -1,0 +1,164 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Net;
+using System.Net.Http;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Runs the program as the start joins it: the server stand-in on a free port, a fresh GAME_DATA,
+/// the start's scene builders, frames ticked with a fixed game-time step.
+/// </summary>
+public sealed class GameHarness : IDisposable
+{
+	static readonly HttpClient http = new HttpClient();
+	readonly Process server;
+	readonly StringWriter output = new StringWriter();
+	readonly TextWriter console = Console.Out;
+	public readonly string Url;
+	public readonly string DataDir;
+
+	public GameHarness(string serverFlags = "", string dataDir = null)
+	{
+		var listener = new TcpListener(IPAddress.Loopback, 0);
+		listener.Start();
+		int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+		listener.Stop();
+		Url = "http://127.0.0.1:" + port;
+		string root = AppContext.BaseDirectory;
+		while (!Directory.Exists(Path.Combine(root, "stubs", "server")))
+		{
+			root = Path.GetDirectoryName(root.TrimEnd('/'));
+		}
+		server = Process.Start(new ProcessStartInfo("node", "server.js " + port + " " + serverFlags)
+		{
+			WorkingDirectory = Path.Combine(root, "stubs", "server"),
+			RedirectStandardOutput = true,
+			RedirectStandardError = true,
+		});
+		server.OutputDataReceived += (s, e) => { };
+		server.BeginOutputReadLine();
+		server.BeginErrorReadLine();
+		DataDir = dataDir ?? Directory.CreateTempSubdirectory("gamedata").FullName;
+		Environment.SetEnvironmentVariable("GAME_SERVER", Url);
+		Environment.SetEnvironmentVariable("GAME_DATA", DataDir);
+		for (int i = 0; i < 100 && !answers(); i++)
+		{
+			Thread.Sleep(100);
+		}
+		Console.SetOut(TextWriter.Synchronized(output));
+		EngineHost.Reset();
+		EngineHost.FixedStep = 0.1f;
+		AppManager.Instance.AppData = null;
+		Player.RegisterScenes();
+	}
+
+	bool answers()
+	{
+		try { return http.GetAsync(Url + "/_log").Result.IsSuccessStatusCode; }
+		catch (Exception) { return false; }
+	}
+
+	/// <summary>What the program printed so far (Debug.Log and the player's output).</summary>
+	public string Output { get { return output.ToString(); } }
+
+	public void Load(string scene)
+	{
+		SceneManager.LoadScene(scene);
+		EngineHost.Frame();
+	}
+
+	/// <summary>Ticks frames until the condition holds; false after the wall-clock bound.</summary>
+	public bool TickUntil(Func<bool> condition, double seconds = 30)
+	{
+		var clock = Stopwatch.StartNew();
+		while (clock.Elapsed.TotalSeconds < seconds)
+		{
+			EngineHost.Frame();
+			if (condition())
+			{
+				return true;
+			}
+			Thread.Sleep(2);
+		}
+		return false;
+	}
+
+	/// <summary>Ticks frames for this much game time.</summary>
+	public void Wait(float gameSeconds)
+	{
+		float end = Time.time + gameSeconds;
+		TickUntil(() => Time.time >= end);
+	}
+
+	public void Run(string command)
+	{
+		Player.Run(command);
+		EngineHost.Frame();
+	}
+
+	/// <summary>The first live, active component of this type.</summary>
+	public static T Live<T>() where T : class
+	{
+		foreach (GameObject root in EngineHost.Roots)
+		{
+			foreach (T c in root.GetComponentsInChildren<T>())
+			{
+				if (((Component)(object)c).gameObject.activeInHierarchy) return c;
+			}
+		}
+		return null;
+	}
+
+	public static bool Active(string name)
+	{
+		return EngineHost.FindActive(name) != null;
+	}
+
+	public static T Find<T>(string name) where T : Component
+	{
+		GameObject go = EngineHost.FindActive(name);
+		return go != null ? go.GetComponent<T>() : null;
+	}
+
+	/// <summary>Every Socket.IO event the server stand-in received so far.</summary>
+	public JsonArray ServerLog()
+	{
+		return JsonNode.Parse(http.GetStringAsync(Url + "/_log").Result).AsArray();
+	}
+
+	public int Received(string eventName)
+	{
+		int count = 0;
+		foreach (JsonNode e in ServerLog())
+		{
+			if ((string)e["event"] == eventName) count++;
+		}
+		return count;
+	}
+
+	public JsonNode State()
+	{
+		return JsonNode.Parse(http.GetStringAsync(Url + "/_state").Result);
+	}
+
+	public void Post(string path, string json)
+	{
+		http.PostAsync(Url + path, new StringContent(json, Encoding.UTF8, "application/json")).Result.EnsureSuccessStatusCode();
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		Console.SetOut(console);
+		try { server.Kill(); server.WaitForExit(2000); } catch (Exception) { }
+	}
+}
