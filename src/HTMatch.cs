@@ -12,10 +12,10 @@ public class HTMatch : HTGameBase {
     public string ID;
     public bool IsHost;
     /// <summary>
-    /// Scores keep the JSON text the server sent, e.g. "3".
+    /// Scores keep the JSON text the server sent, e.g. "3"; "0" until it sends them.
     /// </summary>
-    public string HostScore;
-    public string GuestScore;
+    public string HostScore = "0";
+    public string GuestScore = "0";
     public MatchStatus Status;
     /// <summary>
     /// Extra line shown on the match card; null when the server sent none.
