@@ -1,6 +1,7 @@
 // Stand-in for Unity's engine (Application, Debug, Time, Screen, Input, KeyCode, Touch): the player's settings, log, clock and injected input.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Diagnostics;
 
 namespace UnityEngine
@@ -118,10 +119,11 @@ namespace UnityEngine
 		public TouchPhase phase { get; set; }
 	}
 
-	// Keys and mouse buttons pressed through EngineHost are down for one frame and up the next.
+	// Keys and mouse buttons pressed through EngineHost are down for one frame and up the next; in a chord
+	// (e.g. LeftControl+Alpha1) the modifiers stay held one frame longer, so they are still down when the key goes up.
 	public sealed class Input
 	{
-		private static HashSet<KeyCode> s_Pending = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>();
+		private static HashSet<KeyCode> s_Pending = new HashSet<KeyCode>(), s_Down = new HashSet<KeyCode>(), s_Up = new HashSet<KeyCode>(), s_Held = new HashSet<KeyCode>(), s_Hold = new HashSet<KeyCode>();
 		private static HashSet<int> s_MousePending = new HashSet<int>(), s_MouseDown = new HashSet<int>(), s_MouseUp = new HashSet<int>();
 
 		public static Vector3 mousePosition { get; internal set; }
@@ -129,7 +131,7 @@ namespace UnityEngine
 		public static Touch[] touches { get { return new Touch[0]; } }
 
 		public static bool GetKey(KeyCode key) { return s_Down.Contains(key); }
-		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return s_Down.Contains(key) && !s_Held.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return s_Up.Contains(key); }
 		public static bool GetKey(string name) { return GetKey(KeyByName(name)); }
 		public static bool GetKeyDown(string name) { return GetKeyDown(KeyByName(name)); }
@@ -156,16 +158,26 @@ namespace UnityEngine
 
 		internal static void BeginFrame()
 		{
-			s_Up = s_Down;
-			s_Down = s_Pending;
+			s_Held = s_Hold;
+			s_Hold = new HashSet<KeyCode>(s_Pending.Any(k => !IsModifier(k)) ? s_Pending.Where(IsModifier) : new KeyCode[0]);
+			s_Up = new HashSet<KeyCode>(s_Down.Except(s_Pending).Except(s_Held));
+			s_Down = new HashSet<KeyCode>(s_Pending.Union(s_Held));
 			s_Pending = new HashSet<KeyCode>();
 			s_MouseUp = s_MouseDown;
 			s_MouseDown = s_MousePending;
 			s_MousePending = new HashSet<int>();
 		}
 
+		private static bool IsModifier(KeyCode k)
+		{
+			string n = k.ToString();
+			return n.EndsWith("Control") || n.EndsWith("Shift") || n.EndsWith("Alt") || n.EndsWith("Command");
+		}
+
 		internal static void Reset()
 		{
+			s_Held.Clear();
+			s_Hold.Clear();
 			s_Pending.Clear();
 			s_Down.Clear();
 			s_Up.Clear();

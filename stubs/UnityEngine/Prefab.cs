@@ -22,6 +22,7 @@ namespace UnityEngine
 			public string[] Comps;
 			public string Value;
 			public bool? Active;
+			public bool Asset; // "field.asset = true": the field holds a prefab asset, kept out of the tree (not live, not cloned)
 			public Dictionary<string, Node> Children = new Dictionary<string, Node>();
 
 			public Node Child(string name)
@@ -84,6 +85,8 @@ namespace UnityEngine
 					string value = line.Substring(eq + 1).Trim();
 					if (path[path.Length - 1] == "active")
 						root.Get(path.Take(path.Length - 1)).Active = bool.Parse(value);
+					else if (path[path.Length - 1] == "asset")
+						root.Get(path.Take(path.Length - 1)).Asset = bool.Parse(value);
 					else
 						root.Get(path).Value = value;
 				}
@@ -336,6 +339,8 @@ namespace UnityEngine
 						child.AddComponent(type);
 				}
 				WireObject(child, spec, chain);
+				if (spec != null && spec.Asset)
+					child.transform.SetParent(null, false);
 				if (type == typeof(GameObject))
 					return child;
 				return child.m_Components.Find(type.IsInstanceOfType);
