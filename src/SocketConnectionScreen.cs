@@ -352,8 +352,7 @@ public class SocketConnectionScreen : MonoBehaviour, ISocketConnectionScreen
 		);
 		
 		
-		// Keys are the request names, so a name found in two enums would throw a duplicate key
-		// error here.
+		// Keys are the request names; a name found in two enums would throw a duplicate key error here.
 		requestBList.Add(_request,b);
 	}
 	
@@ -398,16 +397,16 @@ public class SocketConnectionScreen : MonoBehaviour, ISocketConnectionScreen
         // load request buttons for api methods
         string[] list = Enum.GetNames(typeof(NodeServer.AccountRequest));
         requestBList = new Dictionary<object, Button>();
-        for (int i = 0; i < list.Length; i++)
+        for (int i = 1; i < list.Length; i++)
         {
-            // Looks names up by value 0 to n-1, which assumes both enums run in order from 0; a
-            // gap yields null names.
+            // Looks names up by value 1 to n-1 ("none", value 0 in both enums, is no request), which
+            // assumes both enums run in order; a gap yields null names.
             string x = Enum.GetName(typeof(NodeServer.AccountRequest), i);
             addRequestButton(x);
         }
         
         list = Enum.GetNames(typeof(NodeServer.MatchRequest));
-        for (int i = 0; i < list.Length; i++)
+        for (int i = 1; i < list.Length; i++)
         {
             string x = Enum.GetName(typeof(NodeServer.MatchRequest), i);
             addRequestButton(x);

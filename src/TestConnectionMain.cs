@@ -17,6 +17,9 @@ public class TestConnectionMain : MonoBehaviour
 
 		AccountModelFactory accountModelFactory = new AccountModelFactory(socketModelFactory.Model);
 		MatchModelFactory matchModelFactory= new MatchModelFactory(socketModelFactory.Model);
+		// The match replies read the account model and its user.
+		matchModelFactory.Model.AccountModelInstance = accountModelFactory.Model;
+		matchModelFactory.Model.User = accountModelFactory.Model.User;
 
 		// Only its constructor is needed; the instance is not kept.
 		new HTSocketControllerFactory(socketModelFactory.Model, socketConnectionScreen);

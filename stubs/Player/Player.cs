@@ -40,7 +40,18 @@ public static class Player
 		EngineHost.RegisterScene("TestConnectionMain", () =>
 		{
 			camera();
-			EngineHost.Build("TestConnectionMain", "TestConnectionMain\nsocketIOComponent.url = " + GameServer + "\nsocketIOComponent.autoConnect = false\nsocketConnectionScreen: Canvas SocketConnectionScreen");
+			GameObject main = EngineHost.Build("TestConnectionMain", "TestConnectionMain\nsocketIOComponent.url = " + GameServer + "\nsocketIOComponent.autoConnect = false\nsocketIOComponent.ServerStatus = LOCAL"
+				+ "\nsocketConnectionScreen: Canvas SocketConnectionScreen\nsocketConnectionScreen.socketIOComponent.autoConnect = false"
+				+ "\nsocketConnectionScreen.m_MessagePanel: Text\nsocketConnectionScreen.m_logPanel: Text");
+			// The console's layout, found by name and by child: the request template in the input panel,
+			// the two inputs and Send in the emit panel, the log rows in their own list beside Clear.
+			SocketConnectionScreen screen = main.GetComponentInChildren<SocketConnectionScreen>();
+			screen.m_RequesButton.transform.SetParent(screen.m_InputPanel.transform, false);
+			child(screen.m_EmitPanel, "INP_Event", typeof(InputField));
+			child(screen.m_EmitPanel, "INP_Parameter", typeof(InputField));
+			child(child(screen.m_EmitPanel, "BTN_Send", typeof(Button)), "Text", typeof(Text)).GetComponent<Text>().text = "Send";
+			child(child(screen.m_OutputPanel, "BTN_Clear", typeof(Button)), "Text", typeof(Text)).GetComponent<Text>().text = "Clear";
+			screen.m_logPanel.transform.SetParent(child(screen.m_OutputPanel, "Log").transform, false);
 		});
 		EngineHost.RegisterScene("TestGAF", () =>
 		{
@@ -52,6 +63,18 @@ public static class Player
 			camera();
 			EngineHost.Build("ProjectManager", "ProjectManager");
 		});
+	}
+
+	static GameObject child(GameObject parent, string name, params Type[] components)
+	{
+		var go = new GameObject(name);
+		go.AddComponent(typeof(RectTransform));
+		go.transform.SetParent(parent.transform, false);
+		foreach (Type t in components)
+		{
+			go.AddComponent(t);
+		}
+		return go;
 	}
 
 	static void camera()
@@ -171,7 +194,9 @@ public static class Player
 
 	static T find<T>(string name) where T : Component
 	{
-		GameObject go = EngineHost.FindActive(name);
+		// By object name (or path), else by the label it shows (copies of one template share a name).
+		GameObject go = EngineHost.FindActive(name) ?? EngineHost.Roots.SelectMany(r => r.GetComponentsInChildren<T>())
+			.FirstOrDefault(c => c.gameObject.activeInHierarchy && c.GetComponentInChildren<Text>()?.text == name)?.gameObject;
 		T component = go != null ? go.GetComponent<T>() : null;
 		if (component == null)
 		{
