@@ -56,7 +56,12 @@ public static class Player
 		EngineHost.RegisterScene("TestGAF", () =>
 		{
 			camera();
-			EngineHost.Build("TestGAF", "TestGAF");
+			EngineHost.Build("TestGAF", "Canvas TestGAF");
+		});
+		EngineHost.RegisterScene("OnesignalComponent", () =>
+		{
+			camera();
+			EngineHost.Build("OnesignalComponent", "OnesignalComponent");
 		});
 		EngineHost.RegisterScene("ProjectManager", () =>
 		{
@@ -216,9 +221,10 @@ public static class Player
 			foreach (Transform t in root.GetComponentsInChildren<Transform>())
 			{
 				GameObject go = t.gameObject;
-				if (!go.activeInHierarchy)
+				Canvas canvas = go.GetComponentInParent<Canvas>();
+				if (!go.activeInHierarchy || (canvas != null && !canvas.enabled))
 				{
-					continue;
+					continue; // a disabled canvas draws nothing under it
 				}
 				var items = new StringBuilder();
 				Text text = go.GetComponent<Text>();
@@ -233,6 +239,8 @@ public static class Player
 				if (slider != null) items.Append(" slider=" + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
 				Image image = go.GetComponent<Image>();
 				if (image != null && image.sprite != null) items.Append(" sprite=" + image.sprite.name);
+				GAF.Core.GAFMovieClip clip = go.GetComponent<GAF.Core.GAFMovieClip>();
+				if (clip != null && clip.isPlaying()) items.Append(" [animation playing]");
 				if (items.Length > 0)
 				{
 					sb.AppendLine(EngineHost.Path(go) + items);
