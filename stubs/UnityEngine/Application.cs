@@ -21,11 +21,12 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (s_DataPath == null)
+				// Read each time, so a new GAME_DATA (a test's fresh folder) takes effect.
+				string dir = Environment.GetEnvironmentVariable("GAME_DATA");
+				if (string.IsNullOrEmpty(dir))
+					dir = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".footballquiz");
+				if (s_DataPath != dir)
 				{
-					string dir = Environment.GetEnvironmentVariable("GAME_DATA");
-					if (string.IsNullOrEmpty(dir))
-						dir = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".footballquiz");
 					System.IO.Directory.CreateDirectory(dir);
 					s_DataPath = dir;
 				}
