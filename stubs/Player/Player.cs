@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Player
@@ -29,7 +30,7 @@ public static class Player
 		{
 			camera();
 			EngineHost.Build("MediaManager", "MediaManager");
-			EngineHost.Build("FootballKing", "FootballKing\nsocketIOComponent.url = " + GameServer + "\nsocketIOComponent.autoConnect = false");
+			EngineHost.Build("FootballKing", "FootballKing\nsocketIOComponent.url = " + GameServer + "\nsocketIOComponent.autoConnect = false\nm_BDownload.parent = m_UpdatePanel");
 		});
 		EngineHost.RegisterScene("UnitTestMain", () =>
 		{
@@ -144,55 +145,65 @@ public static class Player
 		}
 		string name = parts.Length > 1 ? parts[1] : "";
 		string rest = parts.Length > 2 ? parts[2] : "";
-		switch (parts[0])
+		try
 		{
-		case "show":
-			Console.Write(Show());
-			break;
-		case "click":
-			Button button = find<Button>(name);
-			if (button != null)
+			switch (parts[0])
 			{
-				if (button.interactable) button.onClick.Invoke();
-				else Console.WriteLine(name + " is not interactable");
+			case "show":
+				Console.Write(Show());
+				break;
+			case "click":
+				Button button = find<Button>(name);
+				if (button != null)
+				{
+					if (!button.interactable) Console.WriteLine(name + " is not interactable");
+					var pointer = new PointerEventData(EventSystem.current);
+					ExecuteEvents.Execute(button.gameObject, pointer, ExecuteEvents.pointerDownHandler);
+					ExecuteEvents.Execute(button.gameObject, pointer, ExecuteEvents.pointerClickHandler);
+				}
+				break;
+			case "type":
+				InputField input = find<InputField>(name);
+				if (input != null)
+				{
+					input.text = rest;
+					input.onEndEdit.Invoke(rest);
+				}
+				break;
+			case "toggle":
+				Toggle toggle = find<Toggle>(name);
+				if (toggle != null) toggle.isOn = !toggle.isOn;
+				break;
+			case "slide":
+				Slider slider = find<Slider>(name);
+				if (slider != null) slider.value = float.Parse(rest, CultureInfo.InvariantCulture);
+				break;
+			case "key":
+				EngineHost.PressKeys(name.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray());
+				break;
+			case "tap":
+				EngineHost.Tap();
+				break;
+			case "wait":
+				return Time.time + float.Parse(name, CultureInfo.InvariantCulture);
+			case "pause":
+				EngineHost.Pause(true);
+				break;
+			case "resume":
+				EngineHost.Pause(false);
+				break;
+			case "quit":
+				EngineHost.Quit();
+				break;
+			default:
+				Console.WriteLine("unknown command: " + parts[0]);
+				break;
 			}
-			break;
-		case "type":
-			InputField input = find<InputField>(name);
-			if (input != null)
-			{
-				input.text = rest;
-				input.onEndEdit.Invoke(rest);
-			}
-			break;
-		case "toggle":
-			Toggle toggle = find<Toggle>(name);
-			if (toggle != null) toggle.isOn = !toggle.isOn;
-			break;
-		case "slide":
-			Slider slider = find<Slider>(name);
-			if (slider != null) slider.value = float.Parse(rest, CultureInfo.InvariantCulture);
-			break;
-		case "key":
-			EngineHost.PressKeys(name.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray());
-			break;
-		case "tap":
-			EngineHost.Tap();
-			break;
-		case "wait":
-			return Time.time + float.Parse(name, CultureInfo.InvariantCulture);
-		case "pause":
-			EngineHost.Pause(true);
-			break;
-		case "resume":
-			EngineHost.Pause(false);
-			break;
-		case "quit":
-			EngineHost.Quit();
-			break;
-		default:
-			Console.WriteLine("unknown command: " + parts[0]);
-			break;
+		}
+		catch (Exception e)
+		{
+			// A handler's exception is logged, as the engine's event system does, and the player goes on.
+			Debug.LogException(e);
 		}
 		return waitUntil;
 	}

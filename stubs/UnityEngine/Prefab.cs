@@ -64,6 +64,7 @@ namespace UnityEngine
 		internal static GameObject BuildTemplate(string name, string spec)
 		{
 			Node root = new Node();
+			var parents = new List<string[][]>();
 			bool first = true;
 			foreach (string raw in spec.Replace("\r", "").Split('\n'))
 			{
@@ -87,6 +88,8 @@ namespace UnityEngine
 						root.Get(path.Take(path.Length - 1)).Active = bool.Parse(value);
 					else if (path[path.Length - 1] == "asset")
 						root.Get(path.Take(path.Length - 1)).Asset = bool.Parse(value);
+					else if (path[path.Length - 1] == "parent")
+						parents.Add(new[] { path.Take(path.Length - 1).ToArray(), value.Split('.') });
 					else
 						root.Get(path).Value = value;
 				}
@@ -99,7 +102,43 @@ namespace UnityEngine
 			go.AddComponent(typeof(RectTransform));
 			AddComponents(go, root.Comps, name);
 			new Wiring(name).WireObject(go, root, new List<Component>());
+			foreach (string[][] pair in parents)
+			{
+				GameObject child = Held(go, pair[0]), parent = Held(go, pair[1]);
+				if (child == null || parent == null)
+					Debug.LogError("Prefab '" + name + "': cannot put '" + string.Join(".", pair[0]) + "' under '" + string.Join(".", pair[1]) + "'");
+				else
+					child.transform.SetParent(parent.transform);
+			}
 			return go;
+		}
+
+		// "field.parent = other.field": the object a dotted field path holds, read from the components' fields.
+		private static GameObject Held(GameObject go, string[] path)
+		{
+			object held = go;
+			foreach (string part in path)
+			{
+				if (held is System.Collections.IList list && int.TryParse(part, out int index))
+				{
+					held = index < list.Count ? list[index] : null;
+					continue;
+				}
+				GameObject at = held as GameObject ?? (held as Component)?.gameObject;
+				held = null;
+				if (at == null)
+					return null;
+				foreach (Component c in at.GetComponents<Component>())
+				{
+					FieldInfo f = SerializedFields(c.GetType()).FirstOrDefault(x => x.Name == part);
+					if (f != null)
+					{
+						held = f.GetValue(c);
+						break;
+					}
+				}
+			}
+			return held as GameObject ?? (held as Component)?.gameObject;
 		}
 
 		private static string[] Words(string text)
