@@ -99,6 +99,10 @@ public class TutorialScreen : MonoBehaviour, ITutorialScreen
             ScreenToggler(name, state);
         };
 
+        QuickMatch2.GetComponent<TGScript2a>().onQuickMatch2EventHandler += delegate(TutorialScreens name, bool state) {
+            ScreenToggler(name, state);
+        };
+
         WheelSpin.GetComponent<TGScript3>().onWheelSpinHandler += delegate(TutorialScreens name, bool state) {
             ScreenToggler(name, state);
         };

@@ -123,6 +123,9 @@ namespace UnityEngine
 					Stop();
 					return;
 				}
+				// The step itself may have stopped this coroutine (its object disabled or destroyed).
+				if (m_Done)
+					return;
 				if (!moved)
 				{
 					m_Stack.Pop();
