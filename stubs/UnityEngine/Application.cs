@@ -20,11 +20,12 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (s_DataPath == null)
+				// Read each time, so a host that points GAME_DATA elsewhere (a new test) gets its own folder.
+				string dir = Environment.GetEnvironmentVariable("GAME_DATA");
+				if (string.IsNullOrEmpty(dir))
+					dir = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".footballquiz");
+				if (s_DataPath != dir)
 				{
-					string dir = Environment.GetEnvironmentVariable("GAME_DATA");
-					if (string.IsNullOrEmpty(dir))
-						dir = System.IO.Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.UserProfile), ".footballquiz");
 					System.IO.Directory.CreateDirectory(dir);
 					s_DataPath = dir;
 				}
