@@ -239,7 +239,7 @@ public static class Player
 				}
 				var items = new StringBuilder();
 				Text text = go.GetComponent<Text>();
-				if (text != null) items.Append(" text=\"" + text.text + "\"");
+				if (text != null && text.text != "") items.Append(" text=\"" + text.text + "\"");
 				InputField input = go.GetComponent<InputField>();
 				if (input != null) items.Append(" input=\"" + input.text + "\"");
 				Button button = go.GetComponent<Button>();
