@@ -123,6 +123,8 @@ namespace UnityEngine
 					Stop();
 					return;
 				}
+				if (m_Done)
+					return; // the routine stopped itself
 				if (!moved)
 				{
 					m_Stack.Pop();

@@ -364,6 +364,15 @@ module.exports = (ctx) => {
     return { match_id: m.id, from: from.uuid };
   };
 
+  // Control: POST /_end {match_id, host, guest} ends a match with that score (a played-out match).
+  ctx.control['/_end'] = (b) => {
+    const m = ctx.st.matches.get(String(b.match_id));
+    if (!m) return { error: 'unknown match' };
+    Object.assign(m, { hostScore: Number(b.host) || 0, guestScore: Number(b.guest) || 0 });
+    endMatch(m);
+    return { ended: m.id };
+  };
+
   return {
     list_match(s, d) {
       const u = ctx.me(s, d);
