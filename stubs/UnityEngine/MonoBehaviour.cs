@@ -124,7 +124,7 @@ namespace UnityEngine
 					return;
 				}
 				if (m_Done)
-					return; // the routine stopped itself
+					return; // stopped from inside its own step
 				if (!moved)
 				{
 					m_Stack.Pop();
