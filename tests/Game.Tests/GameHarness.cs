@@ -129,6 +129,21 @@ public sealed class GameHarness : IDisposable
 		return go != null ? go.GetComponent<T>() : null;
 	}
 
+	/// <summary>Signs in a new guest on the landing screen (team name, avatar, daily reward) until the dashboard is up.</summary>
+	public void SignIn(string teamName)
+	{
+		Assert.True(TickUntil(() => Active("m_BGuest")));
+		Run("click m_BGuest");
+		Wait(1);
+		Run("type m_TeamNameInput " + teamName);
+		Run("click m_BTeamNameSubmit");
+		Assert.True(TickUntil(() => Active("m_SelectAvatarScreen")));
+		Run("click m_SelectAvatarScreen/m_BSubmit");
+		Assert.True(TickUntil(() => Active("m_DailyReward")));
+		Run("click m_RewardButtonList0");
+		Assert.True(TickUntil(() => Live<DashboardScreen>() != null));
+	}
+
 	/// <summary>Every Socket.IO event the server stand-in received so far.</summary>
 	public JsonArray ServerLog()
 	{

@@ -1,0 +1,199 @@
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The dashboard: match lists and counters, quick match, rematch, accept, nudge, notifications, exit.</summary>
+public class DashboardTests
+{
+	const string Signin = "needs the guest sign-in to reach the dashboard (issue4)";
+
+	static GameHarness dashboard(string team)
+	{
+		var game = new GameHarness();
+		game.Load("SCN_Loading_Code");
+		game.SignIn(team);
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
+		game.Run("click m_BannerScreen(Clone)/m_BClose");
+		Assert.True(game.TickUntil(() => game.Received("list_match") > 0 && game.Received("count_match") > 0));
+		return game;
+	}
+
+	static string text(string path)
+	{
+		Text t = GameHarness.Find<Text>(path);
+		return t != null ? t.text : null;
+	}
+
+	static string uuid(GameHarness game, string team)
+	{
+		foreach (JsonNode u in game.State()["users"].AsArray())
+		{
+			if ((string)u["name"] == team) return (string)u["uuid"];
+		}
+		return null;
+	}
+
+	const string Card = "m_FriendlyMatchPanel(Clone)/";
+
+	[Fact(Skip = Signin)]
+	public void QuickMatchShowsTheOpponentAndTheNewCardWithItsCounter()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			game.Run("click m_StartFriendlyMatch");
+			game.Run("click m_BQuickMatch");
+			Assert.True(game.TickUntil(() => !string.IsNullOrEmpty(text("m_QuickMatchPanel/m_TPlayerTeamName"))));
+			JsonNode match = game.State()["matches"][0];
+			string opponent = (string)game.State()["users"].AsArray()[^1]["name"];
+			Assert.Equal(opponent, text("m_QuickMatchPanel/m_TPlayerTeamName"));
+			game.Run("click m_QuickMatchPanel/m_BBack");
+			Assert.True(game.TickUntil(() => text("m_CurrentGamesPanel/" + Card + "m_TPlayerName") == opponent));
+			Assert.True(GameHarness.Active("m_CurrentGamesPanel/" + Card + "m_BAttack"));
+			Assert.StartsWith("EXPIRING: 23:59:", text(Card + "m_TExpiringTime"));
+			Assert.True(game.TickUntil(() => text("m_TXT_ActiveCounter") == "1"));
+			Assert.Equal("ACTIVE", (string)match["state"]);
+		}
+	}
+
+	[Fact(Skip = Signin)]
+	public void WithNoStaminaLeftAQuickMatchShowsTheStaminaCountdown()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			game.Run("click m_StartFriendlyMatch");
+			for (int i = 0; i < 6; i++)
+			{
+				game.Run("click m_BQuickMatch");
+				game.Wait(1);
+				game.Run("click m_QuickMatchPanel/m_BBack");
+			}
+			Assert.True(game.TickUntil(() => (text("m_TMessage") ?? "").StartsWith("Not enough stamina\nRefresh in (")));
+			Assert.Equal(5, game.State()["matches"].AsArray().Count);
+		}
+	}
+
+	[Fact(Skip = Signin)]
+	public void RematchAnEndedOpponentSendsTheInviteAndListsItAsPendingThenNudge()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			game.Run("click m_StartFriendlyMatch");
+			game.Run("click m_BQuickMatch");
+			Assert.True(game.TickUntil(() => game.Received("create_match_random") == 1 && !string.IsNullOrEmpty(text("m_QuickMatchPanel/m_TPlayerTeamName"))));
+			string opponent = text("m_QuickMatchPanel/m_TPlayerTeamName");
+			game.Post("/_end", "{\"match_id\":\"" + (string)game.State()["matches"][0]["id"] + "\",\"host\":2,\"guest\":1}");
+			game.Run("click m_QuickMatchPanel/m_BBack");
+			game.Run("click m_BRematch");
+			Assert.True(game.TickUntil(() => text("m_OpponentDetailPanel(Clone)/m_TTeamName") == opponent));
+			Assert.Equal("1", text("m_OpponentDetailPanel(Clone)/m_TWin"));
+			game.Run("click m_OpponentDetailPanel(Clone)");
+			Assert.True(game.TickUntil(() => text("m_InviteSentPanel/TTeamName") == opponent));
+			game.Run("click m_RematchPanel/m_BClose");
+			game.Run("click m_BPendingGame");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BNudge")));
+			Assert.Equal("1", text("m_TXT_PendingCounter"));
+			game.Run("click m_PendingGamesPanel/" + Card + "m_BNudge");
+			Assert.True(game.TickUntil(() => game.Received("nudge_opponent") == 1));
+			Assert.True(GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BWaiting"));
+			Assert.False(GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BNudge"));
+		}
+	}
+
+	[Fact(Skip = Signin)]
+	public void AcceptingAnInvitationFromThePendingListOpensTheWheel()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			game.Post("/_invite", "{\"to\":\"" + uuid(game, "Alpha") + "\"}");
+			// The invitation notification refreshes the counters.
+			Assert.True(game.TickUntil(() => text("m_TXT_PendingCounter") == "1"));
+			game.Run("click m_BPendingGame");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BAccept")));
+			Assert.Equal("Friendly Match", text("m_PendingGamesPanel/" + Card + "m_TTitle"));
+			game.Run("click m_PendingGamesPanel/" + Card + "m_BAccept");
+			Assert.True(game.TickUntil(() => GameHarness.Live<MatchScreen>() != null));
+			Assert.Equal("ACTIVE", (string)game.State()["matches"][0]["state"]);
+		}
+	}
+
+	[Fact(Skip = Signin)]
+	public void AnAchievementNotificationShowsThePopup()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			game.Post("/_emit", "{\"event\":\"notification\",\"data\":{\"code\":\"ACHIEVEMENT_UNLOCKED\",\"params\":{}}}");
+			Assert.True(game.TickUntil(() => GameHarness.Live<AchievementPopup>() != null));
+		}
+	}
+
+	[Fact(Skip = Signin)]
+	public void EscapeStepsBackThenTheExitPopupQuits()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			game.Run("click m_BPendingGame");
+			game.Run("key Escape");
+			game.Wait(0.5f);
+			Assert.True(GameHarness.Active("m_CurrentGamesPanel"));
+			game.Run("key Escape");
+			game.Wait(0.5f);
+			Assert.Equal("Do you really want to exit?", text("m_TPopupMessage"));
+			game.Run("click m_BExitAppYes");
+			Assert.Contains("update_app_status", game.Output);
+		}
+	}
+
+	[Theory]
+	[InlineData(HTMatch.MatchStatus.WAITING_FOR_ATTACK, true, "m_BAttack")]
+	[InlineData(HTMatch.MatchStatus.WAITING_FOR_DEFEND, true, "m_BDefend")]
+	[InlineData(HTMatch.MatchStatus.PENDING_ACCEPTANCE, true, "m_BAccept")]
+	[InlineData(HTMatch.MatchStatus.PENDING_ACCEPTANCE, false, "m_BWaiting")]
+	[InlineData(HTMatch.MatchStatus.NUDGE, true, "m_BNudge")]
+	[InlineData(HTMatch.MatchStatus.ATTACKING, false, "m_BWaiting")]
+	[InlineData(HTMatch.MatchStatus.ENDED, false, "m_BResult")]
+	[InlineData(HTMatch.MatchStatus.WALKED_OVER, false, "m_BResult,m_BWaiting")]
+	[InlineData(null, null, "m_BResult")]
+	public void ACardsActionFollowsItsStatusAndActionNeeded(HTMatch.MatchStatus? status, bool? actionNeeded, string shown)
+	{
+		EngineHost.Reset();
+		GameObject card = EngineHost.Build("card", "MatchPanel");
+		var match = new HTMatch { Status = status ?? HTMatch.MatchStatus.ENDED, ActionNeed = actionNeeded, ExpiredTime = "01:00:00" };
+		card.GetComponent<MatchPanel>().UpdateGame(match);
+		var buttons = new List<string>();
+		foreach (string b in new[] { "m_BAttack", "m_BDefend", "m_BAccept", "m_BResult", "m_BNudge", "m_BWaiting" })
+		{
+			if (card.transform.Find(b).gameObject.activeSelf) buttons.Add(b);
+		}
+		buttons.Sort();
+		var expected = new List<string>(shown.Split(','));
+		expected.Sort();
+		Assert.Equal(expected, buttons);
+		EngineHost.Reset();
+	}
+
+	[Fact]
+	public void TheExpiryCountdownTicksEachSecondAndReportsTheCardThatReachesZero()
+	{
+		using (var game = new GameHarness())
+		{
+			GameObject go = EngineHost.Build("pending", "PendingGamesPanel\nm_GameContainer: ScrollRect\nm_GameContainer.content: RectTransform\nm_GameContainer.verticalScrollbar: Scrollbar");
+			var panel = go.GetComponent<PendingGamesPanel>();
+			int expired = 0;
+			panel.MatchExpiredHandler += () => expired++;
+			var opponent = new HTUser("Rovers");
+			panel.UpdateContent(new List<HTMatch>
+			{
+				new HTMatch { Opponent = opponent, Status = HTMatch.MatchStatus.PENDING_ACCEPTANCE, ActionNeed = true, ExpiredTime = "00:00:02" },
+				new HTMatch { Opponent = opponent, Status = HTMatch.MatchStatus.NUDGE, ActionNeed = true, ExpiredTime = "01:00:00" },
+			});
+			game.Wait(1.05f);
+			Assert.Equal("00:00:01", panel.CurrentGamePanels[0].ExpiringTime);
+			Assert.Equal("00:59:59", panel.CurrentGamePanels[1].ExpiringTime);
+			game.Wait(3);
+			Assert.Equal("00:00:00", panel.CurrentGamePanels[0].ExpiringTime);
+			Assert.Equal(1, expired);
+		}
+	}
+}
