@@ -281,7 +281,7 @@ public class DashboardController : IDashboardController
         break;
       
       case AccountResponse.settings:
-        dashboardScreenInstance.SettingSreenInstance.DeviceSetting = accountModelInstance.DeviceSetting;
+        dashboardScreenInstance.DeviceSetting = accountModelInstance.DeviceSetting;
         break;
       
       case AccountResponse.leaderboard:

@@ -172,7 +172,13 @@ public static class Player
 				break;
 			case "toggle":
 				Toggle toggle = find<Toggle>(name);
-				if (toggle != null) toggle.isOn = !toggle.isOn;
+				if (toggle != null)
+				{
+					// As a tap does: pointer down (selects it) and click (flips it) through the event system.
+					var press = new PointerEventData(EventSystem.current);
+					ExecuteEvents.Execute(toggle.gameObject, press, ExecuteEvents.pointerDownHandler);
+					ExecuteEvents.Execute(toggle.gameObject, press, ExecuteEvents.pointerClickHandler);
+				}
 				break;
 			case "slide":
 				Slider slider = find<Slider>(name);
