@@ -307,6 +307,9 @@ public class PlaystoreScreen : HTScreen, IPlaystoreScreen
 
     void updateScrollContent(ScrollRect container, RectTransform item, List<HTStore> storeList)
     {
+        // Rows from an earlier listing go first, so a second visit does not list every item twice.
+        foreach (Transform row in item.parent)
+            if (row.name == item.name + "(Clone)") Destroy(row.gameObject);
         container.UpdateScrollVecticalContent
             (
             item,

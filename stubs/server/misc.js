@@ -24,9 +24,11 @@ const STORE = [
     { name: '1200 Coins', code: 'coin_1200', promotion: 1, package: [{ unit: 'COIN', qty: '1200' }] }] },
   { category: 'CASH', items: [{ name: '50 Cash', code: 'cash_50', promotion: 0, package: [{ unit: 'CASH', qty: '50' }] },
     { name: '120 Cash', code: 'cash_120', promotion: 0, package: [{ unit: 'CASH', qty: '120' }] }] },
-  { category: 'PASS', items: [{ name: 'Season Pass', code: 'season_pass', promotion: 0, package: [{ unit: 'CASH', qty: '100' }] }] },
+  // A package of more than one unit is a bundle, shown on the season pass page.
+  { category: 'PASS', items: [{ name: 'Season Pass', code: 'season_pass', promotion: 0,
+    package: [{ unit: 'CASH', qty: '100' }, { unit: 'COIN', qty: '2000' }, { unit: 'STAMINA', qty: '10' }] }] },
   { category: 'BUNDLE', items: [{ name: 'Starter Bundle', code: 'bundle_starter', promotion: 1,
-    package: [{ unit: 'COIN', qty: '1000' }, { unit: 'CASH', qty: '50' }, { unit: 'STAMINA', qty: '5' }] }] },
+    package: [{ unit: 'COIN', qty: '1000' }, { unit: 'CASH', qty: '50' }] }] },
 ];
 
 module.exports = (ctx) => {
