@@ -9,7 +9,7 @@ namespace UnityEngine
 
 	public sealed class Application
 	{
-		private static string s_DataPath;
+		internal static string s_DataPath; // cleared by EngineHost.Reset (GAME_DATA may change between runs)
 
 		public static int targetFrameRate { get; set; } = -1;
 		public static string bundleIdentifier { get { return "com.example.footballapp"; } }

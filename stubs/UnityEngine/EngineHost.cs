@@ -110,6 +110,7 @@ namespace UnityEngine
 			s_PendingLoad = null;
 			s_ActiveScene = "";
 			QuitRequested = false;
+			Application.s_DataPath = null;
 			Prefab.ClearCache();
 			Time.Reset();
 			Input.Reset();

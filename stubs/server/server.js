@@ -98,6 +98,7 @@ async function onHttp(req, res) {
   else if (m === 'GET' && p === '/_state') out(200, dumpState());
   else if (m === 'POST' && p === '/_reset') { ctx.reset(); forgetSockets(); out(200, { ok: true }); }
   else if (m === 'POST' && p === '/_emit') out(200, controlEmit(body));
+  else if (m === 'POST' && p === '/_drop') out(200, dropConnections());
   else if (m === 'POST' && ctx.control[p]) out(200, ctx.control[p](body));
   else if (m === 'GET') out(200, PNG, 'image/png');
   else out(404, { error: 'not found' });
@@ -131,6 +132,16 @@ function controlEmit(b) {
   if (b.to) target = ctx.io.sockets.sockets.get(b.to) || ctx.io.to('u:' + b.to);
   target.emit(b.event, b.data || {});
   return { sent: b.event, to: b.to || 'all' };
+}
+
+// POST /_drop: cuts every client's connection under it, as a network loss would (clients retry).
+function dropConnections() {
+  const ids = [...ctx.io.sockets.sockets.values()].map((s) => {
+    const ws = s.conn.transport.socket;
+    if (ws && ws.terminate) ws.terminate(); else s.conn.close();
+    return s.id;
+  });
+  return { dropped: ids };
 }
 
 // After a reset, connected clients are signed out (their next request gets DEVICE_NOT_LOGIN).

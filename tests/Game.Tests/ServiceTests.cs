@@ -1,0 +1,167 @@
+using System;
+using System.Globalization;
+using System.Linq;
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.Purchasing;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>The server's pushes and the app's own services: maintenance, errors, disconnects, pause and resume, reminders, the store's refusal.</summary>
+public class ServiceTests
+{
+	const string ErrorText = "CVS_Error_Msg_Code(Clone)/m_TMessage";
+
+	// Starts the game and waits until the new player's init_user has been answered.
+	static void SignIn(GameHarness game)
+	{
+		game.Load("SCN_Loading_Code");
+		Assert.True(game.TickUntil(() => game.Received("init_user") == 1), game.Output);
+		game.Wait(1);
+	}
+
+	static void Emit(GameHarness game, string ev, string data)
+	{
+		game.Post("/_emit", "{\"event\":\"" + ev + "\",\"data\":" + data + "}");
+	}
+
+	static string Shown(string path)
+	{
+		Text text = GameHarness.Find<Text>(path);
+		return text != null ? text.text : null;
+	}
+
+	[Fact]
+	public void MaintenancePushShowsTheNoticeHidesItOnLandingAndContinueQuits()
+	{
+		using (var game = new GameHarness())
+		{
+			SignIn(game);
+			Emit(game, "under_maintenance", "{\"maintenance\":1,\"message\":\"Back at noon\"}");
+			Assert.True(game.TickUntil(() => Shown("CVS_Maintenance_Code(Clone)/m_TMessage") == "Back at noon"));
+			Emit(game, "under_maintenance", "{\"maintenance\":0,\"message\":\"\"}");
+			Assert.True(game.TickUntil(() => GameHarness.Live<MaintenanceScreen>() == null));
+			Emit(game, "under_maintenance", "{\"maintenance\":1,\"message\":\"Again\"}");
+			Assert.True(game.TickUntil(() => Shown("CVS_Maintenance_Code(Clone)/m_TMessage") == "Again"));
+			game.Run("click CVS_Maintenance_Code(Clone)/m_BContinue");
+			Assert.True(EngineHost.QuitRequested);
+			Assert.True(game.TickUntil(() => game.Received("update_app_status") == 1));
+			Assert.Equal(0, game.Received("confirm_maintenance"));
+		}
+	}
+
+	[Fact]
+	public void ErrorPushShowsItsMessageAndAnUnlistedCodeClosesTheConnection()
+	{
+		using (var game = new GameHarness())
+		{
+			SignIn(game);
+			Emit(game, "error", "{\"code\":\"NOT_ENOUGH_CASH\"}");
+			Assert.True(game.TickUntil(() => Shown(ErrorText) == "Not enough cash!"));
+			game.Run("click CVS_Error_Msg_Code(Clone)/m_BContinue");
+			Assert.True(game.TickUntil(() => GameHarness.Live<ErrorScreen>() == null));
+
+			Emit(game, "error", "{\"code\":\"NUDGE_SELF\"}");
+			Assert.True(game.TickUntil(() => Shown(ErrorText) == "connection failure"));
+			Assert.True(game.TickUntil(() => game.State()["sockets"].AsArray().Count == 0));
+			Assert.NotNull(GameHarness.Live<LandingScreen>());
+			game.Run("click CVS_Error_Msg_Code(Clone)/m_BContinue");
+			Assert.True(game.TickUntil(() => game.Output.Contains("init_device not sent")));
+		}
+	}
+
+	[Fact]
+	public void ConnectionLossShowsTheMessageAndTheReconnectSignsInAgain()
+	{
+		using (var game = new GameHarness())
+		{
+			SignIn(game);
+			game.Post("/_drop", "{}");
+			Assert.True(game.TickUntil(() => Shown(ErrorText) == "You were disconnected from the server"));
+			Assert.NotNull(GameHarness.Live<LandingScreen>());
+			Assert.True(game.TickUntil(() => game.Received("init_device") == 2 && GameHarness.Live<ErrorScreen>() == null));
+			Assert.True(game.TickUntil(() => game.Received("init_user") == 2));
+		}
+	}
+
+	[Fact]
+	public void PauseAndResumeReportTheStatusAndAResumeWithTheSocketDownReloads()
+	{
+		using (var game = new GameHarness())
+		{
+			SignIn(game);
+			game.Run("pause");
+			game.Run("resume");
+			Assert.True(game.TickUntil(() => game.Received("update_app_status") == 2));
+			JsonArray log = game.ServerLog();
+			Assert.Equal(new[] { "0", "1" }, log.Where(e => (string)e["event"] == "update_app_status").Select(e => (string)e["data"]["active"]));
+
+			Emit(game, "error", "{\"code\":\"NUDGE_SELF\"}");
+			Assert.True(game.TickUntil(() => game.Output.Contains("name=close")));
+			game.Run("resume");
+			Assert.True(game.TickUntil(() => GameHarness.Live<LoadingScreen>() != null));
+			Assert.True(game.TickUntil(() => game.Received("init_device") == 2));
+			string duid = (string)game.ServerLog().Where(e => (string)e["event"] == "init_device").Last()["data"]["duid"];
+			Assert.Equal((string)game.State()["devices"][0]["duid"], duid);
+		}
+	}
+
+	[Fact]
+	public void AResumeOnANewDayReplacesTheStoredRemindersWithThreeAndOnlyOnceADay()
+	{
+		using (var game = new GameHarness())
+		{
+			SignIn(game);
+			Assert.Equal(DateTime.Now.DayOfYear.ToString(), LocalStorage.GetData(LocalStorage.DayOfYear));
+			Assert.Empty(game.State()["notifications"].AsArray());
+			LocalStorage.SetData(LocalStorage.DayOfYear, "0");
+			LocalStorage.SetData(LocalStorage.LocalNotificationIdList, "old-1");
+			game.Run("pause");
+			game.Run("resume");
+			Assert.True(game.TickUntil(() => game.State()["notifications"].AsArray().Count == 3 && LocalStorage.GetData(LocalStorage.LocalNotificationIdList).Split(',').Length == 3));
+
+			JsonArray notes = game.State()["notifications"].AsArray();
+			string player = (string)game.ServerLog().First(e => (string)e["event"] == "init_device")["data"]["device_token"];
+			int[] days = notes.Select(n => (int)Math.Round((DateTime.ParseExact((string)n["send_after"], "U", CultureInfo.CurrentCulture) - DateTime.UtcNow).TotalDays)).ToArray();
+			Assert.Equal(new[] { 4, 18, 32 }, days.OrderBy(d => d));
+			Assert.All(notes, n => Assert.Equal(player, (string)n["include_player_ids"][0]));
+			Assert.Equal(notes.Select(n => (string)n["id"]).OrderBy(i => i), LocalStorage.GetData(LocalStorage.LocalNotificationIdList).Split(',').OrderBy(i => i));
+
+			game.Run("pause");
+			game.Run("resume");
+			game.Wait(3);
+			Assert.Equal(3, game.State()["notifications"].AsArray().Count);
+		}
+	}
+
+	[Fact]
+	public void APurchaseIsRefusedUnpaidAndAPaidOneFailsTheReceiptCheck()
+	{
+		using (var game = new GameHarness())
+		{
+			var store = new PlaystoreModel();
+			var events = new System.Collections.Generic.List<PlaystoreModelEventArgs.ResponseTypes>();
+			store.PlaystoreModelEventHandler += (s, e) => events.Add(e.ResponseType);
+			var items = new System.Collections.Generic.Dictionary<HTStore.StoreType, System.Collections.Generic.List<HTStore>>
+			{
+				{ HTStore.StoreType.COIN, new System.Collections.Generic.List<HTStore> { new HTStore { Name = "100 coins", Code = "coin_100", StoreProductId = "coin_100" } } },
+			};
+			store.InitStoreListing(items);
+			Assert.True(game.TickUntil(() => events.Contains(PlaystoreModelEventArgs.ResponseTypes.init_success)));
+
+			store.PurchaseItemFromStore("coin_100");
+			Assert.True(game.TickUntil(() => game.Output.Contains("Reason: PaymentDeclined")));
+			StandardPurchasingModule.TestPaid = true;
+			try
+			{
+				store.PurchaseItemFromStore("coin_100");
+				Assert.True(game.TickUntil(() => game.Output.Contains("Invalid - Purchase")));
+			}
+			finally
+			{
+				StandardPurchasingModule.TestPaid = false;
+			}
+			Assert.Equal(new[] { PlaystoreModelEventArgs.ResponseTypes.init_success }, events);
+		}
+	}
+}
