@@ -71,6 +71,46 @@ public class ServiceTests
 	}
 
 	[Fact]
+	public void EachErrorCodeTakesItsBranch()
+	{
+		using (var game = new GameHarness())
+		{
+			SignIn(game);
+			Func<string, int> sent = game.Received;
+			Func<string> lastDuid = () => (string)game.ServerLog().Last(e => (string)e["event"] == "init_device")["data"]["duid"];
+			foreach (var (code, message) in new[] { ("TOURNAMENT_LEVEL_TOO_LOW", "Your level is too low!"), ("11", "Not enough cash!"),
+				("INCOMPLETE_INFORMATION", "Incomplete information"), ("MATCH_EXPIRED", "Match expired!") })
+			{
+				Emit(game, "error", "{\"code\":\"" + code + "\"}");
+				Assert.True(game.TickUntil(() => Shown(ErrorText) == message), code);
+			}
+			// Device errors sign in again: DEVICE_NOT_LOGIN with the same device, the others as a new device.
+			foreach (var (code, duid) in new[] { ("DEVICE_NOT_LOGIN", (string)game.State()["devices"][0]["duid"]), ("INVALID_DEVICE_ID", ""), ("5", ""), ("INVALID_USER_ACCOUNT", "") })
+			{
+				int before = sent("init_user");
+				Emit(game, "error", "{\"status\":\"" + code + "\"}");
+				Assert.True(game.TickUntil(() => sent("init_user") == before + 1), code);
+				Assert.Equal(duid, lastDuid());
+			}
+			int users = sent("init_user"), devices = sent("init_device");
+			Emit(game, "error", "{\"code\":\"ALREADY_LOGGED_IN\"}");
+			Assert.True(game.TickUntil(() => sent("init_user") == users + 1));
+			Assert.Equal(devices, sent("init_device"));
+			// A numeric code, NONE or no code changes nothing on screen and sends nothing.
+			Emit(game, "error", "{\"code\":11}");
+			Emit(game, "error", "{\"code\":\"NONE\"}");
+			Emit(game, "error", "{}");
+			game.Wait(1);
+			Assert.Equal(users + 1, sent("init_user"));
+			Assert.Equal("Match expired!", Shown(ErrorText));
+			Emit(game, "error", "{\"code\":\"LOGGED_IN_TO_ANOTHER_DEVICE\"}");
+			Assert.True(game.TickUntil(() => Shown(ErrorText) == "your account has already been migrated"));
+			Assert.True(game.TickUntil(() => sent("init_user") == users + 2));
+			Assert.Equal("", lastDuid());
+		}
+	}
+
+	[Fact]
 	public void ConnectionLossShowsTheMessageAndTheReconnectSignsInAgain()
 	{
 		using (var game = new GameHarness())
