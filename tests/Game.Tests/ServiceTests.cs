@@ -100,7 +100,7 @@ public class ServiceTests
 			Emit(game, "error", "{\"code\":11}");
 			Emit(game, "error", "{\"code\":\"NONE\"}");
 			Emit(game, "error", "{}");
-			game.Wait(1);
+			Assert.True(game.TickUntil(() => game.Output.Contains("name=error, data={}")));
 			Assert.Equal(users + 1, sent("init_user"));
 			Assert.Equal("Match expired!", Shown(ErrorText));
 			Emit(game, "error", "{\"code\":\"LOGGED_IN_TO_ANOTHER_DEVICE\"}");
@@ -170,6 +170,7 @@ public class ServiceTests
 			game.Run("pause");
 			game.Run("resume");
 			game.Wait(3);
+			Assert.Equal(2, game.Output.Split("createOneSignalNotification:").Length - 1);
 			Assert.Equal(3, game.State()["notifications"].AsArray().Count);
 		}
 	}
