@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -181,11 +182,11 @@ public class ServiceTests
 		using (var game = new GameHarness())
 		{
 			var store = new PlaystoreModel();
-			var events = new System.Collections.Generic.List<PlaystoreModelEventArgs.ResponseTypes>();
+			var events = new List<PlaystoreModelEventArgs.ResponseTypes>();
 			store.PlaystoreModelEventHandler += (s, e) => events.Add(e.ResponseType);
-			var items = new System.Collections.Generic.Dictionary<HTStore.StoreType, System.Collections.Generic.List<HTStore>>
+			var items = new Dictionary<HTStore.StoreType, List<HTStore>>
 			{
-				{ HTStore.StoreType.COIN, new System.Collections.Generic.List<HTStore> { new HTStore { Name = "100 coins", Code = "coin_100", StoreProductId = "coin_100" } } },
+				{ HTStore.StoreType.COIN, new List<HTStore> { new HTStore { Name = "100 coins", Code = "coin_100", StoreProductId = "coin_100" } } },
 			};
 			store.InitStoreListing(items);
 			Assert.True(game.TickUntil(() => events.Contains(PlaystoreModelEventArgs.ResponseTypes.init_success)));
