@@ -123,6 +123,8 @@ namespace UnityEngine
 					Stop();
 					return;
 				}
+				if (m_Done)
+					return; // stopped from inside its own step
 				if (!moved)
 				{
 					m_Stack.Pop();

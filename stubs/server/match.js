@@ -354,6 +354,11 @@ module.exports = (ctx) => {
     }
   }, 5000));
 
+  // Control: POST /_spin {selected} makes the wheel's next spin land on that sector (tests).
+  let nextSpin = null;
+  ctx.control['/_spin'] = (b) => { nextSpin = SPINS.includes(b.selected) ? b.selected : null; return { selected: nextSpin }; };
+  const spinPick = (from) => { const x = nextSpin && from.includes(nextSpin) ? nextSpin : pick(from); nextSpin = null; return x; };
+
   // Control: POST /_invite {to, from?} makes a stand-in (or the player "from") invite a player.
   ctx.control['/_invite'] = (b) => {
     const to = U(b.to);
@@ -482,7 +487,7 @@ module.exports = (ctx) => {
       if (!m || m.state !== 'ACTIVE' || m.phase !== 'ATTACK' || m.attacker !== u.uuid) return ctx.err(s, 'MATCH_CANNOT_ATTACK');
       const r = ensureRound(m);
       if (r.confirmed) return;
-      r.spin = pick(SPINS);
+      r.spin = spinPick(SPINS);
       r.inc = r.inc || Math.min(TURN_MIN, TOTAL - m.minute);
       spun(s, m);
     },
@@ -498,7 +503,7 @@ module.exports = (ctx) => {
         u.coin -= RESPIN_PRICE;
         ctx.push(u, 'coin');
         r.respun = true;
-        r.spin = pick(SPINS.filter((x) => x !== r.spin));
+        r.spin = spinPick(SPINS.filter((x) => x !== r.spin));
       }
       spun(s, m);
     },
