@@ -6,6 +6,7 @@ using System.Linq;
 using System.Text;
 using System.Threading;
 using UnityEngine;
+using UnityEngine.EventSystems;
 using UnityEngine.UI;
 
 public static class Player
@@ -29,7 +30,7 @@ public static class Player
 		{
 			camera();
 			EngineHost.Build("MediaManager", "MediaManager");
-			EngineHost.Build("FootballKing", "FootballKing\nsocketIOComponent.url = " + GameServer + "\nsocketIOComponent.autoConnect = false");
+			EngineHost.Build("FootballKing", "FootballKing\nsocketIOComponent.url = " + GameServer + "\nsocketIOComponent.autoConnect = false\nm_BDownload.parent = m_UpdatePanel");
 		});
 		EngineHost.RegisterScene("UnitTestMain", () =>
 		{
@@ -40,18 +41,46 @@ public static class Player
 		EngineHost.RegisterScene("TestConnectionMain", () =>
 		{
 			camera();
-			EngineHost.Build("TestConnectionMain", "TestConnectionMain\nsocketIOComponent.url = " + GameServer + "\nsocketIOComponent.autoConnect = false\nsocketConnectionScreen: Canvas SocketConnectionScreen");
+			GameObject main = EngineHost.Build("TestConnectionMain", "TestConnectionMain\nsocketIOComponent.url = " + GameServer + "\nsocketIOComponent.autoConnect = false\nsocketIOComponent.ServerStatus = LOCAL"
+				+ "\nsocketConnectionScreen: Canvas SocketConnectionScreen\nsocketConnectionScreen.socketIOComponent.autoConnect = false"
+				+ "\nsocketConnectionScreen.m_MessagePanel: Text\nsocketConnectionScreen.m_logPanel: Text");
+			// The console's layout, found by name and by child: the request template in the input panel,
+			// the two inputs and Send in the emit panel, the log rows in their own list beside Clear.
+			SocketConnectionScreen screen = main.GetComponentInChildren<SocketConnectionScreen>();
+			screen.m_RequesButton.transform.SetParent(screen.m_InputPanel.transform, false);
+			child(screen.m_EmitPanel, "INP_Event", typeof(InputField));
+			child(screen.m_EmitPanel, "INP_Parameter", typeof(InputField));
+			child(child(screen.m_EmitPanel, "BTN_Send", typeof(Button)), "Text", typeof(Text)).GetComponent<Text>().text = "Send";
+			child(child(screen.m_OutputPanel, "BTN_Clear", typeof(Button)), "Text", typeof(Text)).GetComponent<Text>().text = "Clear";
+			screen.m_logPanel.transform.SetParent(child(screen.m_OutputPanel, "Log").transform, false);
 		});
 		EngineHost.RegisterScene("TestGAF", () =>
 		{
 			camera();
-			EngineHost.Build("TestGAF", "TestGAF");
+			EngineHost.Build("TestGAF", "Canvas TestGAF");
+		});
+		EngineHost.RegisterScene("OnesignalComponent", () =>
+		{
+			camera();
+			EngineHost.Build("OnesignalComponent", "OnesignalComponent");
 		});
 		EngineHost.RegisterScene("ProjectManager", () =>
 		{
 			camera();
 			EngineHost.Build("ProjectManager", "ProjectManager");
 		});
+	}
+
+	static GameObject child(GameObject parent, string name, params Type[] components)
+	{
+		var go = new GameObject(name);
+		go.AddComponent(typeof(RectTransform));
+		go.transform.SetParent(parent.transform, false);
+		foreach (Type t in components)
+		{
+			go.AddComponent(t);
+		}
+		return go;
 	}
 
 	static void camera()
@@ -116,62 +145,74 @@ public static class Player
 		}
 		string name = parts.Length > 1 ? parts[1] : "";
 		string rest = parts.Length > 2 ? parts[2] : "";
-		switch (parts[0])
+		try
 		{
-		case "show":
-			Console.Write(Show());
-			break;
-		case "click":
-			Button button = find<Button>(name);
-			if (button != null)
+			switch (parts[0])
 			{
-				if (button.interactable) button.onClick.Invoke();
-				else Console.WriteLine(name + " is not interactable");
+			case "show":
+				Console.Write(Show());
+				break;
+			case "click":
+				Button button = find<Button>(name);
+				if (button != null)
+				{
+					if (!button.interactable) Console.WriteLine(name + " is not interactable");
+					var pointer = new PointerEventData(EventSystem.current);
+					ExecuteEvents.Execute(button.gameObject, pointer, ExecuteEvents.pointerDownHandler);
+					ExecuteEvents.Execute(button.gameObject, pointer, ExecuteEvents.pointerClickHandler);
+				}
+				break;
+			case "type":
+				InputField input = find<InputField>(name);
+				if (input != null)
+				{
+					input.text = rest;
+					input.onEndEdit.Invoke(rest);
+				}
+				break;
+			case "toggle":
+				Toggle toggle = find<Toggle>(name);
+				if (toggle != null) toggle.isOn = !toggle.isOn;
+				break;
+			case "slide":
+				Slider slider = find<Slider>(name);
+				if (slider != null) slider.value = float.Parse(rest, CultureInfo.InvariantCulture);
+				break;
+			case "key":
+				EngineHost.PressKeys(name.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray());
+				break;
+			case "tap":
+				EngineHost.Tap();
+				break;
+			case "wait":
+				return Time.time + float.Parse(name, CultureInfo.InvariantCulture);
+			case "pause":
+				EngineHost.Pause(true);
+				break;
+			case "resume":
+				EngineHost.Pause(false);
+				break;
+			case "quit":
+				EngineHost.Quit();
+				break;
+			default:
+				Console.WriteLine("unknown command: " + parts[0]);
+				break;
 			}
-			break;
-		case "type":
-			InputField input = find<InputField>(name);
-			if (input != null)
-			{
-				input.text = rest;
-				input.onEndEdit.Invoke(rest);
-			}
-			break;
-		case "toggle":
-			Toggle toggle = find<Toggle>(name);
-			if (toggle != null) toggle.isOn = !toggle.isOn;
-			break;
-		case "slide":
-			Slider slider = find<Slider>(name);
-			if (slider != null) slider.value = float.Parse(rest, CultureInfo.InvariantCulture);
-			break;
-		case "key":
-			EngineHost.PressKeys(name.Split('+').Select(k => (KeyCode)Enum.Parse(typeof(KeyCode), k, true)).ToArray());
-			break;
-		case "tap":
-			EngineHost.Tap();
-			break;
-		case "wait":
-			return Time.time + float.Parse(name, CultureInfo.InvariantCulture);
-		case "pause":
-			EngineHost.Pause(true);
-			break;
-		case "resume":
-			EngineHost.Pause(false);
-			break;
-		case "quit":
-			EngineHost.Quit();
-			break;
-		default:
-			Console.WriteLine("unknown command: " + parts[0]);
-			break;
+		}
+		catch (Exception e)
+		{
+			// A handler's exception is logged, as the engine's event system does, and the player goes on.
+			Debug.LogException(e);
 		}
 		return waitUntil;
 	}
 
 	static T find<T>(string name) where T : Component
 	{
-		GameObject go = EngineHost.FindActive(name);
+		// By object name (or path), else by the label it shows (copies of one template share a name).
+		GameObject go = EngineHost.FindActive(name) ?? EngineHost.Roots.SelectMany(r => r.GetComponentsInChildren<T>())
+			.FirstOrDefault(c => c.gameObject.activeInHierarchy && c.GetComponentInChildren<Text>()?.text == name)?.gameObject;
 		T component = go != null ? go.GetComponent<T>() : null;
 		if (component == null)
 		{
@@ -191,13 +232,14 @@ public static class Player
 			foreach (Transform t in root.GetComponentsInChildren<Transform>())
 			{
 				GameObject go = t.gameObject;
-				if (!go.activeInHierarchy)
+				Canvas canvas = go.GetComponentInParent<Canvas>();
+				if (!go.activeInHierarchy || (canvas != null && !canvas.enabled))
 				{
-					continue;
+					continue; // a disabled canvas draws nothing under it
 				}
 				var items = new StringBuilder();
 				Text text = go.GetComponent<Text>();
-				if (text != null) items.Append(" text=\"" + text.text + "\"");
+				if (text != null && text.text != "") items.Append(" text=\"" + text.text + "\"");
 				InputField input = go.GetComponent<InputField>();
 				if (input != null) items.Append(" input=\"" + input.text + "\"");
 				Button button = go.GetComponent<Button>();
@@ -208,6 +250,8 @@ public static class Player
 				if (slider != null) items.Append(" slider=" + slider.value.ToString("0.##", CultureInfo.InvariantCulture));
 				Image image = go.GetComponent<Image>();
 				if (image != null && image.sprite != null) items.Append(" sprite=" + image.sprite.name);
+				GAF.Core.GAFMovieClip clip = go.GetComponent<GAF.Core.GAFMovieClip>();
+				if (clip != null && clip.isPlaying()) items.Append(" [animation playing]");
 				if (items.Length > 0)
 				{
 					sb.AppendLine(EngineHost.Path(go) + items);
