@@ -906,7 +906,7 @@ public class MatchModel : HTModel, IMatchModel
 			friendlyMatch.ID = getJsonObjectString(se.data, "match_id");
 	        friendlyMatch.RoundID = getJsonObjectString(se.data, "round_id");
 	        friendlyMatch.TotalTime = (int)se.data.GetField("time_total").n;
-	        friendlyMatch.SpinCode = HTMatch.SpinEvent.NONE;
+	        friendlyMatch.SpinCode = HTMatch.SpinEvent.FIXED;
 	        
 	        if (se.data.HasField("time_lapsed"))
 	            friendlyMatch.LapsedTime = (int)se.data.GetField("time_lapsed").n;

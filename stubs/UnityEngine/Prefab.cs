@@ -108,7 +108,12 @@ namespace UnityEngine
 				if (child == null || parent == null)
 					Debug.LogError("Prefab '" + name + "': cannot put '" + string.Join(".", pair[0]) + "' under '" + string.Join(".", pair[1]) + "'");
 				else
+				{
 					child.transform.SetParent(parent.transform);
+					// A Text put under a Button is its label, ahead of the template's empty one.
+					if (child.GetComponent<UI.Text>() != null && parent.GetComponent<UI.Button>() != null)
+						child.transform.SetAsFirstSibling();
+				}
 			}
 			return go;
 		}

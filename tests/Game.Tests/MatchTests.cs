@@ -8,33 +8,37 @@ using System.Text.Json.Nodes;
 /// <summary>Match play: the wheel, respin, categories, questions, tricks, second chance, powershot, results.</summary>
 public class MatchTests
 {
-	static object field(object o, string name)
+	// A new guest signs in (tutorial skipped), starts a quick match against the stand-in opponent and attacks from its card.
+	static GameHarness enter(string team = "Alpha")
 	{
-		return o.GetType().GetField(name, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(o);
-	}
-
-	// DEV: enters the match screen without the dashboard (replaced by the program's flow once sign-in lands).
-	static IMatchController devEnter(GameHarness game, out MatchModel model)
-	{
+		var game = new GameHarness();
 		game.Load("SCN_Loading_Code");
-		Assert.True(game.TickUntil(() => GameHarness.Live<LandingScreen>() != null && game.Received("init_user") == 1));
-		game.Wait(1);
-		LandingScreen ls = GameHarness.Live<LandingScreen>();
-		var ev = (MulticastDelegate)ls.GetType().GetField("LandingScreenEventHandler", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetValue(ls);
-		object lc = ev.GetInvocationList()[0].Target;
-		var sc = (ScreenController)lc.GetType().GetProperty("ScreenControllerInstance", BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Public).GetGetMethod(true).Invoke(lc, null);
-		model = (MatchModel)((IMatchModelFactory)field(sc, "matchModelFactory")).Model;
-		model.User = ((IAccountModelFactory)field(sc, "accountModelFactory")).Model.User;
-		model.CreateRandomMatchRequest();
-		Assert.True(game.TickUntil(() => game.Received("create_match_random") == 1));
-		game.Wait(1);
-		IMatchController mc = sc.ShowMatchScreen();
-		MatchModel m = model;
-		m.MatchModelEventHandler += (s, e) => { if (e.ResponseType == NodeServer.MatchResponse.attack_now) mc.UpdateMatchScreen(MatchScreen.MatchScreenType.OpenWheel, e.FriendlyMatch); };
-		string id = null;
-		foreach (var x in game.State()["matches"].AsArray()) if ((string)x["type"] == "FRIENDLY" && (string)x["state"] == "ACTIVE") id = (string)x["id"];
-		m.OpenGameRequest(new HTMatch { ID = id, Type = HTMatch.MatchType.FRIENDLY, IsHost = true, Action = HTMatch.ActionType.ATTACK, Opponent = new HTUser("Bot"), HostScore = "0", GuestScore = "0" });
-		return mc;
+		Assert.True(game.TickUntil(() => game.Received("init_user") >= 1 && GameHarness.Active("m_LoginPanel")));
+		game.Run("click m_BGuest");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_TeamNamePanel")));
+		game.Run("type m_TeamNameInput " + team);
+		game.Run("click m_BTeamNameSubmit");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_SelectAvatarScreen(Clone)")));
+		game.Wait(0.5f);
+		game.Run("click m_BSubmit");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
+		game.Wait(0.5f);
+		game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
+		Assert.True(game.TickUntil(() => GameHarness.Live<TutorialScreen>() != null));
+		game.Wait(0.5f);
+		try { game.Run("click Dashboard1(Clone)/m_Skip"); } catch (NullReferenceException) { }
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
+		game.Run("click m_BannerScreen(Clone)/m_BClose");
+		game.Run("click m_StartFriendlyMatch");
+		game.Run("click m_BQuickMatch");
+		Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_QuickMatchPanel/m_TPlayerTeamName")?.text is string t && t != ""));
+		game.Run("click m_QuickMatchPanel/m_BBack");
+		game.Run("click m_NewMatchPanel/m_BClose");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BAttack")));
+		game.Wait(0.5f);
+		game.Run("click m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BAttack");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BSpin")));
+		return game;
 	}
 
 	static int myCoins(GameHarness game)
@@ -80,20 +84,24 @@ public class MatchTests
 		Assert.True(game.TickUntil(() => GameHarness.Active("m_BCatagoryArr1"), 10));
 		game.Run("click m_BCatagoryArr1");
 		Assert.True(game.TickUntil(() => myAnswer(game) != null && GameHarness.Find<Text>("m_OptionLabel1")?.text is string o && o != "", 10));
+		game.Wait(0.5f);
 	}
 
 	[Fact]
-	public void AttackSpinsPicksACategoryAndAnswersRight()
+	public void AttackSpinsRespinsOncePicksACategoryAndAnswersRight()
 	{
-		using (var game = new GameHarness())
+		using (var game = enter())
 		{
-			MatchModel model;
-			devEnter(game, out model);
 			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_TXT_Loading")?.text == "0:00"));
 			game.Post("/_spin", "{\"selected\":\"DIVING\"}");
 			game.Run("click m_BSpin");
-			bool spun = game.TickUntil(() => GameHarness.Find<Text>("m_RespinCoin").text == "20" && GameHarness.Active("m_BRespin"), 10);
+			bool spun = game.TickUntil(() => GameHarness.Find<Text>("m_RespinCoin")?.text == "20" && GameHarness.Active("m_BRespin"), 10);
 			Assert.True(spun);
+			game.Wait(1);
+			game.Post("/_spin", "{\"selected\":\"ATTACK\"}");
+			game.Run("click m_BRespin");
+			Assert.True(game.TickUntil(() => game.Received("spin_event_wheel_redo") == 1 && !GameHarness.Active("m_BRespin")));
+			Assert.Contains("\"spin\":\"ATTACK\"", game.State()["matches"].ToJsonString());
 			game.Wait(4);
 			game.Run("click m_BContinue");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_BCatagoryArr1"), 10));
@@ -105,7 +113,7 @@ public class MatchTests
 			answer(game, true);
 			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_RespondMessage")?.text is string t && t != ""));
 			Assert.Equal("Answer is correct. Opponent to defend", GameHarness.Find<Text>("m_RespondMessage").text);
-			Assert.Equal(205, myCoins(game)); // 200 + 5 for a right answer
+			Assert.Equal(285, myCoins(game)); // 300 (with the daily reward) - 20 for the respin + 5 for a right answer
 			Assert.Contains("\"phase\":\"DEFEND\"", game.State()["matches"].ToJsonString());
 		}
 	}
@@ -113,10 +121,8 @@ public class MatchTests
 	[Fact]
 	public void WrongAnswerOffersASecondChanceThatCanBeBoughtOrDeclined()
 	{
-		using (var game = new GameHarness())
+		using (var game = enter())
 		{
-			MatchModel model;
-			devEnter(game, out model);
 			toQuestion(game, "FREEKICK");
 			answer(game, false);
 			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_RespondMessage")?.text is string t && t != ""));
@@ -126,7 +132,7 @@ public class MatchTests
 			Assert.True(game.TickUntil(() => game.Received("buy_secondchance") == 1 && GameHarness.Active("m_BAnswer1")));
 			game.Wait(1);
 			answer(game, false);
-			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_RespondMessage").text.StartsWith("Answer is wrong. Free kick missed")));
+			Assert.True(game.TickUntil(() => (GameHarness.Find<Text>("m_RespondMessage")?.text ?? "").StartsWith("Answer is wrong. Free kick missed")));
 			Assert.False(GameHarness.Active("m_BSecondChance"));
 		}
 	}
@@ -134,10 +140,8 @@ public class MatchTests
 	[Fact]
 	public void DecliningTheSecondChanceEndsTheTurn()
 	{
-		using (var game = new GameHarness())
+		using (var game = enter())
 		{
-			MatchModel model;
-			devEnter(game, out model);
 			toQuestion(game, "ATTACK");
 			answer(game, false);
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_BSecondChance")));
@@ -150,19 +154,17 @@ public class MatchTests
 	[Fact]
 	public void TricksSkipThenFiftyFifty()
 	{
-		using (var game = new GameHarness())
+		using (var game = enter())
 		{
-			MatchModel model;
-			devEnter(game, out model);
 			toQuestion(game, "ATTACK");
 			string first = GameHarness.Find<Text>("m_TXT_Question").text;
 			game.Run("click m_Skip");
-			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_TXT_Question").text != first));
+			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_TXT_Question")?.text is string q && q != first));
 			game.Run("click m_Fiftyfifty");
 			Assert.True(game.TickUntil(() => game.Received("use_cheat") == 2));
 			Assert.False(GameHarness.Find<Button>("m_ExtraTime").interactable);
 			game.Wait(1);
-			Assert.Equal(165, myCoins(game));
+			Assert.Equal(265, myCoins(game));
 		}
 	}
 
