@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
@@ -163,6 +164,10 @@ public class MatchTests
 			game.Run("click m_Fiftyfifty");
 			Assert.True(game.TickUntil(() => game.Received("use_cheat") == 2));
 			Assert.False(GameHarness.Find<Button>("m_ExtraTime").interactable);
+			int shown = 0;
+			Assert.True(game.TickUntil(() => (shown = new[] { 1, 2, 3, 4 }.Count(i => GameHarness.Active("m_BAnswer" + i))) == 2, 10));
+			string right = myAnswer(game);
+			Assert.Contains(new[] { 1, 2, 3, 4 }, i => GameHarness.Find<Text>("m_OptionLabel" + i)?.text == right);
 			game.Wait(1);
 			Assert.Equal(265, myCoins(game));
 		}
