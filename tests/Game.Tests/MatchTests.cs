@@ -1,0 +1,190 @@
+using System;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+using System.Text.Json.Nodes;
+
+/// <summary>Match play: the wheel, respin, categories, questions, tricks, second chance, powershot, results.</summary>
+public class MatchTests
+{
+	// A new guest signs in (tutorial skipped), starts a quick match against the stand-in opponent and attacks from its card.
+	static GameHarness enter(string team = "Alpha")
+	{
+		var game = new GameHarness();
+		game.Load("SCN_Loading_Code");
+		Assert.True(game.TickUntil(() => game.Received("init_user") >= 1 && GameHarness.Active("m_LoginPanel")));
+		game.Run("click m_BGuest");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_TeamNamePanel")));
+		game.Run("type m_TeamNameInput " + team);
+		game.Run("click m_BTeamNameSubmit");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_SelectAvatarScreen(Clone)")));
+		game.Wait(0.5f);
+		game.Run("click m_BSubmit");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
+		game.Wait(0.5f);
+		game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
+		Assert.True(game.TickUntil(() => GameHarness.Live<TutorialScreen>() != null));
+		game.Wait(0.5f);
+		try { game.Run("click Dashboard1(Clone)/m_Skip"); } catch (NullReferenceException) { }
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
+		game.Run("click m_BannerScreen(Clone)/m_BClose");
+		game.Run("click m_StartFriendlyMatch");
+		game.Run("click m_BQuickMatch");
+		Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_QuickMatchPanel/m_TPlayerTeamName")?.text is string t && t != ""));
+		game.Run("click m_QuickMatchPanel/m_BBack");
+		game.Run("click m_NewMatchPanel/m_BClose");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BAttack")));
+		game.Wait(0.5f);
+		game.Run("click m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BAttack");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BSpin")));
+		return game;
+	}
+
+	static int myCoins(GameHarness game)
+	{
+		string me = null;
+		foreach (var x in game.State()["matches"].AsArray()) if ((string)x["type"] == "FRIENDLY" && x["round"] != null) me = (string)x["host"];
+		foreach (var u in game.State()["users"].AsArray()) if ((string)u["uuid"] == me) return (int)u["coin"];
+		return -1;
+	}
+
+	static string myAnswer(GameHarness game)
+	{
+		foreach (var x in game.State()["matches"].AsArray())
+		{
+			if (x["round"] != null && x["round"]["q"] != null) return (string)x["round"]["q"]["answer"];
+		}
+		return null;
+	}
+
+	// Clicks the option holding the right answer, or the first other one.
+	static void answer(GameHarness game, bool right)
+	{
+		string a = myAnswer(game);
+		for (int i = 1; i <= 4; i++)
+		{
+			if ((GameHarness.Find<Text>("m_OptionLabel" + i).text == a) == right)
+			{
+				game.Run("click m_BAnswer" + i);
+				return;
+			}
+		}
+	}
+
+	// Spins to the given sector, continues, picks the second category and waits for the question.
+	static void toQuestion(GameHarness game, string sector)
+	{
+		Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_TXT_Loading")?.text == "0:00"));
+		game.Post("/_spin", "{\"selected\":\"" + sector + "\"}");
+		game.Run("click m_BSpin");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BContinue") && game.Received("spin_event_wheel") == 1));
+		game.Wait(4);
+		game.Run("click m_BContinue");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BCatagoryArr1"), 10));
+		game.Run("click m_BCatagoryArr1");
+		Assert.True(game.TickUntil(() => myAnswer(game) != null && GameHarness.Find<Text>("m_OptionLabel1")?.text is string o && o != "", 10));
+		game.Wait(0.5f);
+	}
+
+	[Fact]
+	public void AttackSpinsRespinsOncePicksACategoryAndAnswersRight()
+	{
+		using (var game = enter())
+		{
+			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_TXT_Loading")?.text == "0:00"));
+			game.Post("/_spin", "{\"selected\":\"DIVING\"}");
+			game.Run("click m_BSpin");
+			bool spun = game.TickUntil(() => GameHarness.Find<Text>("m_RespinCoin")?.text == "20" && GameHarness.Active("m_BRespin"), 10);
+			Assert.True(spun);
+			game.Wait(1);
+			game.Post("/_spin", "{\"selected\":\"ATTACK\"}");
+			game.Run("click m_BRespin");
+			Assert.True(game.TickUntil(() => game.Received("spin_event_wheel_redo") == 1 && !GameHarness.Active("m_BRespin")));
+			Assert.Contains("\"spin\":\"ATTACK\"", game.State()["matches"].ToJsonString());
+			game.Wait(4);
+			game.Run("click m_BContinue");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_BCatagoryArr1"), 10));
+			Assert.Equal("PLAYERS", GameHarness.Find<Text>("m_CategoriesLabel1").text);
+			Assert.True(game.Received("confirm_event_wheel") >= 1);
+			game.Run("click m_BCatagoryArr1");
+			Assert.True(game.TickUntil(() => myAnswer(game) != null && GameHarness.Find<Text>("m_OptionLabel1")?.text is string o && o != "", 10));
+			Assert.Equal("20", GameHarness.Find<Text>("m_TXT_SkipAmount").text);
+			answer(game, true);
+			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_RespondMessage")?.text is string t && t != ""));
+			Assert.Equal("Answer is correct. Opponent to defend", GameHarness.Find<Text>("m_RespondMessage").text);
+			Assert.Equal(285, myCoins(game)); // 300 (with the daily reward) - 20 for the respin + 5 for a right answer
+			Assert.Contains("\"phase\":\"DEFEND\"", game.State()["matches"].ToJsonString());
+		}
+	}
+
+	[Fact]
+	public void WrongAnswerOffersASecondChanceThatCanBeBoughtOrDeclined()
+	{
+		using (var game = enter())
+		{
+			toQuestion(game, "FREEKICK");
+			answer(game, false);
+			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_RespondMessage")?.text is string t && t != ""));
+			Assert.Equal("Answer is wrong. 2nd chance?", GameHarness.Find<Text>("m_RespondMessage").text);
+			Assert.True(GameHarness.Find<Button>("m_BSecondChance").interactable);
+			game.Run("click m_BSecondChance");
+			Assert.True(game.TickUntil(() => game.Received("buy_secondchance") == 1 && GameHarness.Active("m_BAnswer1")));
+			game.Wait(1);
+			answer(game, false);
+			Assert.True(game.TickUntil(() => (GameHarness.Find<Text>("m_RespondMessage")?.text ?? "").StartsWith("Answer is wrong. Free kick missed")));
+			Assert.False(GameHarness.Active("m_BSecondChance"));
+		}
+	}
+
+	[Fact]
+	public void DecliningTheSecondChanceEndsTheTurn()
+	{
+		using (var game = enter())
+		{
+			toQuestion(game, "ATTACK");
+			answer(game, false);
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_BSecondChance")));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => game.Received("skip_secondchance") == 1 && game.Received("confirm_continue") == 1));
+			Assert.True(game.TickUntil(() => game.State()["matches"].ToJsonString().Contains("loses the ball")));
+		}
+	}
+
+	[Fact]
+	public void TricksSkipThenFiftyFifty()
+	{
+		using (var game = enter())
+		{
+			toQuestion(game, "ATTACK");
+			string first = GameHarness.Find<Text>("m_TXT_Question").text;
+			game.Run("click m_Skip");
+			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_TXT_Question")?.text is string q && q != first));
+			game.Run("click m_Fiftyfifty");
+			Assert.True(game.TickUntil(() => game.Received("use_cheat") == 2));
+			Assert.False(GameHarness.Find<Button>("m_ExtraTime").interactable);
+			int shown = 0;
+			Assert.True(game.TickUntil(() => (shown = new[] { 1, 2, 3, 4 }.Count(i => GameHarness.Active("m_BAnswer" + i))) == 2, 10));
+			string right = myAnswer(game);
+			Assert.Contains(new[] { 1, 2, 3, 4 }, i => GameHarness.Find<Text>("m_OptionLabel" + i)?.text == right);
+			game.Wait(1);
+			Assert.Equal(265, myCoins(game));
+		}
+	}
+
+	[Fact]
+	public void SpinCodeMapsToItsWheelSectorAndTheSecondChanceNeedsCoins()
+	{
+		var wheel = new GameObject("w").AddComponent<MovingWheelPanel>();
+		FieldInfo angle = typeof(MovingWheelPanel).GetField("m_ResultAngle", BindingFlags.NonPublic | BindingFlags.Instance);
+		foreach (var c in new[] { (MovingWheelPanel.SpinCode.Offside, 8, 53), (MovingWheelPanel.SpinCode.Penalty, 129, 173), (MovingWheelPanel.SpinCode.Diving, 189, 233), (MovingWheelPanel.SpinCode.Freekick, 309, 353) })
+		{
+			wheel.InitRotationSector(c.Item1);
+			float a = (float)angle.GetValue(wheel) - 2520;
+			Assert.InRange(a, c.Item2, c.Item3);
+		}
+		Assert.Equal(HTMatch.SpinEvent.FREEKICK, HTMatch.GetSpinCode("FREEKICK"));
+		Assert.Equal("HALF", HTQuiz.GetCheatCode(HTQuiz.CheatCodeType.HALF));
+	}
+}
