@@ -124,6 +124,12 @@ namespace UnityEngine
 					held = index < list.Count ? list[index] : null;
 					continue;
 				}
+				if (held != null && !(held is GameObject) && !(held is Component))
+				{
+					// a [Serializable] plain object: its own field
+					held = SerializedFields(held.GetType()).FirstOrDefault(x => x.Name == part)?.GetValue(held);
+					continue;
+				}
 				GameObject at = held as GameObject ?? (held as Component)?.gameObject;
 				held = null;
 				if (at == null)

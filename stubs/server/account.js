@@ -243,7 +243,9 @@ module.exports = (ctx) => {
       const u = ctx.me(s, d);
       if (!u) return;
       const owner = [...users().values()].find((o) => o.oauthid && o.oauthid === d.oauthid && !o.reset);
-      if (owner && owner.uuid !== u.uuid) return ctx.reply(s, 'linked_account', { status: u.name ? 'OAUTH_USED' : 'HAS_LINKAGE' });
+      // The client restores at once on HAS_LINKAGE and asks first on OAUTH_USED ("You are playing on
+      // another device..."): it asks when this player has a team or the owner is online elsewhere.
+      if (owner && owner.uuid !== u.uuid) return ctx.reply(s, 'linked_account', { status: u.name || ctx.online(owner.uuid) ? 'OAUTH_USED' : 'HAS_LINKAGE' });
       Object.assign(u, { oauthsrc: d.oauthsrc || 'FACEBOOK', oauthid: d.oauthid || '', authname: d.oauthname || null });
       ctx.reply(s, 'linked_account', { status: 'OK' });
     },
