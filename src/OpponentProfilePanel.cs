@@ -41,7 +41,6 @@ public class OpponentProfilePanel : ProfilePanelBase {
 			delegate  {
 				MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.BUTTON_CLICK);
 				AchievementHandler(opponent);});
-		if (m_TournamentPanel.gameObject.activeSelf)
 		m_BDetails.onClick.AddListener (
 			delegate {
 				MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.BUTTON_CLICK);

@@ -41,7 +41,6 @@ public class PlayerProfilePanel : ProfilePanelBase {
 				MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.BUTTON_CLICK);
 				OnAchievementHandler(player);});
 
-		if (m_TournamentPanel.gameObject.activeSelf)
 		m_BDetails.onClick.AddListener(
 			delegate  {
 				MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.BUTTON_CLICK);

@@ -15,11 +15,12 @@ public class ProfileTournamentPanel : MonoBehaviour
     public void UpdatePanel(HTUser _player)
     {
         htt = _player.Trophies;
-        // Panel i shows trophy i, so the player must have at least as many trophies as there are
-        // panels or the index goes out of range.
+        // Panel i shows trophy i; panels beyond the trophies are hidden.
         for (int i = 0; i < tournamentResultPanels.Length; i++)
         {
-            tournamentResultPanels[i].UpdateTournamentTrohies(htt[i].ImageURL, htt[i].Amount.ToString());
+            tournamentResultPanels[i].gameObject.SetActive(i < htt.Length);
+            if (i < htt.Length)
+                tournamentResultPanels[i].UpdateTournamentTrohies(htt[i].ImageURL, htt[i].Amount.ToString());
         }
     }
 }

@@ -507,7 +507,7 @@ namespace UnityEngine
 		// Serialized values are copied; references into the cloned tree go to the clones; what Unity would not serialize is skipped.
 		private static object CopyValue(object value, Dictionary<Object, Object> map, int depth)
 		{
-			if (value == null || value is string || value.GetType().IsValueType)
+			if (value == null || value is string || (value.GetType().IsValueType && !IsPlainSerializable(value.GetType())))
 				return value;
 			if (value is Object o)
 				return map.TryGetValue(o, out Object mapped) ? mapped : o;

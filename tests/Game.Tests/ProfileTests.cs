@@ -1,0 +1,198 @@
+using System.Text.Json.Nodes;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Profiles, head-to-head history, honours, achievements, the leaderboard and the reward celebrations.</summary>
+public class ProfileTests
+{
+	const string Profile = "m_PlayerProfileScreen(Clone)/";
+
+	// A new guest, past the daily reward, the tutorial (skipped) and the banner, on the dashboard.
+	static GameHarness dashboard(string team)
+	{
+		var game = new GameHarness();
+		game.Load("SCN_Loading_Code");
+		Assert.True(game.TickUntil(() => game.Received("init_user") >= 1 && GameHarness.Active("m_LoginPanel")));
+		game.Run("click m_BGuest");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_TeamNamePanel")));
+		game.Run("type m_TeamNameInput " + team);
+		game.Run("click m_BTeamNameSubmit");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_SelectAvatarScreen(Clone)")));
+		game.Wait(0.5f);
+		game.Run("click m_SelectAvatarScreen(Clone)/m_BSubmit");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
+		game.Wait(0.5f);
+		game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
+		Assert.True(game.TickUntil(() => GameHarness.Active("Dashboard1(Clone)")));
+		game.Wait(0.5f);
+		game.Run("click Dashboard1(Clone)/m_Skip");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
+		game.Run("click m_BannerScreen(Clone)/m_BClose");
+		Assert.True(game.TickUntil(() => game.Received("list_match") > 0));
+		game.Wait(1);
+		return game;
+	}
+
+	static string text(string path)
+	{
+		Text t = GameHarness.Find<Text>(path);
+		return t != null ? t.text : null;
+	}
+
+	static string me(GameHarness game)
+	{
+		return (string)game.State()["sockets"][0]["uuid"];
+	}
+
+	static JsonNode user(GameHarness game, string uuid)
+	{
+		foreach (JsonNode u in game.State()["users"].AsArray())
+		{
+			if ((string)u["uuid"] == uuid) return u;
+		}
+		return null;
+	}
+
+	// My newest match (stand-ins play tournament fixtures among themselves meanwhile).
+	static JsonNode mine(GameHarness game)
+	{
+		string id = me(game);
+		JsonNode last = null;
+		foreach (JsonNode m in game.State()["matches"].AsArray())
+		{
+			if ((string)m["host"] == id || (string)m["guest"] == id) last = m;
+		}
+		return last;
+	}
+
+	// A quick match against a stand-in, ended by the server with this score (mine first); returns the opponent.
+	static string quickMatch(GameHarness game, int goals, int against)
+	{
+		game.Run("click m_StartFriendlyMatch");
+		game.Run("click m_BQuickMatch");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_QuickMatchPanel/m_BBack")));
+		game.Run("click m_QuickMatchPanel/m_BBack");
+		return end(game, mine(game), goals, against);
+	}
+
+	static string end(GameHarness game, JsonNode m, int mine, int theirs)
+	{
+		bool host = (string)m["host"] == me(game);
+		game.Post("/_end", "{\"match_id\":\"" + (string)m["id"] + "\",\"host\":" + (host ? mine : theirs) + ",\"guest\":" + (host ? theirs : mine) + "}");
+		game.Wait(4);
+		return (string)m[host ? "guest" : "host"];
+	}
+
+	[Fact]
+	public void MyProfileShowsLevelResultsAndTheLastFive()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			quickMatch(game, 2, 1);
+			quickMatch(game, 1, 3);
+			game.Run("click m_HeaderPanel/m_PlayerThumbnail");
+			Assert.True(game.TickUntil(() => text(Profile + "m_PlayerProfile/m_PlayerName") == "Alpha"));
+			Assert.Equal("LVL 1", text(Profile + "m_PlayerProfile/m_PlayerLevel"));
+			Assert.Equal("EXP65 / 100", text(Profile + "m_PlayerProfile/m_PlayerExpLabel"));
+			Assert.Equal("2", text(Profile + "m_PlayerProfile/m_StaticsPanel/m_PlayCount"));
+			Assert.Equal("1", text(Profile + "m_PlayerProfile/m_StaticsPanel/m_WinCount"));
+			Assert.Equal("1", text(Profile + "m_PlayerProfile/m_StaticsPanel/m_LoseCount"));
+			Assert.Equal("0", text(Profile + "m_PlayerProfile/m_StaticsPanel/m_DrawCount"));
+			Assert.True(GameHarness.Active(Profile + "m_PlayerProfile/m_StaticsPanel/m_PastMatches0/m_Win"));
+			Assert.True(GameHarness.Active(Profile + "m_PlayerProfile/m_StaticsPanel/m_PastMatches1/m_Lose"));
+			Assert.False(GameHarness.Active(Profile + "m_PlayerProfile/m_StaticsPanel/m_PastMatches2"));
+			Assert.Equal(me(game), (string)game.ServerLog()[^1]["data"]["user"]);
+		}
+	}
+
+	[Fact]
+	public void AnOpponentsProfileAndOurHistoryWithItsTicker()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			string opponent = quickMatch(game, 3, 1);
+			game.Post("/_invite", "{\"to\":\"" + me(game) + "\",\"from\":\"" + opponent + "\"}");
+			end(game, mine(game), 1, 1);
+			game.Run("click m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_PlayerThumbnail");
+			string name = (string)user(game, opponent)["name"];
+			Assert.True(game.TickUntil(() => text(Profile + "m_OpponentProfile/m_PlayerName") == name));
+			Assert.Equal(opponent, (string)game.ServerLog()[^1]["data"]["user"]);
+			Assert.Equal("2", text(Profile + "m_OpponentProfile/m_StaticsPanel/m_PlayCount"));
+			game.Wait(0.5f);
+			game.Run("click m_BHistory");
+			Assert.True(game.TickUntil(() => text("m_FriendlyHistoryPanel(Clone)/m_TResult") != null));
+			Assert.Equal(opponent, (string)game.ServerLog()[^1]["data"]["opponent"]);
+			const string Rows = Profile + "m_OpponentProfileHistory/m_SVOpponents/";
+			Assert.Equal("1 - 1", text(Rows + "m_FriendlyHistoryPanel(Clone)/m_TResult"));
+			Assert.True(GameHarness.Active(Rows + "m_FriendlyHistoryPanel(Clone)/m_TDraw"));
+			game.Wait(0.5f);
+			game.Run("click m_FriendlyHistoryPanel(Clone)/m_BDetail");
+			const string Ticker = Profile + "m_OpponentProfileHistory/m_GameTickerPanel/";
+			Assert.True(game.TickUntil(() => text(Ticker + "m_GameTickerDetailPanel(Clone)/m_TDetail") == "Full time: " + name + " 1-1 Alpha"));
+			Assert.Equal("1-1", text(Ticker + "m_Result"));
+			Assert.False(GameHarness.Active(Rows + "m_FriendlyHistoryPanel(Clone)"));
+		}
+	}
+
+	// The rows a list holds: the active copies of a template under a path, with one label each.
+	static System.Collections.Generic.List<string> rows(string path, string label)
+	{
+		var list = new System.Collections.Generic.List<string>();
+		foreach (Transform t in GameHarness.Find<Transform>(path))
+		{
+			if (t.gameObject.activeSelf && t.name.EndsWith("(Clone)")) list.Add(t.Find(label).GetComponent<Text>().text);
+		}
+		return list;
+	}
+
+	[Fact]
+	public void HonoursShowEarnedTrophiesAndShadowsForTheRest()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			quickMatch(game, 2, 0);
+			game.Run("click m_HeaderPanel/m_PlayerThumbnail");
+			Assert.True(game.TickUntil(() => text(Profile + "m_PlayerProfile/m_PlayerName") == "Alpha"));
+			game.Wait(0.5f);
+			Assert.Equal("1", text(Profile + "m_PlayerProfile/m_TournamentPanel/tournamentResultPanels0/m_TrophyCount"));
+			Assert.False(GameHarness.Active(Profile + "m_PlayerProfile/m_TournamentPanel/tournamentResultPanels1"));
+			game.Run("click m_PlayerProfile/m_BDetails");
+			Assert.True(game.TickUntil(() => GameHarness.Active(Profile + "m_HonoursPanel/m_TrophyPanel(Clone)")));
+			Assert.Equal(me(game), (string)game.ServerLog()[^1]["data"]["user"]);
+			Assert.Equal(new[] { "Friendly Winner ", "Tournament Champion ", "Golden Boot ", "Safe Hands " }, rows(Profile + "m_HonoursPanel", "m_TrophyName"));
+			Assert.Equal(new[] { "1", "0", "0", "0" }, rows(Profile + "m_HonoursPanel", "m_TrophyCounter"));
+			game.Run("show");
+			Assert.Contains("m_TrophyPanel(Clone)/m_TrophyImage sprite=trophy/friendly\n", game.Output.Replace("\r", ""));
+			Assert.Contains("m_TrophyPanel(Clone)/m_TrophyImage sprite=trophy/champion_shadow\n", game.Output.Replace("\r", ""));
+		}
+	}
+
+	[Fact]
+	public void AchievementsShowProgressAndAnUnlockShowsThePopup()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			quickMatch(game, 2, 0);
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_AchievementPopupScreen(Clone)")));
+			game.Run("click m_HeaderPanel/m_BMenu");
+			game.Wait(1);
+			game.Run("click m_BAchievement");
+			Assert.True(game.TickUntil(() => GameHarness.Active(Profile + "m_AchievementPanel/m_SRAchievement/m_AchievementDetail(Clone)")));
+			Assert.Equal(1, game.Received("refresh_possession"));
+			Assert.Equal(me(game), (string)game.ServerLog()[^1]["data"]["uuid"]);
+			string list = Profile + "m_AchievementPanel/m_SRAchievement";
+			Assert.Equal(new[] { "Goal Scorer", "Winner", "Safe Hands", "Regular" }, rows(list, "m_TLabel"));
+			Assert.Equal(new[] { "0/1", "1/5", "0/1", "1/10" }, rows(list, "m_TTitle"));
+			Assert.Equal(new[] { "50 COIN", "100 COIN", "50 COIN", "5 CASH" }, rows(list, "m_TReward"));
+			var lit = new System.Collections.Generic.List<int>();
+			foreach (AchievementDetail d in GameHarness.Find<Transform>(list).GetComponentsInChildren<AchievementDetail>())
+			{
+				int n = 0;
+				for (int i = 0; i < 3; i++) n += d.transform.Find("m_ILevels" + i).gameObject.activeSelf ? 1 : 0;
+				lit.Add(n);
+			}
+			Assert.Equal(new[] { 0, 1, 0, 1 }, lit);
+		}
+	}
+}
