@@ -172,7 +172,11 @@ public static class Player
 				break;
 			case "toggle":
 				Toggle toggle = find<Toggle>(name);
-				if (toggle != null) toggle.isOn = !toggle.isOn;
+				if (toggle != null)
+				{
+					EventSystem.current.SetSelectedGameObject(toggle.gameObject); // a press selects the toggle, as Unity's does
+					toggle.isOn = !toggle.isOn;
+				}
 				break;
 			case "slide":
 				Slider slider = find<Slider>(name);

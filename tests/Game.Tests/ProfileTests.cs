@@ -195,4 +195,104 @@ public class ProfileTests
 			Assert.Equal(new[] { 0, 1, 0, 1 }, lit);
 		}
 	}
+
+	[Fact]
+	public void TheLeaderboardListsTheTopAndMyRankByTimeFrameAndPage()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			quickMatch(game, 2, 0);
+			game.Run("click m_FooterPanel/m_BLeaderboard");
+			const string Board = "m_LeaderboardScreen(Clone)/";
+			Assert.True(game.TickUntil(() => text(Board + "m_UserTotalWonPanel/m_TPlayerScore") == "1"));
+			Assert.Equal("MONTH", (string)game.ServerLog()[^1]["data"]["timeframe"]);
+			var won = rows(Board + "m_SRTotalWon", "m_TPlayerName");
+			Assert.Contains("Alpha", won);
+			Assert.Equal((won.IndexOf("Alpha") + 1) + ".", text(Board + "m_UserTotalWonPanel/m_TRank"));
+			Assert.Equal("1", text(Board + "m_UserTotalWonPanel/m_TPlayerScore"));
+			Assert.Equal("-", text(Board + "m_UserGoalScoredPanel/m_TRank"));
+			Assert.False(GameHarness.Find<Button>(Board + "m_BMonthly").interactable);
+			game.Run("click m_BAllTime");
+			Assert.True(game.TickUntil(() => GameHarness.Find<Button>(Board + "m_BMonthly").interactable));
+			Assert.Equal("ALL", (string)game.ServerLog()[^1]["data"]["timeframe"]);
+			Assert.False(GameHarness.Find<Button>(Board + "m_BAllTime").interactable);
+			Assert.Equal("1", text(Board + "m_UserTotalWonPanel/m_TPlayerScore"));
+			game.Run("toggle m_TPages1");
+			Assert.True(GameHarness.Find<Toggle>("m_TPages1").isOn);
+			Assert.Same(GameHarness.Find<Toggle>("m_TPages1").gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
+		}
+	}
+
+	[Fact]
+	public void LevelUpWeeklyPrizeAndTournamentPrizeShowInTurnAndAreClaimed()
+	{
+		using (var game = dashboard("Alpha"))
+		{
+			quickMatch(game, 2, 0);
+			quickMatch(game, 3, 1);
+			Assert.True(game.TickUntil(() => text("m_LevelUpScreen(Clone)/m_LevelUp") == "Level 2"));
+			game.Post("/_emit", "{\"event\":\"tournament_won\",\"to\":\"" + me(game) + "\",\"data\":{\"list\":[{\"tournamentid\":1,\"tournamentname\":\"Rookie Cup\",\"season\":\"1\",\"category\":\"2\",\"rewardtype\":\"COIN\",\"rewardqty\":250}]}}");
+			game.Post("/_leaderboard_close", "{\"period\":\"WEEK 1\"}");
+			game.Wait(1);
+			Assert.Equal(0, game.Received("claim_leaderboard"));
+			game.Run("tap");
+			Assert.True(GameHarness.Active("m_LeaderboardRewardScreen(Clone)"));
+			Assert.Equal("Weekly Most Wins", text("m_LeaderboardRewardScreen(Clone)/m_Subheader"));
+			Assert.False(GameHarness.Active("m_LevelUpScreen(Clone)"));
+			Assert.Equal("1", text("m_LeaderboardRewardScreen(Clone)/m_Ranking"));
+			Assert.Equal("300", text("m_LeaderboardRewardScreen(Clone)/m_Subfooter"));
+			Assert.True(GameHarness.Active("m_LeaderboardRewardScreen(Clone)/m_RewardCoin"));
+			Assert.True(game.TickUntil(() => game.Received("claim_leaderboard") == 1));
+			JsonNode claim = game.ServerLog()[^1]["data"];
+			Assert.Equal(new[] { "WEEK 1", "WON", "1" }, new[] { (string)claim["period"], (string)claim["category"], (string)claim["rank"] });
+			Assert.Equal(0, user(game, me(game))["unclaimed"].AsArray().Count);
+			game.Run("tap");
+			Assert.True(game.TickUntil(() => text("m_TournamentRewardScreen(Clone)/m_Subheader") == "Rookie Cup"));
+			Assert.False(GameHarness.Active("m_LeaderboardRewardScreen(Clone)"));
+			Assert.Equal("x250", text("m_TournamentRewardScreen(Clone)/m_Price"));
+			Assert.Equal("trophy/medal2", GameHarness.Find<Image>("m_TournamentRewardScreen(Clone)/m_Tournament_Trophy").sprite.name);
+			Assert.True(game.TickUntil(() => game.Received("claim_tournament") == 1));
+			Assert.Equal("2", (string)game.ServerLog()[^1]["data"]["rank"]);
+			game.Wait(11);
+			Assert.False(GameHarness.Active("m_TournamentRewardScreen(Clone)"));
+		}
+	}
+
+	// The account model as the dashboard holds it, fed one server event at a time.
+	static AccountModel model()
+	{
+		System.Environment.SetEnvironmentVariable("GAME_DATA", System.IO.Directory.CreateTempSubdirectory("gamedata").FullName);
+		var m = new AccountModel(new HTSocketModel(new GameObject("socket").AddComponent<SocketIO.SocketIOComponent>()));
+		m.User.IsLocalConnection = true;
+		return m;
+	}
+
+	static void receive(AccountModel m, string handler, string json)
+	{
+		typeof(AccountModel).GetMethod(handler, System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+			.Invoke(m, new object[] { new SocketIO.SocketIOEvent(handler, new JSONObject(json)) });
+	}
+
+	[Fact]
+	public void TheLastFiveResultsAreReadOneLetterEach()
+	{
+		var m = model();
+		receive(m, "getUserProfileResponse", "{\"uuid\":\"u1\",\"name\":\"Alpha\",\"locale\":\"GB\",\"level\":1,\"exppoint\":0,\"played\":4,\"won\":2,\"lost\":1,\"draw\":1,\"photo\":\"p\",\"lastmatch\":\"W D L W\"}");
+		Assert.Equal(new[] { HTUser.MatchStatistic.Win, HTUser.MatchStatistic.Draw, HTUser.MatchStatistic.Lose, HTUser.MatchStatistic.Win }, m.User.MatchStatics);
+		receive(m, "getUserProfileResponse", "{\"uuid\":\"u1\",\"name\":\"Alpha\",\"locale\":\"GB\",\"level\":1,\"exppoint\":0,\"played\":0,\"won\":0,\"lost\":0,\"draw\":0,\"photo\":\"p\",\"lastmatch\":null}");
+		Assert.Empty(m.User.MatchStatics);
+	}
+
+	[Fact]
+	public void TournamentPrizesTakeTheirMedalFromTheRankAndTheQueueKeepsItsOrder()
+	{
+		var m = model();
+		string prize(string category, string trophy) => "{\"tournamentid\":1,\"tournamentname\":\"Cup\",\"season\":1,\"category\":\"" + category + "\",\"trophy\":\"" + trophy + "\",\"rewardtype\":\"COIN\",\"rewardqty\":10}";
+		receive(m, "leaderboardWonResponse", "{\"list\":[{\"rewardtype\":\"CASH\",\"category\":\"GOAL\",\"rewardqty\":5,\"rank\":2,\"period\":\"W\"}]}");
+		receive(m, "tournamentWonResponse", "{\"list\":[" + string.Join(",", prize("2", ""), prize("3", ""), prize("7", ""), prize("20", ""), prize("80", ""), prize("GOLDENBOOT", ""), prize("1", "trophy/cup_big")) + "]}");
+		var art = new System.Collections.Generic.List<string>();
+		foreach (HTReward r in m.RewardList) art.Add(r.RewardType == HTReward.RewardTypes.TOURNAMENT ? r.TournamentTrophyUrl : r.RewardType.ToString());
+		Assert.Equal(new[] { "trophy/cup_big", "trophy/51to100th_Medal", "trophy/shoeunlocklabel", "trophy/11to50th_Medal", "trophy/4to10th_Medal",
+			"trophy/medal3", "trophy/medal2", "WEEKLY_GOAL_SCORER" }, art);
+	}
 }
