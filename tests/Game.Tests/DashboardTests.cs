@@ -7,8 +7,6 @@ using Xunit;
 /// <summary>The dashboard: match lists and counters, quick match, rematch, accept, nudge, notifications, exit.</summary>
 public class DashboardTests
 {
-	const string Signin = "needs the guest sign-in to reach the dashboard (issue4)";
-
 	static GameHarness dashboard(string team)
 	{
 		var game = new GameHarness();
@@ -48,7 +46,7 @@ public class DashboardTests
 
 	const string Card = "m_FriendlyMatchPanel(Clone)/";
 
-	[Fact(Skip = Signin)]
+	[Fact]
 	public void QuickMatchShowsTheOpponentAndTheNewCardWithItsCounter()
 	{
 		using (var game = dashboard("Alpha"))
@@ -68,7 +66,7 @@ public class DashboardTests
 		}
 	}
 
-	[Fact(Skip = Signin)]
+	[Fact]
 	public void WithNoStaminaLeftAQuickMatchShowsTheStaminaCountdown()
 	{
 		using (var game = dashboard("Alpha"))
@@ -85,7 +83,7 @@ public class DashboardTests
 		}
 	}
 
-	[Fact(Skip = Signin)]
+	[Fact]
 	public void RematchAnEndedOpponentSendsTheInviteAndListsItAsPendingThenNudge()
 	{
 		using (var game = dashboard("Alpha"))
@@ -105,6 +103,7 @@ public class DashboardTests
 			game.Run("click m_BPendingGame");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BNudge")));
 			Assert.True(game.TickUntil(() => text("m_TXT_PendingCounter") == "1"));
+			game.Wait(0.5f);
 			game.Run("click m_PendingGamesPanel/" + Card + "m_BNudge");
 			Assert.True(game.TickUntil(() => game.Received("nudge_opponent") == 1));
 			Assert.True(GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BWaiting"));
@@ -112,7 +111,7 @@ public class DashboardTests
 		}
 	}
 
-	[Fact(Skip = Signin)]
+	[Fact]
 	public void AcceptingAnInvitationFromThePendingListOpensTheWheel()
 	{
 		using (var game = dashboard("Alpha"))
@@ -121,13 +120,14 @@ public class DashboardTests
 			game.Run("click m_BPendingGame");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BAccept")));
 			Assert.Equal("Friendly Match", text("m_PendingGamesPanel/" + Card + "m_TTitle"));
+			game.Wait(0.5f);
 			game.Run("click m_PendingGamesPanel/" + Card + "m_BAccept");
 			Assert.True(game.TickUntil(() => GameHarness.Live<MatchScreen>() != null));
 			Assert.Equal("ACTIVE", (string)last(game)["state"]);
 		}
 	}
 
-	[Fact(Skip = "the popup is cloned from the dashboard's inactive template, so the clone stays inactive (issue11's prefab)")]
+	[Fact]
 	public void AnAchievementNotificationShowsThePopup()
 	{
 		using (var game = dashboard("Alpha"))
@@ -137,7 +137,7 @@ public class DashboardTests
 		}
 	}
 
-	[Fact(Skip = Signin)]
+	[Fact]
 	public void EscapeStepsBackThenTheExitPopupQuits()
 	{
 		using (var game = dashboard("Alpha"))

@@ -129,19 +129,24 @@ public sealed class GameHarness : IDisposable
 		return go != null ? go.GetComponent<T>() : null;
 	}
 
-	/// <summary>Signs in a new guest on the landing screen (team name, avatar, daily reward) until the dashboard is up.</summary>
+	/// <summary>Signs in a new guest on the landing screen (team name, avatar, daily reward, the tutorial skipped) until the dashboard is up.</summary>
 	public void SignIn(string teamName)
 	{
 		Assert.True(TickUntil(() => Active("m_BGuest")));
 		Run("click m_BGuest");
-		Wait(1);
+		Assert.True(TickUntil(() => Active("m_TeamNamePanel")));
 		Run("type m_TeamNameInput " + teamName);
 		Run("click m_BTeamNameSubmit");
-		Assert.True(TickUntil(() => Active("m_SelectAvatarScreen")));
-		Run("click m_SelectAvatarScreen/m_BSubmit");
-		Assert.True(TickUntil(() => Active("m_DailyReward")));
-		Run("click m_RewardButtonList0");
-		Assert.True(TickUntil(() => Live<DashboardScreen>() != null));
+		Assert.True(TickUntil(() => Active("m_SelectAvatarScreen(Clone)")));
+		Wait(0.5f);
+		Run("click m_SelectAvatarScreen(Clone)/m_BSubmit");
+		Assert.True(TickUntil(() => Active("m_DailyReward(Clone)")));
+		Wait(0.5f);
+		Run("click m_DailyReward(Clone)/m_RewardButtonList0");
+		Assert.True(TickUntil(() => Active("Dashboard1(Clone)/m_Skip")));
+		Wait(0.3f);
+		Run("click Dashboard1(Clone)/m_Skip");
+		Assert.True(TickUntil(() => Live<DashboardScreen>() != null && Live<TutorialScreen>() == null));
 	}
 
 	/// <summary>Every Socket.IO event the server stand-in received so far.</summary>
