@@ -14,7 +14,8 @@ public class DashboardTests
 		game.SignIn(team);
 		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
 		game.Run("click m_BannerScreen(Clone)/m_BClose");
-		Assert.True(game.TickUntil(() => game.Received("list_match") > 0 && game.Received("count_match") > 0));
+		Assert.True(game.TickUntil(() => !GameHarness.Active("m_BannerScreen(Clone)") && game.Received("list_match") > 0 && game.Received("count_match") > 0));
+		game.Wait(0.5f);
 		return game;
 	}
 
@@ -142,6 +143,7 @@ public class DashboardTests
 	{
 		using (var game = dashboard("Alpha"))
 		{
+			Assert.False(GameHarness.Active("m_BExitAppYes"));
 			game.Run("click m_BPendingGame");
 			game.Run("key Escape");
 			game.Wait(0.5f);
@@ -149,7 +151,8 @@ public class DashboardTests
 			game.Run("key Escape");
 			game.Wait(0.5f);
 			Assert.Equal("Do you really want to exit?", text("m_TPopupMessage"));
-			game.Run("click m_BExitAppYes");
+			game.Run("click m_PExitAppPopup/m_BExitAppYes");
+			Assert.True(EngineHost.QuitRequested);
 			Assert.Contains("update_app_status", game.Output);
 		}
 	}
