@@ -359,6 +359,7 @@ module.exports = (ctx) => {
     const to = U(b.to);
     if (!to) return { error: 'unknown player' };
     const from = U(b.from) || ctx.makeBot();
+    if (from.bot) ctx.io.emit('online_new', { user: from.uuid });
     const m = ctx.newMatch(from.uuid, to.uuid, 'FRIENDLY');
     notify(to.uuid, 'INVITATION_TO_FRIENDLY', from.name);
     return { match_id: m.id, from: from.uuid };
@@ -394,7 +395,7 @@ module.exports = (ctx) => {
       const wait = ctx.useStamina(u);
       if (wait !== null) return ctx.reply(s, 'create_match_fail', { nextupdate: wait });
       let opp = [...ctx.st.users.values()].find((o) => !o.bot && !o.reset && o.name && o.uuid !== u.uuid && ctx.online(o.uuid) && !openBetween(u.uuid, o.uuid));
-      if (!opp) opp = ctx.makeBot();
+      if (!opp) { opp = ctx.makeBot(); ctx.io.emit('online_new', { user: opp.uuid }); } // a stand-in is always online
       const m = ctx.newMatch(u.uuid, opp.uuid, 'FRIENDLY');
       if (opp.bot) ctx.startMatch(m, u.uuid);
       else notify(opp.uuid, 'INVITATION_TO_FRIENDLY', u.name);

@@ -63,6 +63,7 @@ public class DashboardTests
 			Assert.True(GameHarness.Active("m_CurrentGamesPanel/" + Card + "m_BAttack"));
 			Assert.StartsWith("EXPIRING: 23:59:", text(Card + "m_TExpiringTime"));
 			Assert.True(game.TickUntil(() => text("m_TXT_ActiveCounter") == "1"));
+			Assert.Equal(Color.green, GameHarness.Find<Image>("m_CurrentGamesPanel/" + Card + "m_OnlineStatus").color);
 			Assert.Equal("ACTIVE", (string)match["state"]);
 		}
 	}
@@ -118,6 +119,7 @@ public class DashboardTests
 		using (var game = dashboard("Alpha"))
 		{
 			game.Post("/_invite", "{\"to\":\"" + me(game) + "\"}");
+			Assert.True(game.TickUntil(() => text("m_TXT_PendingCounter") == "1"));
 			game.Run("click m_BPendingGame");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BAccept")));
 			Assert.Equal("Friendly Match", text("m_PendingGamesPanel/" + Card + "m_TTitle"));
