@@ -64,6 +64,9 @@ public class DashboardTests
 			Assert.StartsWith("EXPIRING: 23:59:", text(Card + "m_TExpiringTime"));
 			Assert.True(game.TickUntil(() => text("m_TXT_ActiveCounter") == "1"));
 			Assert.Equal(Color.green, GameHarness.Find<Image>("m_CurrentGamesPanel/" + Card + "m_OnlineStatus").color);
+			// One of five stamina points spent: the header's last slot greys.
+			Assert.True(game.TickUntil(() => GameHarness.Find<Image>("m_IStamina4").color != GameHarness.Find<Image>("m_IStamina3").color));
+			Assert.Equal((Color)new Color32(229, 48, 30, 255), GameHarness.Find<Image>("m_IStamina3").color);
 			Assert.Equal("ACTIVE", (string)match["state"]);
 		}
 	}
