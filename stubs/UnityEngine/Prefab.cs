@@ -108,7 +108,12 @@ namespace UnityEngine
 				if (child == null || parent == null)
 					Debug.LogError("Prefab '" + name + "': cannot put '" + string.Join(".", pair[0]) + "' under '" + string.Join(".", pair[1]) + "'");
 				else
+				{
 					child.transform.SetParent(parent.transform);
+					// A Text put under a Button is its label, ahead of the template's empty one.
+					if (child.GetComponent<UI.Text>() != null && parent.GetComponent<UI.Button>() != null)
+						child.transform.SetAsFirstSibling();
+				}
 			}
 			return go;
 		}
@@ -122,6 +127,12 @@ namespace UnityEngine
 				if (held is System.Collections.IList list && int.TryParse(part, out int index))
 				{
 					held = index < list.Count ? list[index] : null;
+					continue;
+				}
+				if (held != null && !(held is GameObject) && !(held is Component))
+				{
+					// a [Serializable] plain object: its own field
+					held = SerializedFields(held.GetType()).FirstOrDefault(x => x.Name == part)?.GetValue(held);
 					continue;
 				}
 				GameObject at = held as GameObject ?? (held as Component)?.gameObject;
