@@ -308,13 +308,15 @@ module.exports = (ctx) => {
     const actor = actorOf(m);
     const r = ensureRound(m);
     if (m.phase === 'ATTACK') {
-      r.spin = pick(SPINS);
+      r.spin = spinPick(SPINS);
       r.inc = Math.min(TURN_MIN, TOTAL - m.minute);
       confirmRound(m);
       if (r.spin === 'OFFSIDE') return;
       r.category = pick(CATS).id;
-      r.powershot = r.spin !== 'PENALTY' && Math.random() < 0.2;
-      return resolve(m, askQuestion(m, actor, 'ATTACK', 1, 'new'), Math.random() < 0.6);
+      const b = nextBot || {};
+      nextBot = null;
+      r.powershot = r.spin !== 'PENALTY' && (b.powershot != null ? !!b.powershot : Math.random() < 0.2);
+      return resolve(m, askQuestion(m, actor, 'ATTACK', 1, 'new'), b.correct != null ? !!b.correct : Math.random() < 0.6);
     }
     const ok = Math.random() < 0.5 && (!r.powershot || Math.random() < 0.5);
     resolve(m, askQuestion(m, actor, 'DEFEND', r.powershot ? 2 : 1, 'new'), ok);
@@ -354,9 +356,15 @@ module.exports = (ctx) => {
     }
   }, 5000));
 
-  // Control: POST /_spin {selected} makes the wheel's next spin land on that sector (tests).
+  // Control: POST /_spin {selected, correct?, powershot?} makes the wheel's next spin land on that sector;
+  // correct and powershot set how a stand-in's next attack goes (tests).
   let nextSpin = null;
-  ctx.control['/_spin'] = (b) => { nextSpin = SPINS.includes(b.selected) ? b.selected : null; return { selected: nextSpin }; };
+  let nextBot = null;
+  ctx.control['/_spin'] = (b) => {
+    nextSpin = SPINS.includes(b.selected) ? b.selected : null;
+    if (b.correct != null || b.powershot != null) nextBot = { correct: b.correct, powershot: b.powershot };
+    return { selected: nextSpin };
+  };
   const spinPick = (from) => { const x = nextSpin && from.includes(nextSpin) ? nextSpin : pick(from); nextSpin = null; return x; };
 
   // Control: POST /_invite {to, from?} makes a stand-in (or the player "from") invite a player.

@@ -173,6 +173,49 @@ public class MatchTests
 		}
 	}
 
+	// The player loses the ball; the stand-in opponent then attacks (right, with or without a power shot) and the player defends from the card.
+	static void toDefence(GameHarness game, bool powershot)
+	{
+		toQuestion(game, "ATTACK");
+		game.Post("/_spin", "{\"selected\":\"ATTACK\",\"correct\":1,\"powershot\":" + (powershot ? 1 : 0) + "}");
+		answer(game, false);
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BSecondChance")));
+		game.Run("click m_RespondButton");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_FriendlyMatchPanel(Clone)/m_BDefend"), 10));
+		game.Wait(0.5f);
+		game.Run("click m_FriendlyMatchPanel(Clone)/m_BDefend");
+		Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_OptionLabel1")?.text is string o && o != "", 10));
+		game.Wait(0.5f);
+	}
+
+	static string message(GameHarness game)
+	{
+		string t = null;
+		return game.TickUntil(() => (t = GameHarness.Find<Text>("m_RespondMessage")?.text) is string m && m != "", 10) ? t : null;
+	}
+
+	static string playing()
+	{
+		var clip = GameHarness.Live<GAF.Core.GAFMovieClip>();
+		return clip != null && clip.isPlaying() ? clip.gameObject.name : null;
+	}
+
+	[Fact]
+	public void DefendFromTheCardAndSaveTheShot()
+	{
+		using (var game = enter())
+		{
+			toDefence(game, false);
+			Assert.True(game.Received("open_game") >= 2);
+			Assert.False(GameHarness.Find<Button>("m_BPowershot").interactable);
+			answer(game, true);
+			Assert.Equal("Answer is correct. Goal saved! ATTACK NOW", message(game));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => playing() == "GAF/Host/PENALTY_FAIL"));
+			Assert.Contains("saves!", game.State()["matches"].ToJsonString());
+		}
+	}
+
 	[Fact]
 	public void SpinCodeMapsToItsWheelSectorAndTheSecondChanceNeedsCoins()
 	{
