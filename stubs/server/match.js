@@ -485,7 +485,9 @@ module.exports = (ctx) => {
       if (m.state === 'PENDING' || actorOf(m) !== u.uuid) return ctx.reply(s, 'refresh_list', {});
       const r = ensureRound(m);
       const q = r.q && r.q.uuid === u.uuid ? r.q : null;
-      if (q && q.state === 'open') return ctx.reply(s, 'show_question', questionPayload(m, q));
+      // A defender gets the open question again; an attacker who left it (e.g. after the power shot popup) picks a category again.
+      if (q && q.state === 'open' && q.role === 'DEFEND') return ctx.reply(s, 'show_question', questionPayload(m, q));
+      if (q && q.state === 'open') { stop(m, 'q'); q.state = 'dropped'; }
       if (q && q.state === 'window') { stop(m, 'sc'); resolve(m, q, false); return ctx.reply(s, 'refresh_list', {}); }
       if (m.phase === 'ATTACK') {
         if (r.confirmed) return ctx.reply(s, 'choose_category_now', { match_id: m.id, round_id: r.id, time_lapsed: m.minute });

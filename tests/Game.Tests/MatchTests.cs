@@ -216,6 +216,55 @@ public class MatchTests
 		}
 	}
 
+	static int countdown() { return int.TryParse(GameHarness.Find<Text>("m_TXT_Countdown").text, out int n) ? n : -1; }
+
+	[Fact]
+	public void ExtraTimeAddsTenSecondsToTheCountdown()
+	{
+		using (var game = enter())
+		{
+			toQuestion(game, "ATTACK");
+			Assert.True(game.TickUntil(() => countdown() is > 0 and < 20));
+			int before = countdown();
+			game.Run("click m_ExtraTime");
+			Assert.True(game.TickUntil(() => countdown() > 20, 5));
+			Assert.InRange(countdown(), before + 8, before + 10);
+			Assert.Contains("\"used\":[\"EXTEND\"]", game.State()["matches"].ToJsonString());
+			Assert.False(GameHarness.Find<Button>("m_BPowershot").interactable);
+			game.Wait(1);
+			Assert.Equal(290, myCoins(game));
+		}
+	}
+
+	[Fact]
+	public void PowershotShowsItsPopupAndTheRightAnswerShootsAPowerShot()
+	{
+		using (var game = enter())
+		{
+			toQuestion(game, "DIVING");
+			Assert.True(GameHarness.Find<Button>("m_BPowershot").interactable);
+			game.Run("click m_BPowershot");
+			Assert.Equal("you have use power shot", message(game));
+			Assert.Contains("\"powershot\":true", game.State()["matches"].ToJsonString());
+			// The popup's Continue leaves the match screen (as it does after an answer); the card's Attack leads to the categories again.
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BAttack"), 10));
+			game.Wait(0.5f);
+			game.Run("click m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BAttack");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_BCatagoryArr1"), 10));
+			game.Wait(0.5f);
+			game.Run("click m_BCatagoryArr1");
+			Assert.True(game.TickUntil(() => game.Received("select_question_category") == 2 && GameHarness.Find<Text>("m_OptionLabel1")?.text is string o && o != "", 10));
+			game.Wait(0.5f);
+			Assert.False(GameHarness.Find<Button>("m_BPowershot").interactable);
+			answer(game, true);
+			Assert.Equal("Answer is correct. Opponent to defend", message(game));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => playing() == "GAF/Host/POWER_SHOT"));
+			Assert.Contains("shoots a power shot (diving)", game.State()["matches"].ToJsonString());
+		}
+	}
+
 	[Fact]
 	public void SpinCodeMapsToItsWheelSectorAndTheSecondChanceNeedsCoins()
 	{
