@@ -216,6 +216,47 @@ public class MatchTests
 		}
 	}
 
+	[Fact]
+	public void DefendAPowershotSecondQuestionAndConcede()
+	{
+		using (var game = enter())
+		{
+			toDefence(game, true);
+			string first = GameHarness.Find<Text>("m_TXT_Question").text;
+			answer(game, true);
+			Assert.Equal("Answer is correct but Defenders couldn't block it!\nCan you stop it?!", message(game));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => game.Received("get_powershot_question") == 1 && GameHarness.Find<Text>("m_TXT_Question")?.text is string q && q != first, 10));
+			Assert.True(game.Received("confirm_continue") >= 1);
+			game.Wait(0.5f);
+			answer(game, false);
+			Assert.Equal("Answer is wrong. 2nd chance?", message(game));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_RespondMessage")?.text == "Answers is wrong. Goal conceded!(0-1), ATTACK NOW"));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => playing() == "GAF/Host/PENALTY_SUCCESS"));
+			Assert.Contains("\"guestScore\":1", game.State()["matches"].ToJsonString());
+		}
+	}
+
+	[Fact]
+	public void OffsideEndsTheTurn()
+	{
+		using (var game = enter())
+		{
+			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_TXT_Loading")?.text == "0:00"));
+			game.Post("/_spin", "{\"selected\":\"OFFSIDE\"}");
+			game.Run("click m_BSpin");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_BContinue") && game.Received("spin_event_wheel") == 1));
+			game.Wait(4);
+			game.Run("click m_BContinue");
+			Assert.True(game.TickUntil(() => playing() == "GAF/Host/OFFSIDE"));
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BWaiting"), 10));
+			Assert.Equal(0, game.Received("list_question_category"));
+			Assert.Contains("Offside! Alpha is caught offside", game.State()["matches"].ToJsonString());
+		}
+	}
+
 	static int countdown() { return int.TryParse(GameHarness.Find<Text>("m_TXT_Countdown").text, out int n) ? n : -1; }
 
 	[Fact]
