@@ -257,6 +257,36 @@ public class MatchTests
 		}
 	}
 
+	static string myMatch(GameHarness game)
+	{
+		foreach (var x in game.State()["matches"].AsArray()) if ((string)x["type"] == "FRIENDLY") return (string)x["id"];
+		return null;
+	}
+
+	[Fact]
+	public void ResultOfAFinishedMatchShowsItsTicker()
+	{
+		using (var game = enter())
+		{
+			toQuestion(game, "ATTACK");
+			answer(game, true);
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_FriendlyMatchPanel(Clone)/m_BWaiting") || GameHarness.Active("m_FriendlyMatchPanel(Clone)/m_BAttack"), 20));
+			game.Post("/_end", "{\"match_id\":\"" + myMatch(game) + "\",\"host\":2,\"guest\":1}");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_FriendlyMatchPanel(Clone)/m_BResult"), 20));
+			game.Wait(0.5f);
+			game.Run("click m_FriendlyMatchPanel(Clone)/m_BResult");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_GameTickerPanel/m_GameTickerDetailPanel(Clone)")));
+			Assert.True(game.Received("get_match_result") == 1 && game.Received("acknowledge_match_end") == 1);
+			Assert.Equal("2-1", GameHarness.Find<Text>("m_GameTickerPanel/m_GameResult").text);
+			Assert.Matches(@"^\d\d:\d\d$", GameHarness.Find<Text>("m_GameTickerPanel/m_TTime").text);
+			Assert.True(GameHarness.Active("m_WinLabel") && !GameHarness.Active("m_LoseLabel"));
+			game.Run("show");
+			string rows = string.Join("\n", game.Output.Split('\n').Where(l => l.Contains("m_GameTickerDetailPanel(Clone)/")).Select(l => l.Substring(l.LastIndexOf("/") + 1)));
+			Assert.StartsWith("m_TTime text=\"00:00\"\nm_TDetail text=\"Kick-off: Alpha v Coast United 2\"", rows);
+			Assert.EndsWith("m_TTime text=\"15:00\"\nm_TDetail text=\"Full time: Alpha 2-1 Coast United 2\"", rows.TrimEnd());
+		}
+	}
+
 	static int countdown() { return int.TryParse(GameHarness.Find<Text>("m_TXT_Countdown").text, out int n) ? n : -1; }
 
 	[Fact]
