@@ -128,15 +128,19 @@ namespace UnityEngine
 			set { m_LocalScale = value; }
 		}
 
+		// Angles read back within 0..360, as Unity reports them from its rotation.
 		public Vector3 localEulerAngles
 		{
-			get { return m_LocalEulerAngles; }
+			get { return Wrap(m_LocalEulerAngles); }
 			set { m_LocalEulerAngles = value; }
 		}
 
+		private static float Wrap(float a) { a %= 360f; return a < 0 ? a + 360f : a; }
+		private static Vector3 Wrap(Vector3 v) { return new Vector3(Wrap(v.x), Wrap(v.y), Wrap(v.z)); }
+
 		public Vector3 eulerAngles
 		{
-			get { return m_Parent == null ? m_LocalEulerAngles : m_Parent.eulerAngles + m_LocalEulerAngles; }
+			get { return Wrap(m_Parent == null ? m_LocalEulerAngles : m_Parent.eulerAngles + m_LocalEulerAngles); }
 			set { m_LocalEulerAngles = m_Parent == null ? value : value - m_Parent.eulerAngles; }
 		}
 

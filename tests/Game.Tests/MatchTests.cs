@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -284,6 +283,15 @@ public class MatchTests
 			string rows = string.Join("\n", game.Output.Split('\n').Where(l => l.Contains("m_GameTickerDetailPanel(Clone)/")).Select(l => l.Substring(l.LastIndexOf("/") + 1)));
 			Assert.StartsWith("m_TTime text=\"00:00\"\nm_TDetail text=\"Kick-off: Alpha v Coast United 2\"", rows);
 			Assert.EndsWith("m_TTime text=\"15:00\"\nm_TDetail text=\"Full time: Alpha 2-1 Coast United 2\"", rows.TrimEnd());
+
+			// The ticker's parsing: "minute text" pieces split on "^"; "null" is kick-off time, a non-number is kept as written.
+			game.Post("/_emit", "{\"event\":\"match_result\",\"data\":{\"user_score\":1,\"opponent_score\":1,\"started\":\"2024-01-01 10:00:00\",\"ended\":\"2024-01-01 10:30:05\",\"ticker\":\"null Kick-off^7 Goal^HT Half time^\"}}");
+			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_GameTickerPanel/m_TTime")?.text == "10:30"));
+			game.Run("show");
+			string tail = game.Output.Substring(game.Output.LastIndexOf("m_GameTickerPanel/m_BClose"));
+			rows = string.Join("\n", tail.Split('\n').Where(l => l.Contains("m_GameTickerDetailPanel(Clone)/")).Select(l => l.Substring(l.LastIndexOf("/") + 1)));
+			Assert.Equal("m_TTime text=\"00:00\"\nm_TDetail text=\"Kick-off\"\nm_TTime text=\"07:00\"\nm_TDetail text=\"Goal\"\nm_TTime text=\"HT\"\nm_TDetail text=\"Half time\"", rows.TrimEnd());
+			Assert.True(GameHarness.Active("m_DrawLabel") && !GameHarness.Active("m_WinLabel"));
 		}
 	}
 
@@ -336,18 +344,62 @@ public class MatchTests
 		}
 	}
 
-	[Fact]
-	public void SpinCodeMapsToItsWheelSectorAndTheSecondChanceNeedsCoins()
+	// A match screen on its own (no socket): the rules below act on its panels.
+	static MatchScreen screen(GameHarness game)
 	{
-		var wheel = new GameObject("w").AddComponent<MovingWheelPanel>();
-		FieldInfo angle = typeof(MovingWheelPanel).GetField("m_ResultAngle", BindingFlags.NonPublic | BindingFlags.Instance);
-		foreach (var c in new[] { (MovingWheelPanel.SpinCode.Offside, 8, 53), (MovingWheelPanel.SpinCode.Penalty, 129, 173), (MovingWheelPanel.SpinCode.Diving, 189, 233), (MovingWheelPanel.SpinCode.Freekick, 309, 353) })
+		EngineHost.Build("MediaManager", "MediaManager");
+		var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("CVS_Match_Code"));
+		game.Wait(0.1f);
+		return go.GetComponent<MatchScreen>();
+	}
+
+	[Fact]
+	public void SpinCodeLandsTheWheelInItsSectorAndEachServerCodeHasItsEvent()
+	{
+		using (var game = new GameHarness())
 		{
-			wheel.InitRotationSector(c.Item1);
-			float a = (float)angle.GetValue(wheel) - 2520;
-			Assert.InRange(a, c.Item2, c.Item3);
+			screen(game);
+			var wheel = GameHarness.Find<MovingWheelPanel>("m_MovingWheelPanel");
+			wheel.SetSpinDuration(1);
+			foreach (var c in new[] { (MovingWheelPanel.SpinCode.Offside, 8, 53), (MovingWheelPanel.SpinCode.Penalty, 129, 173), (MovingWheelPanel.SpinCode.Diving, 189, 233), (MovingWheelPanel.SpinCode.Freekick, 309, 353) })
+			{
+				wheel.InitRotationSector(c.Item1);
+				wheel.SpinWheel();
+				game.Wait(1.2f);
+				Assert.InRange(GameHarness.Find<Transform>("WheelSpin").localEulerAngles.z, c.Item2, c.Item3);
+			}
+			foreach (var e in new[] { HTMatch.SpinEvent.ATTACK, HTMatch.SpinEvent.DIVING, HTMatch.SpinEvent.FREEKICK, HTMatch.SpinEvent.PENALTY, HTMatch.SpinEvent.OFFSIDE })
+			{
+				Assert.Equal(e, HTMatch.GetSpinCode(e.ToString()));
+			}
 		}
-		Assert.Equal(HTMatch.SpinEvent.FREEKICK, HTMatch.GetSpinCode("FREEKICK"));
-		Assert.Equal("HALF", HTQuiz.GetCheatCode(HTQuiz.CheatCodeType.HALF));
+	}
+
+	[Fact]
+	public void TricksNeedTheServersLeaveAndEnoughCoinsAndSoDoesTheSecondChance()
+	{
+		using (var game = new GameHarness())
+		{
+			var match = screen(game);
+			var user = new HTUser { Coin = 20 };
+			var quiz = new HTQuiz { Question = "Q", Options = new[] { "a", "b", "c", "d" }, SecondChancePrice = "25",
+				CheatsAllow = new[] { new CheatElement("SKIP", "20", true), new CheatElement("HALF", "15", false), new CheatElement("EXTEND", "25", true) } };
+			GameHarness.Find<MatchQuestionPanel>("m_MatchQuestionPanel").ShowPanel(quiz, user);
+			Assert.True(GameHarness.Find<Button>("m_Skip").interactable);
+			Assert.False(GameHarness.Find<Button>("m_Fiftyfifty").interactable);
+			Assert.False(GameHarness.Find<Button>("m_ExtraTime").interactable);
+			Assert.False(GameHarness.Active("m_BPowershot"));
+
+			match.User = user;
+			match.MatchDetail = new HTMatch { HostScore = "0", GuestScore = "0", SpinCode = HTMatch.SpinEvent.ATTACK };
+			match.ShowAnswerResponse(quiz);
+			Assert.True(GameHarness.Active("m_BSecondChance") && !GameHarness.Find<Button>("m_BSecondChance").interactable);
+			user.Coin = 25;
+			match.ShowAnswerResponse(quiz);
+			Assert.True(GameHarness.Find<Button>("m_BSecondChance").interactable);
+			quiz.SecondChance = 1;
+			match.ShowAnswerResponse(quiz);
+			Assert.False(GameHarness.Active("m_BSecondChance"));
+		}
 	}
 }
