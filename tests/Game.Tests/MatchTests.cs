@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -173,18 +172,234 @@ public class MatchTests
 		}
 	}
 
-	[Fact]
-	public void SpinCodeMapsToItsWheelSectorAndTheSecondChanceNeedsCoins()
+	// The player loses the ball; the stand-in opponent then attacks (right, with or without a power shot) and the player defends from the card.
+	static void toDefence(GameHarness game, bool powershot)
 	{
-		var wheel = new GameObject("w").AddComponent<MovingWheelPanel>();
-		FieldInfo angle = typeof(MovingWheelPanel).GetField("m_ResultAngle", BindingFlags.NonPublic | BindingFlags.Instance);
-		foreach (var c in new[] { (MovingWheelPanel.SpinCode.Offside, 8, 53), (MovingWheelPanel.SpinCode.Penalty, 129, 173), (MovingWheelPanel.SpinCode.Diving, 189, 233), (MovingWheelPanel.SpinCode.Freekick, 309, 353) })
+		toQuestion(game, "ATTACK");
+		game.Post("/_spin", "{\"selected\":\"ATTACK\",\"correct\":1,\"powershot\":" + (powershot ? 1 : 0) + "}");
+		answer(game, false);
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BSecondChance")));
+		game.Run("click m_RespondButton");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_FriendlyMatchPanel(Clone)/m_BDefend"), 10));
+		game.Wait(0.5f);
+		game.Run("click m_FriendlyMatchPanel(Clone)/m_BDefend");
+		Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_OptionLabel1")?.text is string o && o != "", 10));
+		game.Wait(0.5f);
+	}
+
+	static string message(GameHarness game)
+	{
+		string t = null;
+		return game.TickUntil(() => (t = GameHarness.Find<Text>("m_RespondMessage")?.text) is string m && m != "", 10) ? t : null;
+	}
+
+	static string playing()
+	{
+		var clip = GameHarness.Live<GAF.Core.GAFMovieClip>();
+		return clip != null && clip.isPlaying() ? clip.gameObject.name : null;
+	}
+
+	[Fact]
+	public void DefendFromTheCardAndSaveTheShot()
+	{
+		using (var game = enter())
 		{
-			wheel.InitRotationSector(c.Item1);
-			float a = (float)angle.GetValue(wheel) - 2520;
-			Assert.InRange(a, c.Item2, c.Item3);
+			toDefence(game, false);
+			Assert.True(game.Received("open_game") >= 2);
+			Assert.False(GameHarness.Find<Button>("m_BPowershot").interactable);
+			answer(game, true);
+			Assert.Equal("Answer is correct. Goal saved! ATTACK NOW", message(game));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => playing() == "GAF/Host/PENALTY_FAIL"));
+			Assert.Contains("saves!", game.State()["matches"].ToJsonString());
 		}
-		Assert.Equal(HTMatch.SpinEvent.FREEKICK, HTMatch.GetSpinCode("FREEKICK"));
-		Assert.Equal("HALF", HTQuiz.GetCheatCode(HTQuiz.CheatCodeType.HALF));
+	}
+
+	[Fact]
+	public void DefendAPowershotSecondQuestionAndConcede()
+	{
+		using (var game = enter())
+		{
+			toDefence(game, true);
+			string first = GameHarness.Find<Text>("m_TXT_Question").text;
+			answer(game, true);
+			Assert.Equal("Answer is correct but Defenders couldn't block it!\nCan you stop it?!", message(game));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => game.Received("get_powershot_question") == 1 && GameHarness.Find<Text>("m_TXT_Question")?.text is string q && q != first, 10));
+			Assert.True(game.Received("confirm_continue") >= 1);
+			game.Wait(0.5f);
+			answer(game, false);
+			Assert.Equal("Answer is wrong. 2nd chance?", message(game));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_RespondMessage")?.text == "Answers is wrong. Goal conceded!(0-1), ATTACK NOW"));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => playing() == "GAF/Host/PENALTY_SUCCESS"));
+			Assert.Contains("\"guestScore\":1", game.State()["matches"].ToJsonString());
+		}
+	}
+
+	[Fact]
+	public void OffsideEndsTheTurn()
+	{
+		using (var game = enter())
+		{
+			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_TXT_Loading")?.text == "0:00"));
+			game.Post("/_spin", "{\"selected\":\"OFFSIDE\"}");
+			game.Run("click m_BSpin");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_BContinue") && game.Received("spin_event_wheel") == 1));
+			game.Wait(4);
+			game.Run("click m_BContinue");
+			Assert.True(game.TickUntil(() => playing() == "GAF/Host/OFFSIDE"));
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BWaiting"), 10));
+			Assert.Equal(0, game.Received("list_question_category"));
+			Assert.Contains("Offside! Alpha is caught offside", game.State()["matches"].ToJsonString());
+		}
+	}
+
+	static string myMatch(GameHarness game)
+	{
+		foreach (var x in game.State()["matches"].AsArray()) if ((string)x["type"] == "FRIENDLY") return (string)x["id"];
+		return null;
+	}
+
+	[Fact]
+	public void ResultOfAFinishedMatchShowsItsTicker()
+	{
+		using (var game = enter())
+		{
+			toQuestion(game, "ATTACK");
+			answer(game, true);
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_FriendlyMatchPanel(Clone)/m_BWaiting") || GameHarness.Active("m_FriendlyMatchPanel(Clone)/m_BAttack"), 20));
+			game.Post("/_end", "{\"match_id\":\"" + myMatch(game) + "\",\"host\":2,\"guest\":1}");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_FriendlyMatchPanel(Clone)/m_BResult"), 20));
+			game.Wait(0.5f);
+			game.Run("click m_FriendlyMatchPanel(Clone)/m_BResult");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_GameTickerPanel/m_GameTickerDetailPanel(Clone)")));
+			Assert.True(game.Received("get_match_result") == 1 && game.Received("acknowledge_match_end") == 1);
+			Assert.Equal("2-1", GameHarness.Find<Text>("m_GameTickerPanel/m_GameResult").text);
+			Assert.Matches(@"^\d\d:\d\d$", GameHarness.Find<Text>("m_GameTickerPanel/m_TTime").text);
+			Assert.True(GameHarness.Active("m_WinLabel") && !GameHarness.Active("m_LoseLabel"));
+			game.Run("show");
+			string rows = string.Join("\n", game.Output.Split('\n').Where(l => l.Contains("m_GameTickerDetailPanel(Clone)/")).Select(l => l.Substring(l.LastIndexOf("/") + 1)));
+			Assert.StartsWith("m_TTime text=\"00:00\"\nm_TDetail text=\"Kick-off: Alpha v Coast United 2\"", rows);
+			Assert.EndsWith("m_TTime text=\"15:00\"\nm_TDetail text=\"Full time: Alpha 2-1 Coast United 2\"", rows.TrimEnd());
+
+			// The ticker's parsing: "minute text" pieces split on "^"; "null" is kick-off time, a non-number is kept as written.
+			game.Post("/_emit", "{\"event\":\"match_result\",\"data\":{\"user_score\":1,\"opponent_score\":1,\"started\":\"2024-01-01 10:00:00\",\"ended\":\"2024-01-01 10:30:05\",\"ticker\":\"null Kick-off^7 Goal^HT Half time^\"}}");
+			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_GameTickerPanel/m_TTime")?.text == "10:30"));
+			game.Run("show");
+			string tail = game.Output.Substring(game.Output.LastIndexOf("m_GameTickerPanel/m_BClose"));
+			rows = string.Join("\n", tail.Split('\n').Where(l => l.Contains("m_GameTickerDetailPanel(Clone)/")).Select(l => l.Substring(l.LastIndexOf("/") + 1)));
+			Assert.Equal("m_TTime text=\"00:00\"\nm_TDetail text=\"Kick-off\"\nm_TTime text=\"07:00\"\nm_TDetail text=\"Goal\"\nm_TTime text=\"HT\"\nm_TDetail text=\"Half time\"", rows.TrimEnd());
+			Assert.True(GameHarness.Active("m_DrawLabel") && !GameHarness.Active("m_WinLabel"));
+		}
+	}
+
+	static int countdown() { return int.TryParse(GameHarness.Find<Text>("m_TXT_Countdown").text, out int n) ? n : -1; }
+
+	[Fact]
+	public void ExtraTimeAddsTenSecondsToTheCountdown()
+	{
+		using (var game = enter())
+		{
+			toQuestion(game, "ATTACK");
+			Assert.True(game.TickUntil(() => countdown() is > 0 and < 20));
+			int before = countdown();
+			game.Run("click m_ExtraTime");
+			Assert.True(game.TickUntil(() => countdown() > 20, 5));
+			Assert.InRange(countdown(), before + 8, before + 10);
+			Assert.Contains("\"used\":[\"EXTEND\"]", game.State()["matches"].ToJsonString());
+			Assert.False(GameHarness.Find<Button>("m_BPowershot").interactable);
+			game.Wait(1);
+			Assert.Equal(290, myCoins(game));
+		}
+	}
+
+	[Fact]
+	public void PowershotShowsItsPopupAndTheRightAnswerShootsAPowerShot()
+	{
+		using (var game = enter())
+		{
+			toQuestion(game, "DIVING");
+			Assert.True(GameHarness.Find<Button>("m_BPowershot").interactable);
+			game.Run("click m_BPowershot");
+			Assert.Equal("you have use power shot", message(game));
+			Assert.Contains("\"powershot\":true", game.State()["matches"].ToJsonString());
+			// The popup's Continue leaves the match screen (as it does after an answer); the card's Attack leads to the categories again.
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BAttack"), 10));
+			game.Wait(0.5f);
+			game.Run("click m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BAttack");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_BCatagoryArr1"), 10));
+			game.Wait(0.5f);
+			game.Run("click m_BCatagoryArr1");
+			Assert.True(game.TickUntil(() => game.Received("select_question_category") == 2 && GameHarness.Find<Text>("m_OptionLabel1")?.text is string o && o != "", 10));
+			game.Wait(0.5f);
+			Assert.False(GameHarness.Find<Button>("m_BPowershot").interactable);
+			answer(game, true);
+			Assert.Equal("Answer is correct. Opponent to defend", message(game));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => playing() == "GAF/Host/POWER_SHOT"));
+			Assert.Contains("shoots a power shot (diving)", game.State()["matches"].ToJsonString());
+		}
+	}
+
+	// A match screen on its own (no socket): the rules below act on its panels.
+	static MatchScreen screen(GameHarness game)
+	{
+		EngineHost.Build("MediaManager", "MediaManager");
+		var go = UnityEngine.Object.Instantiate(Resources.Load<GameObject>("CVS_Match_Code"));
+		game.Wait(0.1f);
+		return go.GetComponent<MatchScreen>();
+	}
+
+	[Fact]
+	public void SpinCodeLandsTheWheelInItsSectorAndEachServerCodeHasItsEvent()
+	{
+		using (var game = new GameHarness())
+		{
+			screen(game);
+			var wheel = GameHarness.Find<MovingWheelPanel>("m_MovingWheelPanel");
+			wheel.SetSpinDuration(1);
+			foreach (var c in new[] { (MovingWheelPanel.SpinCode.Offside, 8, 53), (MovingWheelPanel.SpinCode.Penalty, 129, 173), (MovingWheelPanel.SpinCode.Diving, 189, 233), (MovingWheelPanel.SpinCode.Freekick, 309, 353) })
+			{
+				wheel.InitRotationSector(c.Item1);
+				wheel.SpinWheel();
+				game.Wait(1.2f);
+				Assert.InRange(GameHarness.Find<Transform>("WheelSpin").localEulerAngles.z, c.Item2, c.Item3);
+			}
+			foreach (var e in new[] { HTMatch.SpinEvent.ATTACK, HTMatch.SpinEvent.DIVING, HTMatch.SpinEvent.FREEKICK, HTMatch.SpinEvent.PENALTY, HTMatch.SpinEvent.OFFSIDE })
+			{
+				Assert.Equal(e, HTMatch.GetSpinCode(e.ToString()));
+			}
+		}
+	}
+
+	[Fact]
+	public void TricksNeedTheServersLeaveAndEnoughCoinsAndSoDoesTheSecondChance()
+	{
+		using (var game = new GameHarness())
+		{
+			var match = screen(game);
+			var user = new HTUser { Coin = 20 };
+			var quiz = new HTQuiz { Question = "Q", Options = new[] { "a", "b", "c", "d" }, SecondChancePrice = "25",
+				CheatsAllow = new[] { new CheatElement("SKIP", "20", true), new CheatElement("HALF", "15", false), new CheatElement("EXTEND", "25", true) } };
+			GameHarness.Find<MatchQuestionPanel>("m_MatchQuestionPanel").ShowPanel(quiz, user);
+			Assert.True(GameHarness.Find<Button>("m_Skip").interactable);
+			Assert.False(GameHarness.Find<Button>("m_Fiftyfifty").interactable);
+			Assert.False(GameHarness.Find<Button>("m_ExtraTime").interactable);
+			Assert.False(GameHarness.Active("m_BPowershot"));
+
+			match.User = user;
+			match.MatchDetail = new HTMatch { HostScore = "0", GuestScore = "0", SpinCode = HTMatch.SpinEvent.ATTACK };
+			match.ShowAnswerResponse(quiz);
+			Assert.True(GameHarness.Active("m_BSecondChance") && !GameHarness.Find<Button>("m_BSecondChance").interactable);
+			user.Coin = 25;
+			match.ShowAnswerResponse(quiz);
+			Assert.True(GameHarness.Find<Button>("m_BSecondChance").interactable);
+			quiz.SecondChance = 1;
+			match.ShowAnswerResponse(quiz);
+			Assert.False(GameHarness.Active("m_BSecondChance"));
+		}
 	}
 }
