@@ -148,8 +148,12 @@ module.exports = (ctx) => {
     }
   }
 
+  // Dates sit a few seconds off whole days (as a calendar's do): the client takes a countdown of
+  // exactly N days ("DD:00:00:00") for a stale one and drops the list.
+  const skewed = () => Date.now() - 17 * 1000;
+
   ctx.onReset.push(() => {
-    const now = Date.now();
+    const now = skewed();
     const bots = (n) => Array.from({ length: n }, () => ctx.makeBot().uuid);
     const mk = (o) => Object.assign({ season: 1, minlevel: 1, fee: 10, feeunit: 'COIN', rewardqty: 500, rewardunit: 'COIN', players: [],
       champion: null, started: false, done: false, rules: 'Every player meets every other player once. A win is worth 3 points, a draw 1.',
@@ -173,7 +177,7 @@ module.exports = (ctx) => {
   ctx.control['/_tournament'] = (b) => {
     const t = tour(b.id);
     if (!t) return { error: 'unknown tournament' };
-    const now = Date.now();
+    const now = skewed();
     const at = {
       WAITINGTOENROL: [now + D, now + 2 * D, now + 3 * D, now + 5 * D],
       OPENFORENROL: [now - H, now + D, now + D + H, now + 3 * D],
@@ -314,7 +318,7 @@ module.exports = (ctx) => {
       const rows = leagueRows(t);
       const own = rows.find((r) => r.uuid === u.uuid);
       ctx.reply(s, 'leaguetable', { top: rows.slice(0, 20).map(rowJson), category: ctx.tourStatus(t).status === 'ENDED' ? 'ENDED' : 'CURRENT',
-        user: own ? rowJson(own) : { name: u.name, photo: u.photo, rank: '-', played: 0, won: 0, draw: 0, lost: 0, goalscored: 0, goaldifference: 0, point: 0 } });
+        user: own ? rowJson(own) : { name: u.name, photo: u.photo, rank: 0, played: 0, won: 0, draw: 0, lost: 0, goalscored: 0, goaldifference: 0, point: 0 } });
     },
 
     store_list(s) {

@@ -1,0 +1,238 @@
+using System.Collections.Generic;
+using System.Text.Json.Nodes;
+using PELLAVEL.Extension;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+/// <summary>Tournaments: the card list, details with rules and rewards, joining, the league table, tournament matches.</summary>
+public class TournamentTests
+{
+	const string Details = "m_TournamentDetailsScreen(Clone)/";
+
+	// A new player on the tournament tab, with the tutorial skipped and the banner closed.
+	static GameHarness tournaments(string team)
+	{
+		var game = new GameHarness();
+		game.Load("SCN_Loading_Code");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BGuest")));
+		game.Run("click m_BGuest");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_TeamNamePanel")));
+		game.Run("type m_TeamNameInput " + team);
+		game.Run("click m_BTeamNameSubmit");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_SelectAvatarScreen(Clone)")));
+		game.Wait(0.5f);
+		game.Run("click m_BSubmit");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
+		game.Wait(0.5f);
+		game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
+		Assert.True(game.TickUntil(() => GameHarness.Active("Dashboard1(Clone)")));
+		game.Wait(0.5f);
+		game.Run("click Dashboard1(Clone)/m_Skip");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
+		game.Run("click m_BannerScreen(Clone)/m_BClose");
+		Assert.True(game.TickUntil(() => game.Received("list_match") > 0 && game.Received("count_match") > 0));
+		game.Wait(1);
+		game.Run("click m_BTournament");
+		Assert.True(game.TickUntil(() => cards()?.Length == 7));
+		game.Wait(0.5f);
+		return game;
+	}
+
+	static TournamentMatchPanel[] cards()
+	{
+		TournamentGamesPanel panel = GameHarness.Live<TournamentGamesPanel>();
+		return panel != null ? panel.TournamentMatchPanels : null;
+	}
+
+	// The cards share one name; the one to click is renamed after its tournament's id.
+	static void clickCard(GameHarness game, int id, string button)
+	{
+		foreach (TournamentMatchPanel card in cards())
+		{
+			if (card.TournamentMatch.TournamentID == id) card.gameObject.name = "card" + id;
+		}
+		game.Run("click card" + id + "/" + button);
+	}
+
+	static string text(string path)
+	{
+		Text t = GameHarness.Find<Text>(path);
+		return t != null ? t.text : null;
+	}
+
+	static JsonNode lastSent(GameHarness game, string eventName)
+	{
+		JsonNode found = null;
+		foreach (JsonNode e in game.ServerLog())
+		{
+			if ((string)e["event"] == eventName) found = e["data"];
+		}
+		return found;
+	}
+
+	static void openDetails(GameHarness game, int id, string button)
+	{
+		clickCard(game, id, button);
+		Assert.True(game.TickUntil(() => text(Details + "m_TournamentSignupPanel/m_EnrollmentStatus") != null));
+		game.Wait(0.5f);
+	}
+
+	static void join(GameHarness game, int id)
+	{
+		openDetails(game, id, "m_BJoin");
+		game.Run("click m_TournamentSignupPanel/m_BJoin");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_TournamentJoinSuccessPanel")));
+		game.Wait(1.5f);
+	}
+
+	[Fact]
+	public void TheListShowsEachKindOfCardWithItsCountdown()
+	{
+		using (var game = tournaments("Rovers"))
+		{
+			Assert.Equal(1, game.Received("list_tournament"));
+			var shown = new Dictionary<string, string>();
+			foreach (TournamentMatchPanel card in cards())
+			{
+				string button = null;
+				foreach (string b in new[] { "m_BPlay", "m_BJoin", "m_BWaiting", "m_BLocked", "m_BEnded" })
+				{
+					if (card.transform.Find(b).gameObject.activeSelf) button = b;
+				}
+				shown[card.TournamentMatch.Name] = button + " " + card.transform.Find("m_TEndingTime").GetComponent<Text>().text;
+			}
+			Assert.StartsWith("m_BJoin CLOSING IN 00:09:", shown["Rookie Cup"]);
+			Assert.Equal("m_BJoin CLOSING IN 1 DAY", shown["Pro League"]);
+			Assert.Equal("m_BLocked LOCKED", shown["Masters Cup"]);
+			Assert.StartsWith("m_BLocked STARTING IN 04:59:", shown["Spring Cup"]);
+			Assert.Equal("m_BLocked ENROLMENT STARTING IN 1 DAY", shown["Winter Cup"]);
+			Assert.Equal("m_BEnded ENDED", shown["Autumn Cup"]);
+			HTTournament rookie = cards()[0].TournamentMatch;
+			int before = rookie.CountDown.HoursToSeconds();
+			game.Wait(3);
+			Assert.InRange(before - rookie.CountDown.HoursToSeconds(), 2, 3);
+			Assert.Equal("CLOSING IN " + rookie.CountDown, cards()[0].transform.Find("m_TEndingTime").GetComponent<Text>().text);
+		}
+	}
+
+	[Fact]
+	public void DetailsShowTheSignUpPageRulesAndRewardsAndCloseGoesBack()
+	{
+		using (var game = tournaments("Rovers"))
+		{
+			openDetails(game, 1, "m_BJoin");
+			Assert.Equal("1", (string)lastSent(game, "get_tournament_details")["tournamentid"]);
+			Assert.Equal("JOIN NOW", text(Details + "m_EnrollmentStatus"));
+			Assert.Equal("10", text(Details + "m_CurrencyRequired"));
+			Assert.Equal("≥LVL1", text(Details + "m_RequiredLvl"));
+			Assert.True(game.TickUntil(() => text(Details + "m_Countdown").StartsWith("CLOSING IN 00:09:")));
+			game.Run("click m_BRules");
+			Assert.Equal("TOURNAMENT RULES", text(Details + "m_TitleHeader"));
+			Assert.StartsWith("Every player meets every other", text(Details + "m_RuleContent"));
+			game.Run("click m_TournamentRulesPanel/m_BBack");
+			game.Run("click m_BRewards");
+			Assert.Equal("TOURNAMENT REWARDS", text(Details + "m_TitleHeader"));
+			Assert.Equal("500 COIN", text(Details + "m_ChampionReward"));
+			Assert.Equal("2:", text(Details + "m_ConsolationPlacements0"));
+			Assert.Equal("125 COIN", text(Details + "m_ConsolationRewards1"));
+			game.Run("click m_TournamentRewardPanel/m_BBack");
+			Assert.True(GameHarness.Active("m_TournamentSignupPanel"));
+			game.Run("click " + Details + "m_BClose");
+			Assert.True(game.TickUntil(() => !GameHarness.Active("m_TournamentDetailsScreen(Clone)") && game.Received("list_tournament") == 2));
+		}
+	}
+
+	[Fact]
+	public void JoiningTakesTheFeeAndDoneShowsThePlayerWaiting()
+	{
+		using (var game = tournaments("Rovers"))
+		{
+			join(game, 1);
+			Assert.Equal("1", (string)lastSent(game, "join_tournament")["tournament"]);
+			Assert.StartsWith("TOURNAMENT STARTING IN", text(Details + "m_CountdownInfo"));
+			Assert.True(game.TickUntil(() => text("m_TCoin") == "290"));
+			int counts = game.Received("count_match");
+			game.Run("click m_BDone");
+			Assert.Equal("STARTING SOON", text(Details + "m_EnrollmentStatus"));
+			Assert.True(GameHarness.Active("m_TournamentSignupPanel/m_BWaiting"));
+			Assert.True(game.TickUntil(() => game.Received("count_match") > counts));
+			string me = (string)game.State()["sockets"][0]["uuid"];
+			Assert.Contains(me, game.State()["tournaments"][0]["players"].ToJsonString());
+		}
+	}
+
+	[Fact]
+	public void TooLowALevelCannotJoinAndTooLittleCashGetsTheServersMessage()
+	{
+		using (var game = tournaments("Rovers"))
+		{
+			openDetails(game, 2, "m_BJoin");
+			Assert.Equal("DID NOT QUALIFY", text(Details + "m_EnrollmentStatus"));
+			Assert.Equal("≥LVL5", text(Details + "m_RequiredLvl"));
+			Assert.True(GameHarness.Active("m_TournamentSignupPanel/m_BLocked"));
+			Assert.False(GameHarness.Active("m_TournamentSignupPanel/m_BJoin"));
+			game.Run("click " + Details + "m_BClose");
+			Assert.True(game.TickUntil(() => game.Received("list_tournament") == 2 && cards()?.Length == 7));
+			openDetails(game, 3, "m_BJoin");
+			game.Run("click m_TournamentSignupPanel/m_BJoin");
+			Assert.True(game.TickUntil(() => text("m_TMessage") == "Not enough cash!"));
+			Assert.Equal(1, game.Received("join_tournament"));
+			Assert.Equal("3", (string)lastSent(game, "join_tournament")["tournament"]);
+			Assert.False(GameHarness.Active("m_TournamentJoinSuccessPanel"));
+		}
+	}
+
+	[Fact]
+	public void TheLeagueTableShowsTheStandingsWithMyRow()
+	{
+		using (var game = tournaments("Rovers"))
+		{
+			join(game, 1);
+			game.Run("click m_BDone");
+			game.Run("click m_BLeagueTable");
+			Assert.True(game.TickUntil(() => text(Details + "m_TitleHeader") == "CURRENT STANDINGS"));
+			Assert.Equal("1", (string)lastSent(game, "get_league_table")["tournament_id"]);
+			Assert.True(game.TickUntil(() => text("m_PersonalLeagueData/m_TTeam_Name") == "Rovers"));
+			Assert.Equal("#4", text("m_PersonalLeagueData/m_TPlacement"));
+			Assert.Equal(4, rows());
+			game.Run("click m_TournamentLeagueTable/m_BBack");
+			Assert.True(GameHarness.Active("m_TournamentSignupPanel"));
+		}
+	}
+
+	static int rows()
+	{
+		int n = 0;
+		foreach (Transform t in GameHarness.Live<TournamentLeagueTable>().GetComponentsInChildren<Transform>())
+		{
+			if (t.name == "m_LeagueDataReference(Clone)" && t.gameObject.activeInHierarchy) n++;
+		}
+		return n;
+	}
+
+	[Fact]
+	public void AJoinedPlayerPlaysATournamentMatchAndTheEndPushLeavesIt()
+	{
+		using (var game = tournaments("Rovers"))
+		{
+			join(game, 1);
+			game.Run("click m_BDone");
+			game.Post("/_tournament", "{\"id\":1,\"status\":\"PLAYING\"}");
+			game.Run("click " + Details + "m_BClose");
+			Assert.True(game.TickUntil(() => cards()?.Length == 7 && cards()[0].TournamentMatch.Status == HTTournament.TournamentStatusType.PLAYING));
+			game.Wait(0.5f);
+			clickCard(game, 1, "m_BPlay");
+			Assert.True(game.TickUntil(() => GameHarness.Live<TournamentMatchListPanel>()?.CurrentGamePanels?.Length == 3));
+			Assert.Equal("Rookie Cup", text("m_TournamentMatchListPanel/m_Title"));
+			game.Wait(0.5f);
+			game.Run("click m_BAttack");
+			Assert.True(game.TickUntil(() => GameHarness.Live<MatchScreen>() != null));
+			Assert.Equal("TOURNAMENT", (string)lastSent(game, "open_game")["matchtype"]);
+			game.Post("/_tournament", "{\"id\":1,\"status\":\"ENDED\"}");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_PopupMessage")));
+			game.Run("click m_PopupMessageButton");
+			Assert.True(game.TickUntil(() => GameHarness.Live<MatchScreen>() == null && GameHarness.Live<DashboardScreen>() != null));
+		}
+	}
+}
