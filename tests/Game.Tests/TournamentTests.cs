@@ -236,3 +236,81 @@ public class TournamentTests
 		}
 	}
 }
+
+/// <summary>The rules the tournament screens rest on: a card's button from status and joined, the level check, the countdown titles.</summary>
+public class TournamentRuleTests
+{
+	static string button(TournamentMatchPanel card)
+	{
+		foreach (string b in new[] { "m_BPlay", "m_BJoin", "m_BWaiting", "m_BLocked", "m_BEnded" })
+		{
+			if (card.transform.Find(b).gameObject.activeSelf) return b;
+		}
+		return null;
+	}
+
+	[Fact]
+	public void ACardsButtonFollowsTheStatusAndWhetherThePlayerJoined()
+	{
+		using (var game = new GameHarness())
+		{
+			var card = EngineHost.Build("card", "TournamentMatchPanel").GetComponent<TournamentMatchPanel>();
+			var expected = new (HTTournament.TournamentStatusType, bool, string)[]
+			{
+				(HTTournament.TournamentStatusType.PENDING_ENROLMENT, false, "m_BLocked"),
+				(HTTournament.TournamentStatusType.OPEN_FOR_ENROL, false, "m_BJoin"),
+				(HTTournament.TournamentStatusType.OPEN_FOR_ENROL, true, "m_BWaiting"),
+				(HTTournament.TournamentStatusType.WAITING_TO_START, false, "m_BLocked"),
+				(HTTournament.TournamentStatusType.WAITING_TO_START, true, "m_BWaiting"),
+				(HTTournament.TournamentStatusType.PLAYING, false, "m_BLocked"),
+				(HTTournament.TournamentStatusType.PLAYING, true, "m_BPlay"),
+				(HTTournament.TournamentStatusType.ENDED, true, "m_BEnded"),
+				(HTTournament.TournamentStatusType.NO_SEASON, false, "m_BLocked"),
+			};
+			foreach (var (status, joined, b) in expected)
+			{
+				card.UpdateGame(new HTTournament { Status = status, Joined = joined, CountDown = "01:00:00" });
+				Assert.Equal(status + " " + joined + " " + b, status + " " + joined + " " + button(card));
+			}
+		}
+	}
+
+	[Fact]
+	public void OnlyAPlayerAtTheMinimumLevelGetsTheJoinButton()
+	{
+		using (var game = new GameHarness())
+		{
+			var signup = EngineHost.Build("signup", "TournamentSignup").GetComponent<TournamentSignup>();
+			var tournament = new HTTournament { Status = HTTournament.TournamentStatusType.OPEN_FOR_ENROL, MinLevel = 5, CountDown = "01:00:00", Description = "" };
+			foreach (var (level, status, b) in new[] { (4, "DID NOT QUALIFY", "m_BLocked"), (5, "JOIN NOW", "m_BJoin") })
+			{
+				var user = new HTUser("Rovers") { Level = level };
+				signup.InitSignup(tournament, user);
+				Assert.Equal(status, signup.transform.Find("m_EnrollmentStatus").GetComponent<Text>().text);
+				Assert.True(signup.transform.Find(b).gameObject.activeSelf);
+			}
+		}
+	}
+
+	[Fact]
+	public void TheCountdownTitleNamesTheNextStepInDaysOrTime()
+	{
+		var t = new HTTournament { Status = HTTournament.TournamentStatusType.OPEN_FOR_ENROL, CountDown = "00:09:30" };
+		Assert.Equal("CLOSING IN 00:09:30", t.ExpiringTimeTitle);
+		t.NextDate = "02";
+		Assert.Equal("CLOSING IN 2 DAY", t.ExpiringTimeTitle);
+		t.NextDate = null;
+		t.Status = HTTournament.TournamentStatusType.PENDING_ENROLMENT;
+		Assert.Equal("ENROLMENT STARTING IN 00:09:30", t.ExpiringTimeTitle);
+		t.Status = HTTournament.TournamentStatusType.WAITING_TO_START;
+		Assert.Equal("STARTING IN 00:09:30", t.ExpiringTimeTitle);
+		t.Status = HTTournament.TournamentStatusType.PLAYING;
+		Assert.Equal("LOCKED", t.ExpiringTimeTitle);
+		t.Joined = true;
+		Assert.Equal("ENDING IN 00:09:30", t.ExpiringTimeTitle);
+		t.Status = HTTournament.TournamentStatusType.ENDED;
+		Assert.Equal("ENDED", t.ExpiringTimeTitle);
+		t.NextAction = HTTournament.NextActionType.ENROLMENTSTART;
+		Assert.Equal("ENROLMENT STARTING IN 00:09:30", t.ExpiringTimeTitle);
+	}
+}
