@@ -308,13 +308,15 @@ module.exports = (ctx) => {
     const actor = actorOf(m);
     const r = ensureRound(m);
     if (m.phase === 'ATTACK') {
-      r.spin = pick(SPINS);
+      r.spin = spinPick(SPINS);
       r.inc = Math.min(TURN_MIN, TOTAL - m.minute);
       confirmRound(m);
       if (r.spin === 'OFFSIDE') return;
       r.category = pick(CATS).id;
-      r.powershot = r.spin !== 'PENALTY' && Math.random() < 0.2;
-      return resolve(m, askQuestion(m, actor, 'ATTACK', 1, 'new'), Math.random() < 0.6);
+      const b = nextBot || {};
+      nextBot = null;
+      r.powershot = r.spin !== 'PENALTY' && (b.powershot != null ? !!b.powershot : Math.random() < 0.2);
+      return resolve(m, askQuestion(m, actor, 'ATTACK', 1, 'new'), b.correct != null ? !!b.correct : Math.random() < 0.6);
     }
     const ok = Math.random() < 0.5 && (!r.powershot || Math.random() < 0.5);
     resolve(m, askQuestion(m, actor, 'DEFEND', r.powershot ? 2 : 1, 'new'), ok);
@@ -354,11 +356,23 @@ module.exports = (ctx) => {
     }
   }, 5000));
 
+  // Control: POST /_spin {selected, correct?, powershot?} makes the wheel's next spin land on that sector;
+  // correct and powershot set how a stand-in's next attack goes (tests).
+  let nextSpin = null;
+  let nextBot = null;
+  ctx.control['/_spin'] = (b) => {
+    nextSpin = SPINS.includes(b.selected) ? b.selected : null;
+    if (b.correct != null || b.powershot != null) nextBot = { correct: b.correct, powershot: b.powershot };
+    return { selected: nextSpin };
+  };
+  const spinPick = (from) => { const x = nextSpin && from.includes(nextSpin) ? nextSpin : pick(from); nextSpin = null; return x; };
+
   // Control: POST /_invite {to, from?} makes a stand-in (or the player "from") invite a player.
   ctx.control['/_invite'] = (b) => {
     const to = U(b.to);
     if (!to) return { error: 'unknown player' };
     const from = U(b.from) || ctx.makeBot();
+    if (from.bot) ctx.io.emit('online_new', { user: from.uuid });
     const m = ctx.newMatch(from.uuid, to.uuid, 'FRIENDLY');
     notify(to.uuid, 'INVITATION_TO_FRIENDLY', from.name);
     return { match_id: m.id, from: from.uuid };
@@ -394,7 +408,7 @@ module.exports = (ctx) => {
       const wait = ctx.useStamina(u);
       if (wait !== null) return ctx.reply(s, 'create_match_fail', { nextupdate: wait });
       let opp = [...ctx.st.users.values()].find((o) => !o.bot && !o.reset && o.name && o.uuid !== u.uuid && ctx.online(o.uuid) && !openBetween(u.uuid, o.uuid));
-      if (!opp) opp = ctx.makeBot();
+      if (!opp) { opp = ctx.makeBot(); ctx.io.emit('online_new', { user: opp.uuid }); } // a stand-in is always online
       const m = ctx.newMatch(u.uuid, opp.uuid, 'FRIENDLY');
       if (opp.bot) ctx.startMatch(m, u.uuid);
       else notify(opp.uuid, 'INVITATION_TO_FRIENDLY', u.name);
@@ -472,7 +486,9 @@ module.exports = (ctx) => {
       if (m.state === 'PENDING' || actorOf(m) !== u.uuid) return ctx.reply(s, 'refresh_list', {});
       const r = ensureRound(m);
       const q = r.q && r.q.uuid === u.uuid ? r.q : null;
-      if (q && q.state === 'open') return ctx.reply(s, 'show_question', questionPayload(m, q));
+      // A defender gets the open question again; an attacker who left it (e.g. after the power shot popup) picks a category again.
+      if (q && q.state === 'open' && q.role === 'DEFEND') return ctx.reply(s, 'show_question', questionPayload(m, q));
+      if (q && q.state === 'open') { stop(m, 'q'); q.state = 'dropped'; }
       if (q && q.state === 'window') { stop(m, 'sc'); resolve(m, q, false); return ctx.reply(s, 'refresh_list', {}); }
       if (m.phase === 'ATTACK') {
         if (r.confirmed) return ctx.reply(s, 'choose_category_now', { match_id: m.id, round_id: r.id, time_lapsed: m.minute });
@@ -491,7 +507,7 @@ module.exports = (ctx) => {
       if (!m || m.state !== 'ACTIVE' || m.phase !== 'ATTACK' || m.attacker !== u.uuid) return ctx.err(s, 'MATCH_CANNOT_ATTACK');
       const r = ensureRound(m);
       if (r.confirmed) return;
-      r.spin = pick(SPINS);
+      r.spin = spinPick(SPINS);
       r.inc = r.inc || Math.min(TURN_MIN, TOTAL - m.minute);
       spun(s, m);
     },
@@ -507,7 +523,7 @@ module.exports = (ctx) => {
         u.coin -= RESPIN_PRICE;
         ctx.push(u, 'coin');
         r.respun = true;
-        r.spin = pick(SPINS.filter((x) => x !== r.spin));
+        r.spin = spinPick(SPINS.filter((x) => x !== r.spin));
       }
       spun(s, m);
     },

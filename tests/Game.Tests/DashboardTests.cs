@@ -7,8 +7,6 @@ using Xunit;
 /// <summary>The dashboard: match lists and counters, quick match, rematch, accept, nudge, notifications, exit.</summary>
 public class DashboardTests
 {
-	const string Signin = "needs the guest sign-in to reach the dashboard (issue4)";
-
 	static GameHarness dashboard(string team)
 	{
 		var game = new GameHarness();
@@ -16,7 +14,8 @@ public class DashboardTests
 		game.SignIn(team);
 		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
 		game.Run("click m_BannerScreen(Clone)/m_BClose");
-		Assert.True(game.TickUntil(() => game.Received("list_match") > 0 && game.Received("count_match") > 0));
+		Assert.True(game.TickUntil(() => !GameHarness.Active("m_BannerScreen(Clone)") && game.Received("list_match") > 0 && game.Received("count_match") > 0));
+		game.Wait(0.5f);
 		return game;
 	}
 
@@ -48,7 +47,7 @@ public class DashboardTests
 
 	const string Card = "m_FriendlyMatchPanel(Clone)/";
 
-	[Fact(Skip = Signin)]
+	[Fact]
 	public void QuickMatchShowsTheOpponentAndTheNewCardWithItsCounter()
 	{
 		using (var game = dashboard("Alpha"))
@@ -64,11 +63,15 @@ public class DashboardTests
 			Assert.True(GameHarness.Active("m_CurrentGamesPanel/" + Card + "m_BAttack"));
 			Assert.StartsWith("EXPIRING: 23:59:", text(Card + "m_TExpiringTime"));
 			Assert.True(game.TickUntil(() => text("m_TXT_ActiveCounter") == "1"));
+			Assert.Equal(Color.green, GameHarness.Find<Image>("m_CurrentGamesPanel/" + Card + "m_OnlineStatus").color);
+			// One of five stamina points spent: the header's last slot greys.
+			Assert.True(game.TickUntil(() => GameHarness.Find<Image>("m_IStamina4").color != GameHarness.Find<Image>("m_IStamina3").color));
+			Assert.Equal((Color)new Color32(229, 48, 30, 255), GameHarness.Find<Image>("m_IStamina3").color);
 			Assert.Equal("ACTIVE", (string)match["state"]);
 		}
 	}
 
-	[Fact(Skip = Signin)]
+	[Fact]
 	public void WithNoStaminaLeftAQuickMatchShowsTheStaminaCountdown()
 	{
 		using (var game = dashboard("Alpha"))
@@ -85,7 +88,7 @@ public class DashboardTests
 		}
 	}
 
-	[Fact(Skip = Signin)]
+	[Fact]
 	public void RematchAnEndedOpponentSendsTheInviteAndListsItAsPendingThenNudge()
 	{
 		using (var game = dashboard("Alpha"))
@@ -105,6 +108,7 @@ public class DashboardTests
 			game.Run("click m_BPendingGame");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BNudge")));
 			Assert.True(game.TickUntil(() => text("m_TXT_PendingCounter") == "1"));
+			game.Wait(0.5f);
 			game.Run("click m_PendingGamesPanel/" + Card + "m_BNudge");
 			Assert.True(game.TickUntil(() => game.Received("nudge_opponent") == 1));
 			Assert.True(GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BWaiting"));
@@ -112,22 +116,24 @@ public class DashboardTests
 		}
 	}
 
-	[Fact(Skip = Signin)]
+	[Fact]
 	public void AcceptingAnInvitationFromThePendingListOpensTheWheel()
 	{
 		using (var game = dashboard("Alpha"))
 		{
 			game.Post("/_invite", "{\"to\":\"" + me(game) + "\"}");
+			Assert.True(game.TickUntil(() => text("m_TXT_PendingCounter") == "1"));
 			game.Run("click m_BPendingGame");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BAccept")));
 			Assert.Equal("Friendly Match", text("m_PendingGamesPanel/" + Card + "m_TTitle"));
+			game.Wait(0.5f);
 			game.Run("click m_PendingGamesPanel/" + Card + "m_BAccept");
 			Assert.True(game.TickUntil(() => GameHarness.Live<MatchScreen>() != null));
 			Assert.Equal("ACTIVE", (string)last(game)["state"]);
 		}
 	}
 
-	[Fact(Skip = "the popup is cloned from the dashboard's inactive template, so the clone stays inactive (issue11's prefab)")]
+	[Fact]
 	public void AnAchievementNotificationShowsThePopup()
 	{
 		using (var game = dashboard("Alpha"))
@@ -137,11 +143,12 @@ public class DashboardTests
 		}
 	}
 
-	[Fact(Skip = Signin)]
+	[Fact]
 	public void EscapeStepsBackThenTheExitPopupQuits()
 	{
 		using (var game = dashboard("Alpha"))
 		{
+			Assert.False(GameHarness.Active("m_BExitAppYes"));
 			game.Run("click m_BPendingGame");
 			game.Run("key Escape");
 			game.Wait(0.5f);
@@ -149,7 +156,8 @@ public class DashboardTests
 			game.Run("key Escape");
 			game.Wait(0.5f);
 			Assert.Equal("Do you really want to exit?", text("m_TPopupMessage"));
-			game.Run("click m_BExitAppYes");
+			game.Run("click m_PExitAppPopup/m_BExitAppYes");
+			Assert.True(EngineHost.QuitRequested);
 			Assert.Contains("update_app_status", game.Output);
 		}
 	}
