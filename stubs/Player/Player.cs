@@ -157,9 +157,7 @@ public static class Player
 				if (button != null)
 				{
 					if (!button.interactable) Console.WriteLine(name + " is not interactable");
-					var pointer = new PointerEventData(EventSystem.current);
-					ExecuteEvents.Execute(button.gameObject, pointer, ExecuteEvents.pointerDownHandler);
-					ExecuteEvents.Execute(button.gameObject, pointer, ExecuteEvents.pointerClickHandler);
+					press(button.gameObject);
 				}
 				break;
 			case "type":
@@ -174,10 +172,7 @@ public static class Player
 				Toggle toggle = find<Toggle>(name);
 				if (toggle != null)
 				{
-					// As a tap does: pointer down (selects it) and click (flips it) through the event system.
-					var press = new PointerEventData(EventSystem.current);
-					ExecuteEvents.Execute(toggle.gameObject, press, ExecuteEvents.pointerDownHandler);
-					ExecuteEvents.Execute(toggle.gameObject, press, ExecuteEvents.pointerClickHandler);
+					press(toggle.gameObject);
 				}
 				break;
 			case "slide":
@@ -212,6 +207,16 @@ public static class Player
 			Debug.LogException(e);
 		}
 		return waitUntil;
+	}
+
+	/// <summary>
+	/// A tap: pointer down (selects) and click through the event system, as the engine's input does.
+	/// </summary>
+	static void press(GameObject go)
+	{
+		var pointer = new PointerEventData(EventSystem.current);
+		ExecuteEvents.Execute(go, pointer, ExecuteEvents.pointerDownHandler);
+		ExecuteEvents.Execute(go, pointer, ExecuteEvents.pointerClickHandler);
 	}
 
 	static T find<T>(string name) where T : Component
