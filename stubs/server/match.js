@@ -299,7 +299,7 @@ module.exports = (ctx) => {
 
   function scheduleBot(m) {
     if (syncing || timers(m).bot) return;
-    timers(m).bot = ctx.later(() => { timers(m).bot = null; botAct(m); }, BOT_DELAY);
+    timers(m).bot = ctx.later(() => { timers(m).bot = null; botAct(m); }, botDelay);
   }
 
   // A stand-in plays its part of the turn: spin, category and answer as attacker, or the defence.
@@ -356,11 +356,13 @@ module.exports = (ctx) => {
     }
   }, 5000));
 
-  // Control: POST /_spin {selected, correct?, powershot?} makes the wheel's next spin land on that sector;
-  // correct and powershot set how a stand-in's next attack goes (tests).
+  // Control: POST /_spin {selected, correct?, powershot?, delay?} makes the wheel's next spin land on that sector;
+  // correct and powershot set how a stand-in's next attack goes; delay (ms) how long stand-ins wait before they play (tests).
   let nextSpin = null;
   let nextBot = null;
+  let botDelay = BOT_DELAY;
   ctx.control['/_spin'] = (b) => {
+    if (b.delay != null) botDelay = Number(b.delay);
     nextSpin = SPINS.includes(b.selected) ? b.selected : null;
     if (b.correct != null || b.powershot != null) nextBot = { correct: b.correct, powershot: b.powershot };
     return { selected: nextSpin };

@@ -244,7 +244,7 @@ public class MatchTests
 		using (var game = enter())
 		{
 			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_TXT_Loading")?.text == "0:00"));
-			game.Post("/_spin", "{\"selected\":\"OFFSIDE\"}");
+			game.Post("/_spin", "{\"selected\":\"OFFSIDE\",\"delay\":600000}"); // the stand-in opponent holds its turn
 			game.Run("click m_BSpin");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_BContinue") && game.Received("spin_event_wheel") == 1));
 			game.Wait(4);
@@ -260,6 +260,14 @@ public class MatchTests
 	{
 		foreach (var x in game.State()["matches"].AsArray()) if ((string)x["type"] == "FRIENDLY") return (string)x["id"];
 		return null;
+	}
+
+	// The ticker panel's rows as the last `show` lists them, one "name text=..." line each.
+	static string tickerRows(GameHarness game)
+	{
+		game.Run("show");
+		string tail = game.Output.Substring(game.Output.LastIndexOf("m_GameTickerPanel/m_BClose"));
+		return string.Join("\n", tail.Split('\n').Where(l => l.Contains("m_GameTickerDetailPanel(Clone)/")).Select(l => l.Substring(l.LastIndexOf("/") + 1).TrimEnd()));
 	}
 
 	[Fact]
@@ -279,19 +287,38 @@ public class MatchTests
 			Assert.Equal("2-1", GameHarness.Find<Text>("m_GameTickerPanel/m_GameResult").text);
 			Assert.Matches(@"^\d\d:\d\d$", GameHarness.Find<Text>("m_GameTickerPanel/m_TTime").text);
 			Assert.True(GameHarness.Active("m_WinLabel") && !GameHarness.Active("m_LoseLabel"));
-			game.Run("show");
-			string rows = string.Join("\n", game.Output.Split('\n').Where(l => l.Contains("m_GameTickerDetailPanel(Clone)/")).Select(l => l.Substring(l.LastIndexOf("/") + 1)));
+			string rows = tickerRows(game);
 			Assert.StartsWith("m_TTime text=\"00:00\"\nm_TDetail text=\"Kick-off: Alpha v Coast United 2\"", rows);
-			Assert.EndsWith("m_TTime text=\"15:00\"\nm_TDetail text=\"Full time: Alpha 2-1 Coast United 2\"", rows.TrimEnd());
+			Assert.EndsWith("m_TTime text=\"15:00\"\nm_TDetail text=\"Full time: Alpha 2-1 Coast United 2\"", rows);
 
 			// The ticker's parsing: "minute text" pieces split on "^"; "null" is kick-off time, a non-number is kept as written.
 			game.Post("/_emit", "{\"event\":\"match_result\",\"data\":{\"user_score\":1,\"opponent_score\":1,\"started\":\"2024-01-01 10:00:00\",\"ended\":\"2024-01-01 10:30:05\",\"ticker\":\"null Kick-off^7 Goal^HT Half time^\"}}");
 			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_GameTickerPanel/m_TTime")?.text == "10:30"));
-			game.Run("show");
-			string tail = game.Output.Substring(game.Output.LastIndexOf("m_GameTickerPanel/m_BClose"));
-			rows = string.Join("\n", tail.Split('\n').Where(l => l.Contains("m_GameTickerDetailPanel(Clone)/")).Select(l => l.Substring(l.LastIndexOf("/") + 1)));
-			Assert.Equal("m_TTime text=\"00:00\"\nm_TDetail text=\"Kick-off\"\nm_TTime text=\"07:00\"\nm_TDetail text=\"Goal\"\nm_TTime text=\"HT\"\nm_TDetail text=\"Half time\"", rows.TrimEnd());
+			Assert.Equal("m_TTime text=\"00:00\"\nm_TDetail text=\"Kick-off\"\nm_TTime text=\"07:00\"\nm_TDetail text=\"Goal\"\nm_TTime text=\"HT\"\nm_TDetail text=\"Half time\"", tickerRows(game));
 			Assert.True(GameHarness.Active("m_DrawLabel") && !GameHarness.Active("m_WinLabel"));
+		}
+	}
+
+	[Fact]
+	public void WaitingCardShowsTheOngoingLog()
+	{
+		using (var game = enter())
+		{
+			game.Post("/_spin", "{\"delay\":600000}"); // the stand-in opponent holds its turn
+			toQuestion(game, "ATTACK");
+			answer(game, true);
+			Assert.Equal("Answer is correct. Opponent to defend", message(game));
+			game.Run("click m_RespondButton");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_FriendlyMatchPanel(Clone)/m_BWaiting"), 10));
+			game.Wait(0.5f);
+			game.Run("click m_FriendlyMatchPanel(Clone)/m_BWaiting");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_GameTickerPanel/m_GameTickerDetailPanel(Clone)")));
+			Assert.Equal(1, game.Received("get_unfinished_match_result"));
+			Assert.Equal(0, game.Received("get_match_result"));
+			Assert.Equal("0-0", GameHarness.Find<Text>("m_GameTickerPanel/m_GameResult").text);
+			Assert.Equal("-", GameHarness.Find<Text>("m_GameTickerPanel/m_TTime").text);
+			Assert.True(GameHarness.Active("m_PNL_Textfill_Stats") && !GameHarness.Active("m_PNL_Textfill_Stats_End"));
+			Assert.Equal("m_TTime text=\"00:00\"\nm_TDetail text=\"Kick-off: Alpha v Coast United 2\"\nm_TTime text=\"15:00\"\nm_TDetail text=\"Alpha shoots (attack)\"", tickerRows(game));
 		}
 	}
 
