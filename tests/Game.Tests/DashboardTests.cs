@@ -7,42 +7,10 @@ using Xunit;
 /// <summary>The dashboard: match lists and counters, quick match, rematch, accept, nudge, notifications, exit.</summary>
 public class DashboardTests
 {
-	static GameHarness dashboard(string team)
-	{
-		var game = new GameHarness();
-		game.Load("SCN_Loading_Code");
-		game.SignIn(team);
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
-		game.Run("click m_BannerScreen(Clone)/m_BClose");
-		Assert.True(game.TickUntil(() => !GameHarness.Active("m_BannerScreen(Clone)") && game.Received("list_match") > 0 && game.Received("count_match") > 0));
-		game.Wait(0.5f);
-		return game;
-	}
-
-	static string text(string path)
-	{
-		Text t = GameHarness.Find<Text>(path);
-		return t != null ? t.text : null;
-	}
-
-	static string me(GameHarness game)
-	{
-		return (string)game.State()["sockets"][0]["uuid"];
-	}
-
 	static JsonNode last(GameHarness game)
 	{
 		JsonArray matches = game.State()["matches"].AsArray();
 		return matches[matches.Count - 1];
-	}
-
-	static string name(GameHarness game, string id)
-	{
-		foreach (JsonNode u in game.State()["users"].AsArray())
-		{
-			if ((string)u["uuid"] == id) return (string)u["name"];
-		}
-		return null;
 	}
 
 	const string Card = "m_FriendlyMatchPanel(Clone)/";
@@ -50,19 +18,19 @@ public class DashboardTests
 	[Fact]
 	public void QuickMatchShowsTheOpponentAndTheNewCardWithItsCounter()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
 			game.Run("click m_StartFriendlyMatch");
 			game.Run("click m_BQuickMatch");
-			Assert.True(game.TickUntil(() => !string.IsNullOrEmpty(text("m_QuickMatchPanel/m_TPlayerTeamName"))));
+			Assert.True(game.TickUntil(() => !string.IsNullOrEmpty(GameHarness.Text("m_QuickMatchPanel/m_TPlayerTeamName"))));
 			JsonNode match = last(game);
-			string opponent = name(game, (string)match["guest"]);
-			Assert.Equal(opponent, text("m_QuickMatchPanel/m_TPlayerTeamName"));
+			string opponent = (string)game.User((string)match["guest"])["name"];
+			Assert.Equal(opponent, GameHarness.Text("m_QuickMatchPanel/m_TPlayerTeamName"));
 			game.Run("click m_QuickMatchPanel/m_BBack");
-			Assert.True(game.TickUntil(() => text("m_CurrentGamesPanel/" + Card + "m_TPlayerName") == opponent));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_CurrentGamesPanel/" + Card + "m_TPlayerName") == opponent));
 			Assert.True(GameHarness.Active("m_CurrentGamesPanel/" + Card + "m_BAttack"));
-			Assert.StartsWith("EXPIRING: 23:59:", text(Card + "m_TExpiringTime"));
-			Assert.True(game.TickUntil(() => text("m_TXT_ActiveCounter") == "1"));
+			Assert.StartsWith("EXPIRING: 23:59:", GameHarness.Text(Card + "m_TExpiringTime"));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_TXT_ActiveCounter") == "1"));
 			Assert.Equal(Color.green, GameHarness.Find<Image>("m_CurrentGamesPanel/" + Card + "m_OnlineStatus").color);
 			// One of five stamina points spent: the header's last slot greys.
 			Assert.True(game.TickUntil(() => GameHarness.Find<Image>("m_IStamina4").color != GameHarness.Find<Image>("m_IStamina3").color));
@@ -74,7 +42,7 @@ public class DashboardTests
 	[Fact]
 	public void WithNoStaminaLeftAQuickMatchShowsTheStaminaCountdown()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
 			game.Run("click m_StartFriendlyMatch");
 			for (int i = 0; i < 6; i++)
@@ -83,7 +51,7 @@ public class DashboardTests
 				game.Wait(1);
 				game.Run("click m_QuickMatchPanel/m_BBack");
 			}
-			Assert.True(game.TickUntil(() => (text("m_TMessage") ?? "").StartsWith("Not enough stamina\nRefresh in (")));
+			Assert.True(game.TickUntil(() => (GameHarness.Text("m_TMessage") ?? "").StartsWith("Not enough stamina\nRefresh in (")));
 			Assert.Equal(6, game.Received("create_match_random"));
 		}
 	}
@@ -91,23 +59,23 @@ public class DashboardTests
 	[Fact]
 	public void RematchAnEndedOpponentSendsTheInviteAndListsItAsPendingThenNudge()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
 			game.Run("click m_StartFriendlyMatch");
 			game.Run("click m_BQuickMatch");
-			Assert.True(game.TickUntil(() => game.Received("create_match_random") == 1 && !string.IsNullOrEmpty(text("m_QuickMatchPanel/m_TPlayerTeamName"))));
-			string opponent = text("m_QuickMatchPanel/m_TPlayerTeamName");
+			Assert.True(game.TickUntil(() => game.Received("create_match_random") == 1 && !string.IsNullOrEmpty(GameHarness.Text("m_QuickMatchPanel/m_TPlayerTeamName"))));
+			string opponent = GameHarness.Text("m_QuickMatchPanel/m_TPlayerTeamName");
 			game.Post("/_end", "{\"match_id\":\"" + (string)last(game)["id"] + "\",\"host\":2,\"guest\":1}");
 			game.Run("click m_QuickMatchPanel/m_BBack");
 			game.Run("click m_BRematch");
-			Assert.True(game.TickUntil(() => text("m_OpponentDetailPanel(Clone)/m_TTeamName") == opponent));
-			Assert.Equal("1", text("m_OpponentDetailPanel(Clone)/m_TWin"));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_OpponentDetailPanel(Clone)/m_TTeamName") == opponent));
+			Assert.Equal("1", GameHarness.Text("m_OpponentDetailPanel(Clone)/m_TWin"));
 			game.Run("click m_OpponentDetailPanel(Clone)");
-			Assert.True(game.TickUntil(() => text("m_InviteSentPanel/TTeamName") == opponent));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_InviteSentPanel/TTeamName") == opponent));
 			game.Run("click m_RematchPanel/m_BClose");
 			game.Run("click m_BPendingGame");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BNudge")));
-			Assert.True(game.TickUntil(() => text("m_TXT_PendingCounter") == "1"));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_TXT_PendingCounter") == "1"));
 			game.Wait(0.5f);
 			game.Run("click m_PendingGamesPanel/" + Card + "m_BNudge");
 			Assert.True(game.TickUntil(() => game.Received("nudge_opponent") == 1));
@@ -119,13 +87,13 @@ public class DashboardTests
 	[Fact]
 	public void AcceptingAnInvitationFromThePendingListOpensTheWheel()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
-			game.Post("/_invite", "{\"to\":\"" + me(game) + "\"}");
-			Assert.True(game.TickUntil(() => text("m_TXT_PendingCounter") == "1"));
+			game.Post("/_invite", "{\"to\":\"" + game.MyId() + "\"}");
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_TXT_PendingCounter") == "1"));
 			game.Run("click m_BPendingGame");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_PendingGamesPanel/" + Card + "m_BAccept")));
-			Assert.Equal("Friendly Match", text("m_PendingGamesPanel/" + Card + "m_TTitle"));
+			Assert.Equal("Friendly Match", GameHarness.Text("m_PendingGamesPanel/" + Card + "m_TTitle"));
 			game.Wait(0.5f);
 			game.Run("click m_PendingGamesPanel/" + Card + "m_BAccept");
 			Assert.True(game.TickUntil(() => GameHarness.Live<MatchScreen>() != null));
@@ -136,7 +104,7 @@ public class DashboardTests
 	[Fact]
 	public void AnAchievementNotificationShowsThePopup()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
 			game.Post("/_emit", "{\"event\":\"notification\",\"data\":{\"code\":\"ACHIEVEMENT_UNLOCKED\",\"params\":{}}}");
 			Assert.True(game.TickUntil(() => GameHarness.Live<AchievementPopup>() != null));
@@ -146,7 +114,7 @@ public class DashboardTests
 	[Fact]
 	public void EscapeStepsBackThenTheExitPopupQuits()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
 			Assert.False(GameHarness.Active("m_BExitAppYes"));
 			game.Run("click m_BPendingGame");
@@ -155,7 +123,7 @@ public class DashboardTests
 			Assert.True(GameHarness.Active("m_CurrentGamesPanel"));
 			game.Run("key Escape");
 			game.Wait(0.5f);
-			Assert.Equal("Do you really want to exit?", text("m_TPopupMessage"));
+			Assert.Equal("Do you really want to exit?", GameHarness.Text("m_TPopupMessage"));
 			game.Run("click m_PExitAppPopup/m_BExitAppYes");
 			Assert.True(EngineHost.QuitRequested);
 			Assert.Contains("update_app_status", game.Output);

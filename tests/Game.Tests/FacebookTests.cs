@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using System.Text.Json.Nodes;
 using UnityEngine;
 using UnityEngine.UI;
@@ -22,21 +21,12 @@ public class FacebookTests : IDisposable
 		Environment.SetEnvironmentVariable("FB_USER_NAME", name);
 	}
 
-	static void Start(GameHarness game)
-	{
-		game.Load("SCN_Loading_Code");
-		Assert.True(game.TickUntil(() => game.Received("init_user") >= 1 && GameHarness.Active("m_LoginPanel")));
-	}
-
 	// Another device against the same server: the scene rebuilt with a fresh GAME_DATA.
 	static void NewDevice(GameHarness game)
 	{
-		EngineHost.Reset();
-		AppManager.Instance.AppData = null;
-		Player.RegisterScenes();
-		Environment.SetEnvironmentVariable("GAME_DATA", Directory.CreateTempSubdirectory("gamedata").FullName);
+		game.Restart(newDevice: true);
 		Assert.True(game.TickUntil(() => game.State()["sockets"].AsArray().Count == 0));
-		Start(game);
+		game.Start();
 	}
 
 	// Facebook sign-in up to the daily reward.
@@ -51,65 +41,17 @@ public class FacebookTests : IDisposable
 		game.Wait(0.5f);
 	}
 
-	// A guest team up to the dashboard.
-	static void Guest(GameHarness game)
-	{
-		game.Run("click m_BGuest");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_TeamNamePanel")));
-		game.Run("type m_TeamNameInput Guests");
-		game.Run("click m_BTeamNameSubmit");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_SelectAvatarScreen(Clone)")));
-		game.Wait(0.5f);
-		game.Run("click m_BSubmit");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
-		game.Wait(0.5f);
-		Dashboard(game);
-	}
-
-	static void Dashboard(GameHarness game)
-	{
-		game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
-		Skip(game);
-	}
-
-	// Past a new player's tutorial and the banner to the dashboard.
-	static void Skip(GameHarness game)
-	{
-		Assert.True(game.TickUntil(() => GameHarness.Live<TutorialScreen>() != null));
-		game.Wait(0.5f);
-		try { game.Run("click Dashboard1(Clone)/m_Skip"); } catch (NullReferenceException) { }
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
-		game.Run("click m_BannerScreen(Clone)/m_BClose");
-		game.Wait(0.5f);
-	}
-
-	static JsonNode Last(GameHarness game, string eventName)
-	{
-		JsonNode found = null;
-		foreach (JsonNode e in game.ServerLog())
-		{
-			if ((string)e["event"] == eventName) found = e["data"];
-		}
-		return found;
-	}
-
-	static string Text(string path)
-	{
-		Text t = GameHarness.Find<Text>(path);
-		return t != null ? t.text : null;
-	}
-
 	[Fact]
 	public void FacebookSignInLinksTheAccountAndSkipsTheAvatar()
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
+			game.Start();
 			FacebookTeam(game, "Rovers");
-			JsonNode link = Last(game, "link_account");
+			JsonNode link = game.LastSent("link_account");
 			Assert.Equal(Me, (string)link["oauthid"]);
 			Assert.Equal("FACEBOOK", (string)link["oauthsrc"]);
-			Assert.EndsWith("/fb/" + Me + "/picture.png", (string)Last(game, "update_photo")["new_photo"]);
+			Assert.EndsWith("/fb/" + Me + "/picture.png", (string)game.LastSent("update_photo")["new_photo"]);
 			Assert.Equal(1, game.Received("register"));
 			Assert.False(GameHarness.Active("m_SelectAvatarScreen(Clone)"));
 		}
@@ -120,14 +62,14 @@ public class FacebookTests : IDisposable
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
+			game.Start();
 			FacebookTeam(game, "Rovers");
-			string player = (string)Last(game, "register")["uuid"];
+			string player = (string)game.LastSent("register")["uuid"];
 			NewDevice(game);
 			game.Run("click m_BFacebook");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
-			Assert.Equal(Me, (string)Last(game, "restore_account")["oauthid"]);
-			Assert.Equal(player, (string)Last(game, "list_reward")["uuid"]);
+			Assert.Equal(Me, (string)game.LastSent("restore_account")["oauthid"]);
+			Assert.Equal(player, (string)game.LastSent("list_reward")["uuid"]);
 			Assert.Equal(1, game.Received("register"));
 			Assert.False(GameHarness.Active("m_PConfirmMigrate"));
 		}
@@ -138,23 +80,24 @@ public class FacebookTests : IDisposable
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
+			game.Start();
 			FacebookTeam(game, "Rovers");
-			string player = (string)Last(game, "register")["uuid"];
+			string player = (string)game.LastSent("register")["uuid"];
 			NewDevice(game);
-			Guest(game);
+			game.SignIn("Guests");
+			game.CloseBanner();
 			game.Run("click m_BMenu");
 			game.Wait(1);
 			game.Run("click m_BSocial");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_BBindAccount")));
 			game.Wait(0.5f);
 			game.Run("click m_BBindAccount");
-			Assert.True(game.TickUntil(() => Text("m_TPopupMessage") == "You are playing on another device. Do you want to transfer and play on this device?"));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_TPopupMessage") == "You are playing on another device. Do you want to transfer and play on this device?"));
 			Assert.Equal(0, game.Received("restore_account"));
 			game.Run("click m_BExitAppYes");
 			Assert.True(game.TickUntil(() => GameHarness.Find<Image>("m_PlayerThumbnail")?.sprite?.name?.EndsWith("/fb/" + Me + "/picture.png") == true));
-			Assert.Equal(Me, (string)Last(game, "restore_account")["oauthid"]);
-			Assert.Equal(player, (string)game.State()["sockets"][0]["uuid"]);
+			Assert.Equal(Me, (string)game.LastSent("restore_account")["oauthid"]);
+			Assert.Equal(player, game.MyId());
 		}
 	}
 
@@ -164,21 +107,22 @@ public class FacebookTests : IDisposable
 		using (var game = new GameHarness())
 		{
 			User(Friend, "Friend One");
-			Start(game);
+			game.Start();
 			FacebookTeam(game, "Rovers");
 			User(Me, "Local Player");
 			NewDevice(game);
 			FacebookTeam(game, "Wanderers");
-			Dashboard(game);
+			game.ClaimAndSkip();
+			game.CloseBanner();
 			game.Run("click m_StartFriendlyMatch");
 			game.Run("click m_BChallenge");
-			Assert.True(game.TickUntil(() => Text("m_FriendDetailPanel(Clone)/m_TeamName") == "Rovers"));
-			Assert.Equal("Friend One", Text("m_FriendDetailPanel(Clone)/m_PlayerName"));
-			Assert.Equal(Friend + ",100000000000003", (string)Last(game, "get_friends_details")["list"]);
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_FriendDetailPanel(Clone)/m_TeamName") == "Rovers"));
+			Assert.Equal("Friend One", GameHarness.Text("m_FriendDetailPanel(Clone)/m_PlayerName"));
+			Assert.Equal(Friend + ",100000000000003", (string)game.LastSent("get_friends_details")["list"]);
 			game.Run("click m_FriendDetailPanel(Clone)");
-			Assert.True(game.TickUntil(() => Text("m_InviteSentPanel/TTeamName") == "Rovers"));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_InviteSentPanel/TTeamName") == "Rovers"));
 			Assert.False(GameHarness.Active("m_FriendDetailPanel(Clone)"));
-			Assert.Equal("1", (string)Last(game, "create_match")["challenge"]);
+			Assert.Equal("1", (string)game.LastSent("create_match")["challenge"]);
 		}
 	}
 
@@ -187,8 +131,9 @@ public class FacebookTests : IDisposable
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
-			Guest(game);
+			game.Start();
+			game.SignIn("Guests");
+			game.CloseBanner();
 			game.Run("click m_StartFriendlyMatch");
 			game.Run("click m_BChallenge");
 			Assert.True(GameHarness.Active("m_SocialConectPanel"));
@@ -207,21 +152,22 @@ public class FacebookTests : IDisposable
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
-			Guest(game);
+			game.Start();
+			game.SignIn("Guests");
+			game.CloseBanner();
 			game.Run("click m_BMenu");
 			game.Wait(1);
 			game.Run("click m_BSocial");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_BLike")));
 			game.Wait(0.5f);
-			Assert.Equal("Guests", Text("m_SocialScreen(Clone)/m_PlayerName"));
+			Assert.Equal("Guests", GameHarness.Text("m_SocialScreen(Clone)/m_PlayerName"));
 			game.Run("click m_BLike");
 			game.Run("click m_BBindAccount");
 			Assert.True(game.TickUntil(() => game.Received("update_photo") == 2));
 			Assert.Contains("OpenURL: https://www.facebook.com/ExampleGamePage/", game.Output);
 			Assert.Equal(1, game.Received("like_facebook"));
-			Assert.Equal(Me, (string)Last(game, "link_account")["oauthid"]);
-			Assert.Equal("Local Player", (string)Last(game, "link_account")["oauthname"]);
+			Assert.Equal(Me, (string)game.LastSent("link_account")["oauthid"]);
+			Assert.Equal("Local Player", (string)game.LastSent("link_account")["oauthname"]);
 		}
 	}
 }

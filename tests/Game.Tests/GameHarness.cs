@@ -1,6 +1,7 @@
 using System;
 using System.Diagnostics;
 using System.IO;
+using System.Linq;
 using System.Net;
 using System.Net.Http;
 using System.Net.Sockets;
@@ -9,6 +10,7 @@ using System.Text.Json.Nodes;
 using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -55,10 +57,18 @@ public sealed class GameHarness : IDisposable
 			Thread.Sleep(100);
 		}
 		Console.SetOut(TextWriter.Synchronized(output));
-		EngineHost.Reset();
+		Restart();
 		EngineHost.FixedStep = 0.1f;
-		AppManager.Instance.AppData = null;
-		Player.RegisterScenes();
+	}
+
+	/// <summary>A new guest on the dashboard: signed in (the tutorial skipped), the first load's banner closed, the match lists in.</summary>
+	public static GameHarness Dashboard(string teamName)
+	{
+		var game = new GameHarness();
+		game.Load("SCN_Loading_Code");
+		game.SignIn(teamName);
+		game.CloseBanner();
+		return game;
 	}
 
 	bool answers()
@@ -74,6 +84,22 @@ public sealed class GameHarness : IDisposable
 	{
 		SceneManager.LoadScene(scene);
 		EngineHost.Frame();
+	}
+
+	/// <summary>Loads the landing scene and waits until the server knows the device and the login panel is up.</summary>
+	public void Start()
+	{
+		Load("SCN_Loading_Code");
+		Assert.True(TickUntil(() => Received("init_user") >= 1 && Active("m_LoginPanel")));
+	}
+
+	/// <summary>Starts the program again against the same server: with the same saved data, or a fresh GAME_DATA (another device).</summary>
+	public void Restart(bool newDevice = false)
+	{
+		EngineHost.Reset();
+		AppManager.Instance.AppData = null;
+		Player.RegisterScenes();
+		if (newDevice) Environment.SetEnvironmentVariable("GAME_DATA", Directory.CreateTempSubdirectory("gamedata").FullName);
 	}
 
 	/// <summary>Ticks frames until the condition holds; false after the wall-clock bound.</summary>
@@ -142,11 +168,33 @@ public sealed class GameHarness : IDisposable
 		Run("click m_SelectAvatarScreen(Clone)/m_BSubmit");
 		Assert.True(TickUntil(() => Active("m_DailyReward(Clone)")));
 		Wait(0.5f);
+		ClaimAndSkip();
+	}
+
+	/// <summary>From the daily reward: claims day 1 and skips a new player's tutorial until the dashboard is up.</summary>
+	public void ClaimAndSkip()
+	{
 		Run("click m_DailyReward(Clone)/m_RewardButtonList0");
 		Assert.True(TickUntil(() => Active("Dashboard1(Clone)/m_Skip")));
 		Wait(0.3f);
 		Run("click Dashboard1(Clone)/m_Skip");
 		Assert.True(TickUntil(() => Live<DashboardScreen>() != null && Live<TutorialScreen>() == null));
+	}
+
+	/// <summary>Closes the first load's banner and waits until the match lists are in.</summary>
+	public void CloseBanner()
+	{
+		Assert.True(TickUntil(() => Active("m_BannerScreen(Clone)")));
+		Run("click m_BannerScreen(Clone)/m_BClose");
+		Assert.True(TickUntil(() => !Active("m_BannerScreen(Clone)") && Received("list_match") > 0 && Received("count_match") > 0));
+		Wait(1);
+	}
+
+	/// <summary>The text a label shows, or null while it is not up.</summary>
+	public static string Text(string path)
+	{
+		Text t = Find<Text>(path);
+		return t != null ? t.text : null;
 	}
 
 	/// <summary>Every Socket.IO event the server stand-in received so far.</summary>
@@ -165,9 +213,32 @@ public sealed class GameHarness : IDisposable
 		return count;
 	}
 
+	/// <summary>The data of the last such event the server stand-in received, or null.</summary>
+	public JsonNode LastSent(string eventName)
+	{
+		return ServerLog().LastOrDefault(e => (string)e["event"] == eventName)?["data"];
+	}
+
 	public JsonNode State()
 	{
 		return JsonNode.Parse(http.GetStringAsync(Url + "/_state").Result);
+	}
+
+	/// <summary>My player's id: the one socket's uuid on the server stand-in.</summary>
+	public string MyId()
+	{
+		return (string)State()["sockets"][0]["uuid"];
+	}
+
+	/// <summary>A player as the server stand-in holds it; Me() is mine.</summary>
+	public JsonNode User(string uuid)
+	{
+		return State()["users"].AsArray().FirstOrDefault(u => (string)u["uuid"] == uuid);
+	}
+
+	public JsonNode Me()
+	{
+		return User(MyId());
 	}
 
 	public void Post(string path, string json)

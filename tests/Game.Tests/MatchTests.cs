@@ -1,9 +1,7 @@
-using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
-using System.Text.Json.Nodes;
 
 /// <summary>Match play: the wheel, respin, categories, questions, tricks, second chance, powershot, results.</summary>
 public class MatchTests
@@ -11,24 +9,7 @@ public class MatchTests
 	// A new guest signs in (tutorial skipped), starts a quick match against the stand-in opponent and attacks from its card.
 	static GameHarness enter(string team = "Alpha")
 	{
-		var game = new GameHarness();
-		game.Load("SCN_Loading_Code");
-		Assert.True(game.TickUntil(() => game.Received("init_user") >= 1 && GameHarness.Active("m_LoginPanel")));
-		game.Run("click m_BGuest");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_TeamNamePanel")));
-		game.Run("type m_TeamNameInput " + team);
-		game.Run("click m_BTeamNameSubmit");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_SelectAvatarScreen(Clone)")));
-		game.Wait(0.5f);
-		game.Run("click m_BSubmit");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
-		game.Wait(0.5f);
-		game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
-		Assert.True(game.TickUntil(() => GameHarness.Live<TutorialScreen>() != null));
-		game.Wait(0.5f);
-		try { game.Run("click Dashboard1(Clone)/m_Skip"); } catch (NullReferenceException) { }
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
-		game.Run("click m_BannerScreen(Clone)/m_BClose");
+		var game = GameHarness.Dashboard(team);
 		game.Run("click m_StartFriendlyMatch");
 		game.Run("click m_BQuickMatch");
 		Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_QuickMatchPanel/m_TPlayerTeamName")?.text is string t && t != ""));
@@ -39,14 +20,6 @@ public class MatchTests
 		game.Run("click m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BAttack");
 		Assert.True(game.TickUntil(() => GameHarness.Active("m_BSpin")));
 		return game;
-	}
-
-	static int myCoins(GameHarness game)
-	{
-		string me = null;
-		foreach (var x in game.State()["matches"].AsArray()) if ((string)x["type"] == "FRIENDLY" && x["round"] != null) me = (string)x["host"];
-		foreach (var u in game.State()["users"].AsArray()) if ((string)u["uuid"] == me) return (int)u["coin"];
-		return -1;
 	}
 
 	static string myAnswer(GameHarness game)
@@ -113,7 +86,7 @@ public class MatchTests
 			answer(game, true);
 			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("m_RespondMessage")?.text is string t && t != ""));
 			Assert.Equal("Answer is correct. Opponent to defend", GameHarness.Find<Text>("m_RespondMessage").text);
-			Assert.Equal(285, myCoins(game)); // 300 (with the daily reward) - 20 for the respin + 5 for a right answer
+			Assert.Equal(285, (int)game.Me()["coin"]); // 300 (with the daily reward) - 20 for the respin + 5 for a right answer
 			Assert.Contains("\"phase\":\"DEFEND\"", game.State()["matches"].ToJsonString());
 		}
 	}
@@ -168,7 +141,7 @@ public class MatchTests
 			string right = myAnswer(game);
 			Assert.Contains(new[] { 1, 2, 3, 4 }, i => GameHarness.Find<Text>("m_OptionLabel" + i)?.text == right);
 			game.Wait(1);
-			Assert.Equal(265, myCoins(game));
+			Assert.Equal(265, (int)game.Me()["coin"]);
 		}
 	}
 
@@ -338,7 +311,7 @@ public class MatchTests
 			Assert.Contains("\"used\":[\"EXTEND\"]", game.State()["matches"].ToJsonString());
 			Assert.False(GameHarness.Find<Button>("m_BPowershot").interactable);
 			game.Wait(1);
-			Assert.Equal(290, myCoins(game));
+			Assert.Equal(290, (int)game.Me()["coin"]);
 		}
 	}
 

@@ -8,56 +8,10 @@ public class ProfileTests
 {
 	const string Profile = "m_PlayerProfileScreen(Clone)/";
 
-	// A new guest, past the daily reward, the tutorial (skipped) and the banner, on the dashboard.
-	static GameHarness dashboard(string team)
-	{
-		var game = new GameHarness();
-		game.Load("SCN_Loading_Code");
-		Assert.True(game.TickUntil(() => game.Received("init_user") >= 1 && GameHarness.Active("m_LoginPanel")));
-		game.Run("click m_BGuest");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_TeamNamePanel")));
-		game.Run("type m_TeamNameInput " + team);
-		game.Run("click m_BTeamNameSubmit");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_SelectAvatarScreen(Clone)")));
-		game.Wait(0.5f);
-		game.Run("click m_SelectAvatarScreen(Clone)/m_BSubmit");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
-		game.Wait(0.5f);
-		game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
-		Assert.True(game.TickUntil(() => GameHarness.Active("Dashboard1(Clone)")));
-		game.Wait(0.5f);
-		game.Run("click Dashboard1(Clone)/m_Skip");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
-		game.Run("click m_BannerScreen(Clone)/m_BClose");
-		Assert.True(game.TickUntil(() => game.Received("list_match") > 0));
-		game.Wait(1);
-		return game;
-	}
-
-	static string text(string path)
-	{
-		Text t = GameHarness.Find<Text>(path);
-		return t != null ? t.text : null;
-	}
-
-	static string me(GameHarness game)
-	{
-		return (string)game.State()["sockets"][0]["uuid"];
-	}
-
-	static JsonNode user(GameHarness game, string uuid)
-	{
-		foreach (JsonNode u in game.State()["users"].AsArray())
-		{
-			if ((string)u["uuid"] == uuid) return u;
-		}
-		return null;
-	}
-
 	// My newest match (stand-ins play tournament fixtures among themselves meanwhile).
 	static JsonNode mine(GameHarness game)
 	{
-		string id = me(game);
+		string id = game.MyId();
 		JsonNode last = null;
 		foreach (JsonNode m in game.State()["matches"].AsArray())
 		{
@@ -78,7 +32,7 @@ public class ProfileTests
 
 	static string end(GameHarness game, JsonNode m, int mine, int theirs)
 	{
-		bool host = (string)m["host"] == me(game);
+		bool host = (string)m["host"] == game.MyId();
 		game.Post("/_end", "{\"match_id\":\"" + (string)m["id"] + "\",\"host\":" + (host ? mine : theirs) + ",\"guest\":" + (host ? theirs : mine) + "}");
 		game.Wait(4);
 		return (string)m[host ? "guest" : "host"];
@@ -87,50 +41,50 @@ public class ProfileTests
 	[Fact]
 	public void MyProfileShowsLevelResultsAndTheLastFive()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
 			quickMatch(game, 2, 1);
 			quickMatch(game, 1, 3);
 			game.Run("click m_HeaderPanel/m_PlayerThumbnail");
-			Assert.True(game.TickUntil(() => text(Profile + "m_PlayerProfile/m_PlayerName") == "Alpha"));
-			Assert.Equal("LVL 1", text(Profile + "m_PlayerProfile/m_PlayerLevel"));
-			Assert.Equal("EXP65 / 100", text(Profile + "m_PlayerProfile/m_PlayerExpLabel"));
-			Assert.Equal("2", text(Profile + "m_PlayerProfile/m_StaticsPanel/m_PlayCount"));
-			Assert.Equal("1", text(Profile + "m_PlayerProfile/m_StaticsPanel/m_WinCount"));
-			Assert.Equal("1", text(Profile + "m_PlayerProfile/m_StaticsPanel/m_LoseCount"));
-			Assert.Equal("0", text(Profile + "m_PlayerProfile/m_StaticsPanel/m_DrawCount"));
+			Assert.True(game.TickUntil(() => GameHarness.Text(Profile + "m_PlayerProfile/m_PlayerName") == "Alpha"));
+			Assert.Equal("LVL 1", GameHarness.Text(Profile + "m_PlayerProfile/m_PlayerLevel"));
+			Assert.Equal("EXP65 / 100", GameHarness.Text(Profile + "m_PlayerProfile/m_PlayerExpLabel"));
+			Assert.Equal("2", GameHarness.Text(Profile + "m_PlayerProfile/m_StaticsPanel/m_PlayCount"));
+			Assert.Equal("1", GameHarness.Text(Profile + "m_PlayerProfile/m_StaticsPanel/m_WinCount"));
+			Assert.Equal("1", GameHarness.Text(Profile + "m_PlayerProfile/m_StaticsPanel/m_LoseCount"));
+			Assert.Equal("0", GameHarness.Text(Profile + "m_PlayerProfile/m_StaticsPanel/m_DrawCount"));
 			Assert.True(GameHarness.Active(Profile + "m_PlayerProfile/m_StaticsPanel/m_PastMatches0/m_Win"));
 			Assert.True(GameHarness.Active(Profile + "m_PlayerProfile/m_StaticsPanel/m_PastMatches1/m_Lose"));
 			Assert.False(GameHarness.Active(Profile + "m_PlayerProfile/m_StaticsPanel/m_PastMatches2"));
-			Assert.Equal(me(game), (string)game.ServerLog()[^1]["data"]["user"]);
+			Assert.Equal(game.MyId(), (string)game.ServerLog()[^1]["data"]["user"]);
 		}
 	}
 
 	[Fact]
 	public void AnOpponentsProfileAndOurHistoryWithItsTicker()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
 			string opponent = quickMatch(game, 3, 1);
-			game.Post("/_invite", "{\"to\":\"" + me(game) + "\",\"from\":\"" + opponent + "\"}");
+			game.Post("/_invite", "{\"to\":\"" + game.MyId() + "\",\"from\":\"" + opponent + "\"}");
 			end(game, mine(game), 1, 1);
 			game.Run("click m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_PlayerThumbnail");
-			string name = (string)user(game, opponent)["name"];
-			Assert.True(game.TickUntil(() => text(Profile + "m_OpponentProfile/m_PlayerName") == name));
+			string name = (string)game.User(opponent)["name"];
+			Assert.True(game.TickUntil(() => GameHarness.Text(Profile + "m_OpponentProfile/m_PlayerName") == name));
 			Assert.Equal(opponent, (string)game.ServerLog()[^1]["data"]["user"]);
-			Assert.Equal("2", text(Profile + "m_OpponentProfile/m_StaticsPanel/m_PlayCount"));
+			Assert.Equal("2", GameHarness.Text(Profile + "m_OpponentProfile/m_StaticsPanel/m_PlayCount"));
 			game.Wait(0.5f);
 			game.Run("click m_BHistory");
-			Assert.True(game.TickUntil(() => text("m_FriendlyHistoryPanel(Clone)/m_TResult") != null));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_FriendlyHistoryPanel(Clone)/m_TResult") != null));
 			Assert.Equal(opponent, (string)game.ServerLog()[^1]["data"]["opponent"]);
 			const string Rows = Profile + "m_OpponentProfileHistory/m_SVOpponents/";
-			Assert.Equal("1 - 1", text(Rows + "m_FriendlyHistoryPanel(Clone)/m_TResult"));
+			Assert.Equal("1 - 1", GameHarness.Text(Rows + "m_FriendlyHistoryPanel(Clone)/m_TResult"));
 			Assert.True(GameHarness.Active(Rows + "m_FriendlyHistoryPanel(Clone)/m_TDraw"));
 			game.Wait(0.5f);
 			game.Run("click m_FriendlyHistoryPanel(Clone)/m_BDetail");
 			const string Ticker = Profile + "m_OpponentProfileHistory/m_GameTickerPanel/";
-			Assert.True(game.TickUntil(() => text(Ticker + "m_GameTickerDetailPanel(Clone)/m_TDetail") == "Full time: " + name + " 1-1 Alpha"));
-			Assert.Equal("1-1", text(Ticker + "m_Result"));
+			Assert.True(game.TickUntil(() => GameHarness.Text(Ticker + "m_GameTickerDetailPanel(Clone)/m_TDetail") == "Full time: " + name + " 1-1 Alpha"));
+			Assert.Equal("1-1", GameHarness.Text(Ticker + "m_Result"));
 			Assert.False(GameHarness.Active(Rows + "m_FriendlyHistoryPanel(Clone)"));
 		}
 	}
@@ -149,17 +103,17 @@ public class ProfileTests
 	[Fact]
 	public void HonoursShowEarnedTrophiesAndShadowsForTheRest()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
 			quickMatch(game, 2, 0);
 			game.Run("click m_HeaderPanel/m_PlayerThumbnail");
-			Assert.True(game.TickUntil(() => text(Profile + "m_PlayerProfile/m_PlayerName") == "Alpha"));
+			Assert.True(game.TickUntil(() => GameHarness.Text(Profile + "m_PlayerProfile/m_PlayerName") == "Alpha"));
 			game.Wait(0.5f);
-			Assert.Equal("1", text(Profile + "m_PlayerProfile/m_TournamentPanel/tournamentResultPanels0/m_TrophyCount"));
+			Assert.Equal("1", GameHarness.Text(Profile + "m_PlayerProfile/m_TournamentPanel/tournamentResultPanels0/m_TrophyCount"));
 			Assert.False(GameHarness.Active(Profile + "m_PlayerProfile/m_TournamentPanel/tournamentResultPanels1"));
 			game.Run("click m_PlayerProfile/m_BDetails");
 			Assert.True(game.TickUntil(() => GameHarness.Active(Profile + "m_HonoursPanel/m_TrophyPanel(Clone)")));
-			Assert.Equal(me(game), (string)game.ServerLog()[^1]["data"]["user"]);
+			Assert.Equal(game.MyId(), (string)game.ServerLog()[^1]["data"]["user"]);
 			Assert.Equal(new[] { "Friendly Winner ", "Tournament Champion ", "Golden Boot ", "Safe Hands " }, rows(Profile + "m_HonoursPanel", "m_TrophyName"));
 			Assert.Equal(new[] { "1", "0", "0", "0" }, rows(Profile + "m_HonoursPanel", "m_TrophyCounter"));
 			game.Run("show");
@@ -171,7 +125,7 @@ public class ProfileTests
 	[Fact]
 	public void AchievementsShowProgressAndAnUnlockShowsThePopup()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
 			quickMatch(game, 2, 0);
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_AchievementPopupScreen(Clone)")));
@@ -180,7 +134,7 @@ public class ProfileTests
 			game.Run("click m_BAchievement");
 			Assert.True(game.TickUntil(() => GameHarness.Active(Profile + "m_AchievementPanel/m_SRAchievement/m_AchievementDetail(Clone)")));
 			Assert.Equal(1, game.Received("refresh_possession"));
-			Assert.Equal(me(game), (string)game.ServerLog()[^1]["data"]["uuid"]);
+			Assert.Equal(game.MyId(), (string)game.ServerLog()[^1]["data"]["uuid"]);
 			string list = Profile + "m_AchievementPanel/m_SRAchievement";
 			Assert.Equal(new[] { "Goal Scorer", "Winner", "Safe Hands", "Regular" }, rows(list, "m_TLabel"));
 			Assert.Equal(new[] { "0/1", "1/5", "0/1", "1/10" }, rows(list, "m_TTitle"));
@@ -199,24 +153,24 @@ public class ProfileTests
 	[Fact]
 	public void TheLeaderboardListsTheTopAndMyRankByTimeFrameAndPage()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
 			quickMatch(game, 2, 0);
 			game.Run("click m_FooterPanel/m_BLeaderboard");
 			const string Board = "m_LeaderboardScreen(Clone)/";
-			Assert.True(game.TickUntil(() => text(Board + "m_UserTotalWonPanel/m_TPlayerScore") == "1"));
+			Assert.True(game.TickUntil(() => GameHarness.Text(Board + "m_UserTotalWonPanel/m_TPlayerScore") == "1"));
 			Assert.Equal("MONTH", (string)game.ServerLog()[^1]["data"]["timeframe"]);
 			var won = rows(Board + "m_SRTotalWon", "m_TPlayerName");
 			Assert.Contains("Alpha", won);
-			Assert.Equal((won.IndexOf("Alpha") + 1) + ".", text(Board + "m_UserTotalWonPanel/m_TRank"));
-			Assert.Equal("1", text(Board + "m_UserTotalWonPanel/m_TPlayerScore"));
-			Assert.Equal("-", text(Board + "m_UserGoalScoredPanel/m_TRank"));
+			Assert.Equal((won.IndexOf("Alpha") + 1) + ".", GameHarness.Text(Board + "m_UserTotalWonPanel/m_TRank"));
+			Assert.Equal("1", GameHarness.Text(Board + "m_UserTotalWonPanel/m_TPlayerScore"));
+			Assert.Equal("-", GameHarness.Text(Board + "m_UserGoalScoredPanel/m_TRank"));
 			Assert.False(GameHarness.Find<Button>(Board + "m_BMonthly").interactable);
 			game.Run("click m_BAllTime");
 			Assert.True(game.TickUntil(() => GameHarness.Find<Button>(Board + "m_BMonthly").interactable));
 			Assert.Equal("ALL", (string)game.ServerLog()[^1]["data"]["timeframe"]);
 			Assert.False(GameHarness.Find<Button>(Board + "m_BAllTime").interactable);
-			Assert.Equal("1", text(Board + "m_UserTotalWonPanel/m_TPlayerScore"));
+			Assert.Equal("1", GameHarness.Text(Board + "m_UserTotalWonPanel/m_TPlayerScore"));
 			game.Run("toggle m_TPages1");
 			Assert.True(GameHarness.Find<Toggle>("m_TPages1").isOn);
 			Assert.Same(GameHarness.Find<Toggle>("m_TPages1").gameObject, UnityEngine.EventSystems.EventSystem.current.currentSelectedGameObject);
@@ -226,30 +180,30 @@ public class ProfileTests
 	[Fact]
 	public void LevelUpWeeklyPrizeAndTournamentPrizeShowInTurnAndAreClaimed()
 	{
-		using (var game = dashboard("Alpha"))
+		using (var game = GameHarness.Dashboard("Alpha"))
 		{
 			quickMatch(game, 2, 0);
 			quickMatch(game, 3, 1);
-			Assert.True(game.TickUntil(() => text("m_LevelUpScreen(Clone)/m_LevelUp") == "Level 2"));
-			game.Post("/_emit", "{\"event\":\"tournament_won\",\"to\":\"" + me(game) + "\",\"data\":{\"list\":[{\"tournamentid\":1,\"tournamentname\":\"Rookie Cup\",\"season\":\"1\",\"category\":\"2\",\"rewardtype\":\"COIN\",\"rewardqty\":250}]}}");
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_LevelUpScreen(Clone)/m_LevelUp") == "Level 2"));
+			game.Post("/_emit", "{\"event\":\"tournament_won\",\"to\":\"" + game.MyId() + "\",\"data\":{\"list\":[{\"tournamentid\":1,\"tournamentname\":\"Rookie Cup\",\"season\":\"1\",\"category\":\"2\",\"rewardtype\":\"COIN\",\"rewardqty\":250}]}}");
 			game.Post("/_leaderboard_close", "{\"period\":\"WEEK 1\"}");
 			game.Wait(1);
 			Assert.Equal(0, game.Received("claim_leaderboard"));
 			game.Run("tap");
 			Assert.True(GameHarness.Active("m_LeaderboardRewardScreen(Clone)"));
-			Assert.Equal("Weekly Most Wins", text("m_LeaderboardRewardScreen(Clone)/m_Subheader"));
+			Assert.Equal("Weekly Most Wins", GameHarness.Text("m_LeaderboardRewardScreen(Clone)/m_Subheader"));
 			Assert.False(GameHarness.Active("m_LevelUpScreen(Clone)"));
-			Assert.Equal("1", text("m_LeaderboardRewardScreen(Clone)/m_Ranking"));
-			Assert.Equal("300", text("m_LeaderboardRewardScreen(Clone)/m_Subfooter"));
+			Assert.Equal("1", GameHarness.Text("m_LeaderboardRewardScreen(Clone)/m_Ranking"));
+			Assert.Equal("300", GameHarness.Text("m_LeaderboardRewardScreen(Clone)/m_Subfooter"));
 			Assert.True(GameHarness.Active("m_LeaderboardRewardScreen(Clone)/m_RewardCoin"));
 			Assert.True(game.TickUntil(() => game.Received("claim_leaderboard") == 1));
 			JsonNode claim = game.ServerLog()[^1]["data"];
 			Assert.Equal(new[] { "WEEK 1", "WON", "1" }, new[] { (string)claim["period"], (string)claim["category"], (string)claim["rank"] });
-			Assert.Equal(0, user(game, me(game))["unclaimed"].AsArray().Count);
+			Assert.Equal(0, game.Me()["unclaimed"].AsArray().Count);
 			game.Run("tap");
-			Assert.True(game.TickUntil(() => text("m_TournamentRewardScreen(Clone)/m_Subheader") == "Rookie Cup"));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_TournamentRewardScreen(Clone)/m_Subheader") == "Rookie Cup"));
 			Assert.False(GameHarness.Active("m_LeaderboardRewardScreen(Clone)"));
-			Assert.Equal("x250", text("m_TournamentRewardScreen(Clone)/m_Price"));
+			Assert.Equal("x250", GameHarness.Text("m_TournamentRewardScreen(Clone)/m_Price"));
 			Assert.Equal("trophy/medal2", GameHarness.Find<Image>("m_TournamentRewardScreen(Clone)/m_Tournament_Trophy").sprite.name);
 			Assert.True(game.TickUntil(() => game.Received("claim_tournament") == 1));
 			Assert.Equal("2", (string)game.ServerLog()[^1]["data"]["rank"]);

@@ -26,12 +26,6 @@ public class ServiceTests
 		game.Post("/_emit", "{\"event\":\"" + ev + "\",\"data\":" + data + "}");
 	}
 
-	static string Shown(string path)
-	{
-		Text text = GameHarness.Find<Text>(path);
-		return text != null ? text.text : null;
-	}
-
 	[Fact]
 	public void MaintenancePushShowsTheNoticeHidesItOnLandingAndContinueQuits()
 	{
@@ -39,11 +33,11 @@ public class ServiceTests
 		{
 			SignIn(game);
 			Emit(game, "under_maintenance", "{\"maintenance\":1,\"message\":\"Back at noon\"}");
-			Assert.True(game.TickUntil(() => Shown("CVS_Maintenance_Code(Clone)/m_TMessage") == "Back at noon"));
+			Assert.True(game.TickUntil(() => GameHarness.Text("CVS_Maintenance_Code(Clone)/m_TMessage") == "Back at noon"));
 			Emit(game, "under_maintenance", "{\"maintenance\":0,\"message\":\"\"}");
 			Assert.True(game.TickUntil(() => GameHarness.Live<MaintenanceScreen>() == null));
 			Emit(game, "under_maintenance", "{\"maintenance\":1,\"message\":\"Again\"}");
-			Assert.True(game.TickUntil(() => Shown("CVS_Maintenance_Code(Clone)/m_TMessage") == "Again"));
+			Assert.True(game.TickUntil(() => GameHarness.Text("CVS_Maintenance_Code(Clone)/m_TMessage") == "Again"));
 			game.Run("click CVS_Maintenance_Code(Clone)/m_BContinue");
 			Assert.True(EngineHost.QuitRequested);
 			Assert.True(game.TickUntil(() => game.Received("update_app_status") == 1));
@@ -58,12 +52,12 @@ public class ServiceTests
 		{
 			SignIn(game);
 			Emit(game, "error", "{\"code\":\"NOT_ENOUGH_CASH\"}");
-			Assert.True(game.TickUntil(() => Shown(ErrorText) == "Not enough cash!"));
+			Assert.True(game.TickUntil(() => GameHarness.Text(ErrorText) == "Not enough cash!"));
 			game.Run("click CVS_Error_Msg_Code(Clone)/m_BContinue");
 			Assert.True(game.TickUntil(() => GameHarness.Live<ErrorScreen>() == null));
 
 			Emit(game, "error", "{\"code\":\"NUDGE_SELF\"}");
-			Assert.True(game.TickUntil(() => Shown(ErrorText) == "connection failure"));
+			Assert.True(game.TickUntil(() => GameHarness.Text(ErrorText) == "connection failure"));
 			Assert.True(game.TickUntil(() => game.State()["sockets"].AsArray().Count == 0));
 			Assert.NotNull(GameHarness.Live<LandingScreen>());
 			game.Run("click CVS_Error_Msg_Code(Clone)/m_BContinue");
@@ -78,12 +72,12 @@ public class ServiceTests
 		{
 			SignIn(game);
 			Func<string, int> sent = game.Received;
-			Func<string> lastDuid = () => (string)game.ServerLog().Last(e => (string)e["event"] == "init_device")["data"]["duid"];
+			Func<string> lastDuid = () => (string)game.LastSent("init_device")["duid"];
 			foreach (var (code, message) in new[] { ("TOURNAMENT_LEVEL_TOO_LOW", "Your level is too low!"), ("11", "Not enough cash!"),
 				("INCOMPLETE_INFORMATION", "Incomplete information"), ("MATCH_EXPIRED", "Match expired!") })
 			{
 				Emit(game, "error", "{\"code\":\"" + code + "\"}");
-				Assert.True(game.TickUntil(() => Shown(ErrorText) == message), code);
+				Assert.True(game.TickUntil(() => GameHarness.Text(ErrorText) == message), code);
 			}
 			// Device errors sign in again: DEVICE_NOT_LOGIN with the same device, the others as a new device.
 			foreach (var (code, duid) in new[] { ("DEVICE_NOT_LOGIN", (string)game.State()["devices"][0]["duid"]), ("INVALID_DEVICE_ID", ""), ("5", ""), ("INVALID_USER_ACCOUNT", "") })
@@ -103,9 +97,9 @@ public class ServiceTests
 			Emit(game, "error", "{}");
 			Assert.True(game.TickUntil(() => game.Output.Contains("name=error, data={}")));
 			Assert.Equal(users + 1, sent("init_user"));
-			Assert.Equal("Match expired!", Shown(ErrorText));
+			Assert.Equal("Match expired!", GameHarness.Text(ErrorText));
 			Emit(game, "error", "{\"code\":\"LOGGED_IN_TO_ANOTHER_DEVICE\"}");
-			Assert.True(game.TickUntil(() => Shown(ErrorText) == "your account has already been migrated"));
+			Assert.True(game.TickUntil(() => GameHarness.Text(ErrorText) == "your account has already been migrated"));
 			Assert.True(game.TickUntil(() => sent("init_user") == users + 2));
 			Assert.Equal("", lastDuid());
 		}
@@ -118,7 +112,7 @@ public class ServiceTests
 		{
 			SignIn(game);
 			game.Post("/_drop", "{}");
-			Assert.True(game.TickUntil(() => Shown(ErrorText) == "You were disconnected from the server"));
+			Assert.True(game.TickUntil(() => GameHarness.Text(ErrorText) == "You were disconnected from the server"));
 			Assert.NotNull(GameHarness.Live<LandingScreen>());
 			Assert.True(game.TickUntil(() => game.Received("init_device") == 2 && GameHarness.Live<ErrorScreen>() == null));
 			Assert.True(game.TickUntil(() => game.Received("init_user") == 2));
@@ -142,7 +136,7 @@ public class ServiceTests
 			game.Run("resume");
 			Assert.True(game.TickUntil(() => GameHarness.Live<LoadingScreen>() != null));
 			Assert.True(game.TickUntil(() => game.Received("init_device") == 2));
-			string duid = (string)game.ServerLog().Where(e => (string)e["event"] == "init_device").Last()["data"]["duid"];
+			string duid = (string)game.LastSent("init_device")["duid"];
 			Assert.Equal((string)game.State()["devices"][0]["duid"], duid);
 		}
 	}

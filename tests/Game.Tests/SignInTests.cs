@@ -6,12 +6,6 @@ using Xunit;
 /// <summary>Sign-in on the landing screen: device init, team name, avatar, daily reward, tutorial, a returning player.</summary>
 public class SignInTests
 {
-	static void Start(GameHarness game)
-	{
-		game.Load("SCN_Loading_Code");
-		Assert.True(game.TickUntil(() => game.Received("init_user") >= 1 && GameHarness.Active("m_LoginPanel")));
-	}
-
 	// A new player up to the screen that the given step leads to.
 	static void Name(GameHarness game, string name)
 	{
@@ -33,6 +27,18 @@ public class SignInTests
 		game.Wait(0.5f);
 	}
 
+	// A new player through the tutorial's first steps to the quick match it starts.
+	static void ToQuickMatch(GameHarness game)
+	{
+		game.Start();
+		Name(game, "Rovers");
+		AvatarAndReward(game);
+		Taps(game, "Dashboard1", 1);
+		game.Run("click m_FriendlyMatch");
+		Taps(game, "QuickMatch1", 1);
+		game.Run("click m_QuickMatch");
+	}
+
 	// Taps on a step's dialog, once the step has started.
 	static void Taps(GameHarness game, string step, int count)
 	{
@@ -48,7 +54,7 @@ public class SignInTests
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
+			game.Start();
 			var init = game.ServerLog()[0];
 			Assert.Equal("init_device", (string)init["event"]);
 			Assert.False(string.IsNullOrEmpty((string)init["data"]["device_token"]));
@@ -62,7 +68,7 @@ public class SignInTests
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
+			game.Start();
 			Name(game, "Rovers");
 			Assert.Equal(1, game.Received("check_screenname"));
 			Assert.Equal("Rovers", (string)game.ServerLog()[^1]["data"]["screenname"]);
@@ -76,7 +82,7 @@ public class SignInTests
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
+			game.Start();
 			game.Run("click m_BGooglePlus");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_TeamNamePanel") && !GameHarness.Active("m_LoginPanel")));
 		}
@@ -87,7 +93,7 @@ public class SignInTests
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
+			game.Start();
 			Name(game, "Rovers");
 			game.Run("toggle m_TogThumbnails4");
 			game.Run("click m_BSubmit");
@@ -101,7 +107,7 @@ public class SignInTests
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
+			game.Start();
 			Name(game, "Rovers");
 			game.Run("click m_BSubmit");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
@@ -125,13 +131,7 @@ public class SignInTests
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
-			Name(game, "Rovers");
-			AvatarAndReward(game);
-			Taps(game, "Dashboard1", 1);
-			game.Run("click m_FriendlyMatch");
-			Taps(game, "QuickMatch1", 1);
-			game.Run("click m_QuickMatch");
+			ToQuickMatch(game);
 			Assert.True(game.TickUntil(() => GameHarness.Active("WheelSpin(Clone)") && !GameHarness.Active("Dashboard1(Clone)")));
 			Taps(game, "WheelSpin", 8);
 			game.Run("click m_Spin");
@@ -161,7 +161,7 @@ public class SignInTests
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
+			game.Start();
 			Name(game, "Rovers");
 			AvatarAndReward(game);
 			// Dashboard code past this point is another area's and may still throw.
@@ -178,20 +178,12 @@ public class SignInTests
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
-			Name(game, "Rovers");
-			AvatarAndReward(game);
-			Taps(game, "Dashboard1", 1);
-			game.Run("click m_FriendlyMatch");
-			Taps(game, "QuickMatch1", 1);
-			game.Run("click m_QuickMatch");
+			ToQuickMatch(game);
 			game.Wait(0.3f);
 			try { game.Run("click QuickMatch2(Clone)/m_Skip"); } catch (NullReferenceException) { }
 			Assert.True(game.TickUntil(() => GameHarness.Live<DashboardScreen>() != null));
 			// Started again with the same saved data, against the same server.
-			EngineHost.Reset();
-			AppManager.Instance.AppData = null;
-			Player.RegisterScenes();
+			game.Restart();
 			game.Load("SCN_Loading_Code");
 			Assert.True(game.TickUntil(() => GameHarness.Live<DashboardScreen>() != null));
 			Assert.Equal(2, game.Received("init_user"));
@@ -205,13 +197,10 @@ public class SignInTests
 	{
 		using (var game = new GameHarness())
 		{
-			Start(game);
+			game.Start();
 			Name(game, "Rovers");
-			EngineHost.Reset();
-			AppManager.Instance.AppData = null;
-			Player.RegisterScenes();
-			Environment.SetEnvironmentVariable("GAME_DATA", System.IO.Directory.CreateTempSubdirectory("gamedata").FullName);
-			Start(game);
+			game.Restart(newDevice: true);
+			game.Start();
 			game.Run("click m_BGuest");
 			foreach (var (name, message) in new[] { ("", "Please enter your team name!"), ("x1", "Please enter valid team name!"), ("Rovers", "Please enter different team name!") })
 			{

@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text.Json.Nodes;
@@ -11,44 +10,14 @@ using Xunit;
 /// <summary>The dashboard's store, banners, settings, account reset and about screen.</summary>
 public class StoreSettingsTests
 {
-	// A new guest on the dashboard (tutorial skipped, as SignInTests does) with the first load's banners up.
+	// A new guest on the dashboard with the first load's banners up.
 	static GameHarness dashboard(string team)
 	{
 		var game = new GameHarness();
 		game.Load("SCN_Loading_Code");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_LoginPanel")));
-		game.Run("click m_BGuest");
-		game.Run("type m_TeamNameInput " + team);
-		game.Run("click m_BTeamNameSubmit");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_SelectAvatarScreen(Clone)")));
-		game.Wait(0.5f);
-		game.Run("click m_BSubmit");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
-		game.Wait(0.5f);
-		game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
-		Assert.True(game.TickUntil(() => GameHarness.Active("Dashboard1(Clone)/m_Skip")));
-		game.Wait(0.3f);
-		// Dashboard code past this point is another area's and may still throw.
-		try { game.Run("click Dashboard1(Clone)/m_Skip"); } catch (NullReferenceException) { }
+		game.SignIn(team);
 		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
 		return game;
-	}
-
-	static string text(string path)
-	{
-		Text t = GameHarness.Find<Text>(path);
-		return t != null ? t.text : null;
-	}
-
-	static JsonNode me(GameHarness game)
-	{
-		string uuid = (string)game.State()["sockets"][0]["uuid"];
-		return game.State()["users"].AsArray().First(u => (string)u["uuid"] == uuid);
-	}
-
-	static JsonNode last(GameHarness game, string ev)
-	{
-		return game.ServerLog().Last(e => (string)e["event"] == ev)["data"];
 	}
 
 	// A tap on this object through the event system (the player names objects, and the banner pages share one).
@@ -75,8 +44,8 @@ public class StoreSettingsTests
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_StoreLandingPanel/m_BCoin")));
 			game.Run("click m_BCoin");
 			Assert.Equal("on", GameHarness.Find<Toggle>("m_StoreToggles2").isOn ? "on" : "off");
-			Assert.Equal("500 Coins", text("m_StoreCoinPanel/m_CoinPanel(Clone)/m_TLabel"));
-			int coin = (int)me(game)["coin"];
+			Assert.Equal("500 Coins", GameHarness.Text("m_StoreCoinPanel/m_CoinPanel(Clone)/m_TLabel"));
+			int coin = (int)game.Me()["coin"];
 			game.Run("click m_StoreCoinPanel/m_CoinPanel(Clone)/m_BPurchase");
 			Assert.True(game.TickUntil(() => game.Output.Contains("Reason: PaymentDeclined")));
 			Assert.Contains("Purchase Failed: coin_500", game.Output);
@@ -93,7 +62,7 @@ public class StoreSettingsTests
 			game.Wait(1);
 			Assert.Equal(0, game.Received("store_buy"));
 			Assert.False(GameHarness.Active("m_ThankyouPanel"));
-			Assert.Equal(coin, (int)me(game)["coin"]);
+			Assert.Equal(coin, (int)game.Me()["coin"]);
 			game.Run("click m_StoreScreen(Clone)/m_BClose");
 			game.Wait(1);
 			game.Run("click m_BAddStamina");
@@ -139,7 +108,7 @@ public class StoreSettingsTests
 			Assert.Equal(0f, MediaManager.Instance.MusicVolume);
 			game.Run("slide m_SldNTournament 0");
 			Assert.True(game.TickUntil(() => game.Received("save_setting") == 2));
-			JsonNode saved = last(game, "save_setting");
+			JsonNode saved = game.LastSent("save_setting");
 			Assert.Equal("0", (string)saved["music"]);
 			Assert.Equal("0", (string)saved["notifytournament"]);
 			Assert.Equal("1", (string)saved["sfx"]);
@@ -162,7 +131,7 @@ public class StoreSettingsTests
 	{
 		using (var game = dashboard("Resetters"))
 		{
-			string old = (string)game.State()["sockets"][0]["uuid"];
+			string old = game.MyId();
 			game.Run("click m_BannerScreen(Clone)/m_BClose");
 			game.Run("click m_BMenu");
 			game.Wait(1);
@@ -171,13 +140,13 @@ public class StoreSettingsTests
 			game.Wait(0.5f);
 			game.Run("click m_BReset");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_PExitAppPopup")));
-			Assert.StartsWith("Warning!!! Are you sure you want to reset account?", text("m_PExitAppPopup/m_TPopupMessage"));
+			Assert.StartsWith("Warning!!! Are you sure you want to reset account?", GameHarness.Text("m_PExitAppPopup/m_TPopupMessage"));
 			game.Run("click m_BExitAppYes");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_LoginPanel") && game.Received("init_user") == 2));
-			Assert.Equal(old, (string)last(game, "reset_account")["uuid"]);
-			Assert.Equal("", (string)last(game, "init_device")["duid"]);
-			Assert.Equal("", (string)last(game, "init_user")["uuid"]);
-			Assert.NotEqual(old, (string)game.State()["sockets"][0]["uuid"]);
+			Assert.Equal(old, (string)game.LastSent("reset_account")["uuid"]);
+			Assert.Equal("", (string)game.LastSent("init_device")["duid"]);
+			Assert.Equal("", (string)game.LastSent("init_user")["uuid"]);
+			Assert.NotEqual(old, game.MyId());
 			Assert.Null(GameHarness.Live<DashboardScreen>());
 		}
 	}
@@ -191,7 +160,7 @@ public class StoreSettingsTests
 			game.Run("click m_BMenu");
 			game.Wait(1);
 			game.Run("click m_BAbout");
-			Assert.True(game.TickUntil(() => text("m_AboutScreen(Clone)/m_TVersion") == TrackedBundleVersion.Current.version));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_AboutScreen(Clone)/m_TVersion") == TrackedBundleVersion.Current.version));
 			foreach (string link in new[] { "m_THT123Link", "m_TCompassLink", "m_TTermofService", "m_TAskFootballLink" })
 			{
 				game.Run("click " + link);

@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Text.Json.Nodes;
 using PELLAVEL.Extension;
 using UnityEngine;
 using UnityEngine.UI;
@@ -13,30 +12,21 @@ public class TournamentTests
 	// A new player on the tournament tab, with the tutorial skipped and the banner closed.
 	static GameHarness tournaments(string team)
 	{
-		var game = new GameHarness();
-		game.Load("SCN_Loading_Code");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_BGuest")));
-		game.Run("click m_BGuest");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_TeamNamePanel")));
-		game.Run("type m_TeamNameInput " + team);
-		game.Run("click m_BTeamNameSubmit");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_SelectAvatarScreen(Clone)")));
-		game.Wait(0.5f);
-		game.Run("click m_BSubmit");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
-		game.Wait(0.5f);
-		game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
-		Assert.True(game.TickUntil(() => GameHarness.Active("Dashboard1(Clone)")));
-		game.Wait(0.5f);
-		game.Run("click Dashboard1(Clone)/m_Skip");
-		Assert.True(game.TickUntil(() => GameHarness.Active("m_BannerScreen(Clone)")));
-		game.Run("click m_BannerScreen(Clone)/m_BClose");
-		Assert.True(game.TickUntil(() => game.Received("list_match") > 0 && game.Received("count_match") > 0));
-		game.Wait(1);
+		var game = GameHarness.Dashboard(team);
 		game.Run("click m_BTournament");
 		Assert.True(game.TickUntil(() => cards()?.Length == 7));
 		game.Wait(0.5f);
 		return game;
+	}
+
+	// The card's one shown button.
+	internal static string button(TournamentMatchPanel card)
+	{
+		foreach (string b in new[] { "m_BPlay", "m_BJoin", "m_BWaiting", "m_BLocked", "m_BEnded" })
+		{
+			if (card.transform.Find(b).gameObject.activeSelf) return b;
+		}
+		return null;
 	}
 
 	static TournamentMatchPanel[] cards()
@@ -55,26 +45,10 @@ public class TournamentTests
 		game.Run("click card" + id + "/" + button);
 	}
 
-	static string text(string path)
-	{
-		Text t = GameHarness.Find<Text>(path);
-		return t != null ? t.text : null;
-	}
-
-	static JsonNode lastSent(GameHarness game, string eventName)
-	{
-		JsonNode found = null;
-		foreach (JsonNode e in game.ServerLog())
-		{
-			if ((string)e["event"] == eventName) found = e["data"];
-		}
-		return found;
-	}
-
 	static void openDetails(GameHarness game, int id, string button)
 	{
 		clickCard(game, id, button);
-		Assert.True(game.TickUntil(() => text(Details + "m_TournamentSignupPanel/m_EnrollmentStatus") != null));
+		Assert.True(game.TickUntil(() => GameHarness.Text(Details + "m_TournamentSignupPanel/m_EnrollmentStatus") != null));
 		game.Wait(0.5f);
 	}
 
@@ -95,12 +69,7 @@ public class TournamentTests
 			var shown = new Dictionary<string, string>();
 			foreach (TournamentMatchPanel card in cards())
 			{
-				string button = null;
-				foreach (string b in new[] { "m_BPlay", "m_BJoin", "m_BWaiting", "m_BLocked", "m_BEnded" })
-				{
-					if (card.transform.Find(b).gameObject.activeSelf) button = b;
-				}
-				shown[card.TournamentMatch.Name] = button + " " + card.transform.Find("m_TEndingTime").GetComponent<Text>().text;
+				shown[card.TournamentMatch.Name] = button(card) + " " + card.transform.Find("m_TEndingTime").GetComponent<Text>().text;
 			}
 			Assert.StartsWith("m_BJoin CLOSING IN 00:09:", shown["Rookie Cup"]);
 			Assert.Equal("m_BJoin CLOSING IN 1 DAY", shown["Pro League"]);
@@ -122,20 +91,20 @@ public class TournamentTests
 		using (var game = tournaments("Rovers"))
 		{
 			openDetails(game, 1, "m_BJoin");
-			Assert.Equal("1", (string)lastSent(game, "get_tournament_details")["tournamentid"]);
-			Assert.Equal("JOIN NOW", text(Details + "m_EnrollmentStatus"));
-			Assert.Equal("10", text(Details + "m_CurrencyRequired"));
-			Assert.Equal("≥LVL1", text(Details + "m_RequiredLvl"));
-			Assert.True(game.TickUntil(() => text(Details + "m_Countdown").StartsWith("CLOSING IN 00:09:")));
+			Assert.Equal("1", (string)game.LastSent("get_tournament_details")["tournamentid"]);
+			Assert.Equal("JOIN NOW", GameHarness.Text(Details + "m_EnrollmentStatus"));
+			Assert.Equal("10", GameHarness.Text(Details + "m_CurrencyRequired"));
+			Assert.Equal("≥LVL1", GameHarness.Text(Details + "m_RequiredLvl"));
+			Assert.True(game.TickUntil(() => GameHarness.Text(Details + "m_Countdown").StartsWith("CLOSING IN 00:09:")));
 			game.Run("click m_BRules");
-			Assert.Equal("TOURNAMENT RULES", text(Details + "m_TitleHeader"));
-			Assert.StartsWith("Every player meets every other", text(Details + "m_RuleContent"));
+			Assert.Equal("TOURNAMENT RULES", GameHarness.Text(Details + "m_TitleHeader"));
+			Assert.StartsWith("Every player meets every other", GameHarness.Text(Details + "m_RuleContent"));
 			game.Run("click m_TournamentRulesPanel/m_BBack");
 			game.Run("click m_BRewards");
-			Assert.Equal("TOURNAMENT REWARDS", text(Details + "m_TitleHeader"));
-			Assert.Equal("500 COIN", text(Details + "m_ChampionReward"));
-			Assert.Equal("2:", text(Details + "m_ConsolationPlacements0"));
-			Assert.Equal("125 COIN", text(Details + "m_ConsolationRewards1"));
+			Assert.Equal("TOURNAMENT REWARDS", GameHarness.Text(Details + "m_TitleHeader"));
+			Assert.Equal("500 COIN", GameHarness.Text(Details + "m_ChampionReward"));
+			Assert.Equal("2:", GameHarness.Text(Details + "m_ConsolationPlacements0"));
+			Assert.Equal("125 COIN", GameHarness.Text(Details + "m_ConsolationRewards1"));
 			game.Run("click m_TournamentRewardPanel/m_BBack");
 			Assert.True(GameHarness.Active("m_TournamentSignupPanel"));
 			game.Run("click " + Details + "m_BClose");
@@ -149,16 +118,15 @@ public class TournamentTests
 		using (var game = tournaments("Rovers"))
 		{
 			join(game, 1);
-			Assert.Equal("1", (string)lastSent(game, "join_tournament")["tournament"]);
-			Assert.StartsWith("TOURNAMENT STARTING IN", text(Details + "m_CountdownInfo"));
-			Assert.True(game.TickUntil(() => text("m_TCoin") == "290"));
+			Assert.Equal("1", (string)game.LastSent("join_tournament")["tournament"]);
+			Assert.StartsWith("TOURNAMENT STARTING IN", GameHarness.Text(Details + "m_CountdownInfo"));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_TCoin") == "290"));
 			int counts = game.Received("count_match");
 			game.Run("click m_BDone");
-			Assert.Equal("STARTING SOON", text(Details + "m_EnrollmentStatus"));
+			Assert.Equal("STARTING SOON", GameHarness.Text(Details + "m_EnrollmentStatus"));
 			Assert.True(GameHarness.Active("m_TournamentSignupPanel/m_BWaiting"));
 			Assert.True(game.TickUntil(() => game.Received("count_match") > counts));
-			string me = (string)game.State()["sockets"][0]["uuid"];
-			Assert.Contains(me, game.State()["tournaments"][0]["players"].ToJsonString());
+			Assert.Contains(game.MyId(), game.State()["tournaments"][0]["players"].ToJsonString());
 		}
 	}
 
@@ -168,17 +136,20 @@ public class TournamentTests
 		using (var game = tournaments("Rovers"))
 		{
 			openDetails(game, 2, "m_BJoin");
-			Assert.Equal("DID NOT QUALIFY", text(Details + "m_EnrollmentStatus"));
-			Assert.Equal("≥LVL5", text(Details + "m_RequiredLvl"));
+			Assert.Equal("DID NOT QUALIFY", GameHarness.Text(Details + "m_EnrollmentStatus"));
+			Assert.Equal("≥LVL5", GameHarness.Text(Details + "m_RequiredLvl"));
 			Assert.True(GameHarness.Active("m_TournamentSignupPanel/m_BLocked"));
 			Assert.False(GameHarness.Active("m_TournamentSignupPanel/m_BJoin"));
+			TournamentMatchPanel[] before = cards();
 			game.Run("click " + Details + "m_BClose");
-			Assert.True(game.TickUntil(() => game.Received("list_tournament") == 2 && cards()?.Length == 7));
+			// The refreshed list's cards, not the ones it replaces.
+			Assert.True(game.TickUntil(() => game.Received("list_tournament") == 2 && cards() != before && cards()?.Length == 7));
+			game.Wait(0.5f);
 			openDetails(game, 3, "m_BJoin");
 			game.Run("click m_TournamentSignupPanel/m_BJoin");
-			Assert.True(game.TickUntil(() => text("m_TMessage") == "Not enough cash!"));
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_TMessage") == "Not enough cash!"));
 			Assert.Equal(1, game.Received("join_tournament"));
-			Assert.Equal("3", (string)lastSent(game, "join_tournament")["tournament"]);
+			Assert.Equal("3", (string)game.LastSent("join_tournament")["tournament"]);
 			Assert.False(GameHarness.Active("m_TournamentJoinSuccessPanel"));
 		}
 	}
@@ -191,10 +162,10 @@ public class TournamentTests
 			join(game, 1);
 			game.Run("click m_BDone");
 			game.Run("click m_BLeagueTable");
-			Assert.True(game.TickUntil(() => text(Details + "m_TitleHeader") == "CURRENT STANDINGS"));
-			Assert.Equal("1", (string)lastSent(game, "get_league_table")["tournament_id"]);
-			Assert.True(game.TickUntil(() => text("m_PersonalLeagueData/m_TTeam_Name") == "Rovers"));
-			Assert.Equal("#4", text("m_PersonalLeagueData/m_TPlacement"));
+			Assert.True(game.TickUntil(() => GameHarness.Text(Details + "m_TitleHeader") == "CURRENT STANDINGS"));
+			Assert.Equal("1", (string)game.LastSent("get_league_table")["tournament_id"]);
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_PersonalLeagueData/m_TTeam_Name") == "Rovers"));
+			Assert.Equal("#4", GameHarness.Text("m_PersonalLeagueData/m_TPlacement"));
 			Assert.Equal(4, rows());
 			game.Run("click m_TournamentLeagueTable/m_BBack");
 			Assert.True(GameHarness.Active("m_TournamentSignupPanel"));
@@ -224,11 +195,11 @@ public class TournamentTests
 			game.Wait(0.5f);
 			clickCard(game, 1, "m_BPlay");
 			Assert.True(game.TickUntil(() => GameHarness.Live<TournamentMatchListPanel>()?.CurrentGamePanels?.Length == 3));
-			Assert.Equal("Rookie Cup", text("m_TournamentMatchListPanel/m_Title"));
+			Assert.Equal("Rookie Cup", GameHarness.Text("m_TournamentMatchListPanel/m_Title"));
 			game.Wait(0.5f);
 			game.Run("click m_BAttack");
 			Assert.True(game.TickUntil(() => GameHarness.Live<MatchScreen>() != null));
-			Assert.Equal("TOURNAMENT", (string)lastSent(game, "open_game")["matchtype"]);
+			Assert.Equal("TOURNAMENT", (string)game.LastSent("open_game")["matchtype"]);
 			game.Post("/_tournament", "{\"id\":1,\"status\":\"ENDED\"}");
 			Assert.True(game.TickUntil(() => GameHarness.Active("m_PopupMessage")));
 			game.Run("click m_PopupMessageButton");
@@ -240,15 +211,6 @@ public class TournamentTests
 /// <summary>The rules the tournament screens rest on: a card's button from status and joined, the level check, the countdown titles.</summary>
 public class TournamentRuleTests
 {
-	static string button(TournamentMatchPanel card)
-	{
-		foreach (string b in new[] { "m_BPlay", "m_BJoin", "m_BWaiting", "m_BLocked", "m_BEnded" })
-		{
-			if (card.transform.Find(b).gameObject.activeSelf) return b;
-		}
-		return null;
-	}
-
 	[Fact]
 	public void ACardsButtonFollowsTheStatusAndWhetherThePlayerJoined()
 	{
@@ -270,7 +232,7 @@ public class TournamentRuleTests
 			foreach (var (status, joined, b) in expected)
 			{
 				card.UpdateGame(new HTTournament { Status = status, Joined = joined, CountDown = "01:00:00" });
-				Assert.Equal(status + " " + joined + " " + b, status + " " + joined + " " + button(card));
+				Assert.Equal(status + " " + joined + " " + b, status + " " + joined + " " + TournamentTests.button(card));
 			}
 		}
 	}
