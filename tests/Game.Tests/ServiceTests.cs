@@ -153,7 +153,7 @@ public class ServiceTests
 			LocalStorage.SetData(LocalStorage.LocalNotificationIdList, "old-1");
 			game.Run("pause");
 			game.Run("resume");
-			Assert.True(game.TickUntil(() => game.State()["notifications"].AsArray().Count == 3 && LocalStorage.GetData(LocalStorage.LocalNotificationIdList).Split(',').Length == 3));
+			Assert.True(game.TickUntil(() => game.State()["notifications"].AsArray().Count == 3 && LocalStorage.GetData(LocalStorage.LocalNotificationIdList)?.Split(',').Length == 3));
 
 			JsonArray notes = game.State()["notifications"].AsArray();
 			string player = (string)game.ServerLog().First(e => (string)e["event"] == "init_device")["data"]["device_token"];
