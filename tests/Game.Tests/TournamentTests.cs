@@ -188,8 +188,8 @@ public class TournamentTests
 		using (var game = tournaments("Rovers"))
 		{
 			join(game, 1);
-			game.Run("click m_BDone");
 			game.Post("/_tournament", "{\"id\":1,\"status\":\"PLAYING\"}");
+			game.Run("click m_BDone");
 			game.Run("click " + Details + "m_BClose");
 			Assert.True(game.TickUntil(() => cards()?.Length == 7 && cards()[0].TournamentMatch.Status == HTTournament.TournamentStatusType.PLAYING));
 			game.Wait(0.5f);
