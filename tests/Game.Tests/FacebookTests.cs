@@ -138,7 +138,7 @@ public class FacebookTests : IDisposable
 			game.Run("click m_BChallenge");
 			Assert.True(GameHarness.Active("m_SocialConectPanel"));
 			game.Run("click m_SocialConectPanel/m_BFacebook");
-			Assert.True(game.TickUntil(() => game.Received("link_account") == 1));
+			Assert.True(game.TickUntil(() => game.Output.Contains("RESPONSE linked_account")));
 			game.Run("click m_SocialConectPanel/m_BBack");
 			game.Run("click m_BChallenge");
 			Assert.True(game.TickUntil(() => game.Received("get_friends_details") == 1));

@@ -56,7 +56,7 @@ public class ProfileTests
 			Assert.True(GameHarness.Active(Profile + "m_PlayerProfile/m_StaticsPanel/m_PastMatches0/m_Win"));
 			Assert.True(GameHarness.Active(Profile + "m_PlayerProfile/m_StaticsPanel/m_PastMatches1/m_Lose"));
 			Assert.False(GameHarness.Active(Profile + "m_PlayerProfile/m_StaticsPanel/m_PastMatches2"));
-			Assert.Equal(game.MyId(), (string)game.ServerLog()[^1]["data"]["user"]);
+			Assert.Equal(game.MyId(), (string)game.LastSent("get_profile")["user"]);
 		}
 	}
 
@@ -71,12 +71,12 @@ public class ProfileTests
 			game.Run("click m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_PlayerThumbnail");
 			string name = (string)game.User(opponent)["name"];
 			Assert.True(game.TickUntil(() => GameHarness.Text(Profile + "m_OpponentProfile/m_PlayerName") == name));
-			Assert.Equal(opponent, (string)game.ServerLog()[^1]["data"]["user"]);
+			Assert.Equal(opponent, (string)game.LastSent("get_profile")["user"]);
 			Assert.Equal("2", GameHarness.Text(Profile + "m_OpponentProfile/m_StaticsPanel/m_PlayCount"));
 			game.Wait(0.5f);
 			game.Run("click m_BHistory");
 			Assert.True(game.TickUntil(() => GameHarness.Text("m_FriendlyHistoryPanel(Clone)/m_TResult") != null));
-			Assert.Equal(opponent, (string)game.ServerLog()[^1]["data"]["opponent"]);
+			Assert.Equal(opponent, (string)game.LastSent("list_past_matches")["opponent"]);
 			const string Rows = Profile + "m_OpponentProfileHistory/m_SVOpponents/";
 			Assert.Equal("1 - 1", GameHarness.Text(Rows + "m_FriendlyHistoryPanel(Clone)/m_TResult"));
 			Assert.True(GameHarness.Active(Rows + "m_FriendlyHistoryPanel(Clone)/m_TDraw"));
@@ -113,7 +113,7 @@ public class ProfileTests
 			Assert.False(GameHarness.Active(Profile + "m_PlayerProfile/m_TournamentPanel/tournamentResultPanels1"));
 			game.Run("click m_PlayerProfile/m_BDetails");
 			Assert.True(game.TickUntil(() => GameHarness.Active(Profile + "m_HonoursPanel/m_TrophyPanel(Clone)")));
-			Assert.Equal(game.MyId(), (string)game.ServerLog()[^1]["data"]["user"]);
+			Assert.Equal(game.MyId(), (string)game.LastSent("list_honour")["user"]);
 			Assert.Equal(new[] { "Friendly Winner ", "Tournament Champion ", "Golden Boot ", "Safe Hands " }, rows(Profile + "m_HonoursPanel", "m_TrophyName"));
 			Assert.Equal(new[] { "1", "0", "0", "0" }, rows(Profile + "m_HonoursPanel", "m_TrophyCounter"));
 			game.Run("show");
@@ -134,7 +134,7 @@ public class ProfileTests
 			game.Run("click m_BAchievement");
 			Assert.True(game.TickUntil(() => GameHarness.Active(Profile + "m_AchievementPanel/m_SRAchievement/m_AchievementDetail(Clone)")));
 			Assert.Equal(1, game.Received("refresh_possession"));
-			Assert.Equal(game.MyId(), (string)game.ServerLog()[^1]["data"]["uuid"]);
+			Assert.Equal(game.MyId(), (string)game.LastSent("get_achievement")["uuid"]);
 			string list = Profile + "m_AchievementPanel/m_SRAchievement";
 			Assert.Equal(new[] { "Goal Scorer", "Winner", "Safe Hands", "Regular" }, rows(list, "m_TLabel"));
 			Assert.Equal(new[] { "0/1", "1/5", "0/1", "1/10" }, rows(list, "m_TTitle"));
@@ -159,7 +159,7 @@ public class ProfileTests
 			game.Run("click m_FooterPanel/m_BLeaderboard");
 			const string Board = "m_LeaderboardScreen(Clone)/";
 			Assert.True(game.TickUntil(() => GameHarness.Text(Board + "m_UserTotalWonPanel/m_TPlayerScore") == "1"));
-			Assert.Equal("MONTH", (string)game.ServerLog()[^1]["data"]["timeframe"]);
+			Assert.Equal("MONTH", (string)game.LastSent("get_leaderboard")["timeframe"]);
 			var won = rows(Board + "m_SRTotalWon", "m_TPlayerName");
 			Assert.Contains("Alpha", won);
 			Assert.Equal((won.IndexOf("Alpha") + 1) + ".", GameHarness.Text(Board + "m_UserTotalWonPanel/m_TRank"));
@@ -168,7 +168,7 @@ public class ProfileTests
 			Assert.False(GameHarness.Find<Button>(Board + "m_BMonthly").interactable);
 			game.Run("click m_BAllTime");
 			Assert.True(game.TickUntil(() => GameHarness.Find<Button>(Board + "m_BMonthly").interactable));
-			Assert.Equal("ALL", (string)game.ServerLog()[^1]["data"]["timeframe"]);
+			Assert.Equal("ALL", (string)game.LastSent("get_leaderboard")["timeframe"]);
 			Assert.False(GameHarness.Find<Button>(Board + "m_BAllTime").interactable);
 			Assert.Equal("1", GameHarness.Text(Board + "m_UserTotalWonPanel/m_TPlayerScore"));
 			game.Run("toggle m_TPages1");
@@ -197,7 +197,7 @@ public class ProfileTests
 			Assert.Equal("300", GameHarness.Text("m_LeaderboardRewardScreen(Clone)/m_Subfooter"));
 			Assert.True(GameHarness.Active("m_LeaderboardRewardScreen(Clone)/m_RewardCoin"));
 			Assert.True(game.TickUntil(() => game.Received("claim_leaderboard") == 1));
-			JsonNode claim = game.ServerLog()[^1]["data"];
+			JsonNode claim = game.LastSent("claim_leaderboard");
 			Assert.Equal(new[] { "WEEK 1", "WON", "1" }, new[] { (string)claim["period"], (string)claim["category"], (string)claim["rank"] });
 			Assert.Equal(0, game.Me()["unclaimed"].AsArray().Count);
 			game.Run("tap");
@@ -206,7 +206,7 @@ public class ProfileTests
 			Assert.Equal("x250", GameHarness.Text("m_TournamentRewardScreen(Clone)/m_Price"));
 			Assert.Equal("trophy/medal2", GameHarness.Find<Image>("m_TournamentRewardScreen(Clone)/m_Tournament_Trophy").sprite.name);
 			Assert.True(game.TickUntil(() => game.Received("claim_tournament") == 1));
-			Assert.Equal("2", (string)game.ServerLog()[^1]["data"]["rank"]);
+			Assert.Equal("2", (string)game.LastSent("claim_tournament")["rank"]);
 			game.Wait(11);
 			Assert.False(GameHarness.Active("m_TournamentRewardScreen(Clone)"));
 		}

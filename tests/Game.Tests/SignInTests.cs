@@ -71,7 +71,7 @@ public class SignInTests
 			game.Start();
 			Name(game, "Rovers");
 			Assert.Equal(1, game.Received("check_screenname"));
-			Assert.Equal("Rovers", (string)game.ServerLog()[^1]["data"]["screenname"]);
+			Assert.Equal("Rovers", (string)game.LastSent("check_screenname")["screenname"]);
 			Assert.Equal(1, game.Received("register"));
 			Assert.False(GameHarness.Active("m_TeamNamePanel"));
 		}
@@ -116,12 +116,11 @@ public class SignInTests
 			Assert.Equal("100 COIN", GameHarness.Find<Text>("m_DailyReward(Clone)/m_Rewards0").text);
 			game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
 			Assert.True(game.TickUntil(() => GameHarness.Live<TutorialScreen>() != null));
-			var claim = game.ServerLog()[^1];
-			Assert.Equal("claim_reward", (string)claim["event"]);
-			Assert.Equal("1", (string)claim["data"]["day"]);
+			var claim = game.LastSent("claim_reward");
+			Assert.Equal("1", (string)claim["day"]);
 			foreach (var u in game.State()["users"].AsArray())
 			{
-				if ((string)u["uuid"] == (string)claim["data"]["uuid"]) Assert.Equal(300, (int)u["coin"]);
+				if ((string)u["uuid"] == (string)claim["uuid"]) Assert.Equal(300, (int)u["coin"]);
 			}
 		}
 	}
