@@ -158,7 +158,7 @@ public sealed class GameHarness : IDisposable
 	/// <summary>Signs in a new guest on the landing screen (team name, avatar, daily reward, the tutorial skipped) until the dashboard is up.</summary>
 	public void SignIn(string teamName)
 	{
-		Assert.True(TickUntil(() => Active("m_BGuest")));
+		Assert.True(TickUntil(() => Active("m_LoginPanel")));
 		Run("click m_BGuest");
 		Assert.True(TickUntil(() => Active("m_TeamNamePanel")));
 		Run("type m_TeamNameInput " + teamName);
