@@ -110,6 +110,7 @@ public class MatchScreen : MainParent, IMatchScreen
 
 	private bool hasSecondChance;
 	private bool skipSecondChanceSent;
+	private bool powerShotNotice;
 
 	#region Initial Process
 
@@ -211,7 +212,7 @@ public class MatchScreen : MainParent, IMatchScreen
 				this.m_RespondPanel.SetActive(false);
 				// Tells the listener the second chance was declined, unless a previous exit has
 				// already resolved it.
-				if(!skipSecondChanceSent)
+				if(!skipSecondChanceSent && !powerShotNotice)
 				    OnScreenEventUpdate(this, new MatchScreenEventArgs(MatchScreenEventType.SkipSecondChance));
 				exitMatchScreen();
 			}
@@ -518,6 +519,7 @@ public class MatchScreen : MainParent, IMatchScreen
 			break;
 		case MatchScreenEventType.Powershot:
 			showPopup("you have use power shot", false);
+			powerShotNotice = true;
 			break;
 		case MatchScreenEventType.ExtraTime:
 			this.m_MatchQuestionPanel.ExtendTime(_quiz.CheatExtend, _quiz.TimeAllowed);
@@ -851,6 +853,7 @@ public class MatchScreen : MainParent, IMatchScreen
 		m_TSecondChance.text = quiz.SecondChancePrice;
 		m_BSecondChance.gameObject.SetActive(secondChanceShow);
 		m_BSecondChance.interactable = secondChanceActive;
+		powerShotNotice = false;
 		// The counter restarts from zero so that a popup shown again by exitMatchScreen gets the
 		// full countdown.
 		this.timerCounter = 0;
@@ -910,7 +913,12 @@ public class MatchScreen : MainParent, IMatchScreen
 	
 	void exitMatchScreen()
     {
-        
+        // The power-shot notice only hides: the question stays open to be answered.
+        if (powerShotNotice)
+        {
+            m_RespondPanel.SetActive(false);
+            return;
+        }
         // Marks that the skip has been resolved so the continue button does not send
         // SkipSecondChance a second time; UpdateQuizScreen resets it for each new question.
         skipSecondChanceSent = true;

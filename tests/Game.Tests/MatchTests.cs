@@ -325,22 +325,19 @@ public class MatchTests
 			game.Run("click m_BPowershot");
 			Assert.Equal("you have use power shot", message(game));
 			Assert.Contains("\"powershot\":true", game.State()["matches"].ToJsonString());
-			// The popup's Continue leaves the match screen (as it does after an answer); the card's Attack leads to the categories again.
+			// The notice's Continue only hides it: the question stays open, its countdown running, and no skip is sent.
+			Assert.True(game.TickUntil(() => countdown() > 0));
+			int before = countdown();
 			game.Run("click m_RespondButton");
-			Assert.True(game.TickUntil(() => GameHarness.Active("m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BAttack"), 10));
-			game.Wait(0.5f);
-			game.Run("click m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)/m_BAttack");
-			Assert.True(game.TickUntil(() => GameHarness.Active("m_BCatagoryArr1"), 10));
-			game.Wait(0.5f);
-			game.Run("click m_BCatagoryArr1");
-			Assert.True(game.TickUntil(() => game.Received("select_question_category") == 2 && GameHarness.Find<Text>("m_OptionLabel1")?.text is string o && o != "", 10));
-			game.Wait(0.5f);
-			Assert.False(GameHarness.Find<Button>("m_BPowershot").interactable);
+			Assert.True(game.TickUntil(() => countdown() is > 0 && countdown() < before));
+			Assert.False(GameHarness.Active("m_RespondPanel"));
+			Assert.True(GameHarness.Active("m_BAnswer1"));
 			answer(game, true);
 			Assert.Equal("Answer is correct. Opponent to defend", message(game));
 			game.Run("click m_RespondButton");
 			Assert.True(game.TickUntil(() => playing() == "GAF/Host/POWER_SHOT"));
 			Assert.Contains("shoots a power shot (diving)", game.State()["matches"].ToJsonString());
+			Assert.Equal(0, game.Received("skip_secondchance"));
 		}
 	}
 
