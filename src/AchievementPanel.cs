@@ -45,6 +45,9 @@ public class AchievementPanel : MonoBehaviour {
 	public void ShowContent(HTAchievement[] achievements)
 	{
 		m_SRAchievement.gameObject.SetActive(true);
+		// Rows from an earlier showing go first, so each showing lists every achievement once.
+		foreach (Transform row in m_AchievementDetail.transform.parent)
+			if (row.name == m_AchievementDetail.name + "(Clone)") Destroy(row.gameObject);
 		m_SRAchievement.UpdateScrollVecticalContent(m_AchievementDetail.rectTransform(),achievements.Length,(rt,i)=>{
 			var ad= rt.GetComponent<AchievementDetail>();
 			ad.UpdateContent(achievements[i]);

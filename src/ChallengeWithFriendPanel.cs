@@ -63,6 +63,9 @@ public class ChallengeWithFriendPanel : PanelParent
         m_SVFriendList.gameObject.SetActive(true);
         m_InviteSentPanel.m_Panel.SetActive(false);
 
+		// Rows from an earlier listing go first, so reopening the list does not show every friend twice.
+		foreach (Transform row in m_FriendDetailPanel.transform.parent)
+			if (row.name == m_FriendDetailPanel.name + "(Clone)") GameObject.Destroy(row.gameObject);
 		friendDetailPanels = new FriendDetailPanel[friends.Length];
 		m_SVFriendList.UpdateScrollVecticalContent(m_FriendDetailPanel.rectTransform(), friends.Length,
 			( rt, i ) =>

@@ -130,6 +130,8 @@ public class TournamentMatchListPanel : MonoBehaviour
 			countdownEnded = true;
 		}
 
+		// The rows of an earlier showing go first, so a refresh does not list every match again.
+		OnDisable();
 		if (tournament.Matches != null)
 		{
 			currentGamePanels = new MatchPanel[tournament.Matches.Length];

@@ -119,6 +119,12 @@ public class FacebookTests : IDisposable
 			Assert.True(game.TickUntil(() => GameHarness.Text("m_FriendDetailPanel(Clone)/m_TeamName") == "Rovers"));
 			Assert.Equal("Friend One", GameHarness.Text("m_FriendDetailPanel(Clone)/m_PlayerName"));
 			Assert.Equal(Friend + ",100000000000003", (string)game.LastSent("get_friends_details")["list"]);
+			// Reopened, the list shows its one friend once.
+			game.Run("click m_ChallengeWithFriendPanel/m_BBack");
+			game.Run("click m_BChallenge");
+			Assert.True(game.TickUntil(() => game.Received("get_friends_details") == 2));
+			game.Wait(1);
+			Assert.Single(GameHarness.Find<Transform>("m_FriendDetailPanel(Clone)").parent.GetComponentsInChildren<FriendDetailPanel>());
 			game.Run("click m_FriendDetailPanel(Clone)");
 			Assert.True(game.TickUntil(() => GameHarness.Text("m_InviteSentPanel/TTeamName") == "Rovers"));
 			Assert.False(GameHarness.Active("m_FriendDetailPanel(Clone)"));

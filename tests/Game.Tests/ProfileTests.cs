@@ -147,6 +147,15 @@ public class ProfileTests
 				lit.Add(n);
 			}
 			Assert.Equal(new[] { 0, 1, 0, 1 }, lit);
+			// Shown again from the menu: one row per achievement still.
+			game.Run("click " + Profile + "m_BClose");
+			game.Wait(1);
+			game.Run("click m_HeaderPanel/m_BMenu");
+			game.Wait(1);
+			game.Run("click m_BAchievement");
+			Assert.True(game.TickUntil(() => game.Received("get_achievement") == 2));
+			game.Wait(1);
+			Assert.Equal(4, rows(list, "m_TLabel").Count);
 		}
 	}
 

@@ -196,6 +196,12 @@ public class TournamentTests
 			clickCard(game, 1, "m_BPlay");
 			Assert.True(game.TickUntil(() => GameHarness.Live<TournamentMatchListPanel>()?.CurrentGamePanels?.Length == 3));
 			Assert.Equal("Rookie Cup", GameHarness.Text("m_TournamentMatchListPanel/m_Title"));
+			// A match notification refreshes the list while shown: one card per match still.
+			int asked = game.Received("get_tournament_details");
+			game.Post("/_emit", "{\"event\":\"notification\",\"data\":{\"code\":\"MATCH_ENDED\",\"params\":{\"opponent\":\"u1001\"}}}");
+			Assert.True(game.TickUntil(() => game.Received("get_tournament_details") > asked));
+			game.Wait(1);
+			Assert.Equal(3, GameHarness.Find<Transform>("m_TournamentMatchPanel(Clone)").parent.GetComponentsInChildren<MatchPanel>().Length);
 			game.Wait(0.5f);
 			game.Run("click m_BAttack");
 			Assert.True(game.TickUntil(() => GameHarness.Live<MatchScreen>() != null));
