@@ -45,7 +45,7 @@ public class TournamentJoinSuccess : MonoBehaviour
 
     public void UpdatePanel()
     {
-        m_Deduction.text = tournament.Fee.ToString() + " CASH DEDUCTED";
+        m_Deduction.text = tournament.Fee.ToString() + " " + tournament.FeeUnit + " DEDUCTED";
     }
 
 

@@ -3,8 +3,8 @@ using UnityEngine.UI;
 using PELLAVEL.Extension;
 
 /// <summary>
-/// One row of the league table. Values are cached in InitPanel and pushed to the text fields in
-/// Start, so InitPanel must come before the row's first Start.
+/// One row of the league table. Each InitPanel caches the values and pushes them to the text
+/// fields, so a row shown again gets the new values.
 /// </summary>
 public class TournamentLeagueList : MonoBehaviour
 {
@@ -31,7 +31,7 @@ public class TournamentLeagueList : MonoBehaviour
 	private string GoalDifference;
 	private string Points;
 
-	void Start () {
+	void showValues () {
         m_TPlacement.text = Placement;
         if (ThumbnailUrl != null)
         {
@@ -71,5 +71,6 @@ public class TournamentLeagueList : MonoBehaviour
         GameFor = ls.GameFor;
         GoalDifference = ls.GoalDifference;
         Points = ls.Points;
+        showValues();
     }
 }

@@ -119,6 +119,7 @@ public class TournamentTests
 		{
 			join(game, 1);
 			Assert.Equal("1", (string)game.LastSent("join_tournament")["tournament"]);
+			Assert.Equal("10 COIN DEDUCTED", GameHarness.Text(Details + "m_Deduction"));
 			Assert.StartsWith("TOURNAMENT STARTING IN", GameHarness.Text(Details + "m_CountdownInfo"));
 			Assert.True(game.TickUntil(() => GameHarness.Text("m_TCoin") == "290"));
 			int counts = game.Received("count_match");
@@ -159,10 +160,18 @@ public class TournamentTests
 	{
 		using (var game = tournaments("Rovers"))
 		{
-			join(game, 1);
+			// Before joining, my row is unranked; after joining, in the same details screen, it shows my rank.
+			openDetails(game, 1, "m_BJoin");
+			game.Run("click m_BLeagueTable");
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_PersonalLeagueData/m_TPlacement") == "-" && game.Received("get_league_table") == 1));
+			game.Wait(0.5f);
+			game.Run("click m_TournamentLeagueTable/m_BBack");
+			game.Run("click m_TournamentSignupPanel/m_BJoin");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_TournamentJoinSuccessPanel")));
+			game.Wait(1.5f);
 			game.Run("click m_BDone");
 			game.Run("click m_BLeagueTable");
-			Assert.True(game.TickUntil(() => GameHarness.Text(Details + "m_TitleHeader") == "CURRENT STANDINGS"));
+			Assert.True(game.TickUntil(() => game.Received("get_league_table") == 2));
 			Assert.Equal("1", (string)game.LastSent("get_league_table")["tournament_id"]);
 			Assert.True(game.TickUntil(() => GameHarness.Text("m_PersonalLeagueData/m_TTeam_Name") == "Rovers"));
 			Assert.Equal("#4", GameHarness.Text("m_PersonalLeagueData/m_TPlacement"));
