@@ -312,6 +312,11 @@ public class DashboardController : IDashboardController
           ScreenControllerInstance.MaintenanceControllerInstance.MaintanceScreenInstance.
           ShowScreen (accountModelInstance.MaintenanceMessage);
         }
+        else
+        {
+          ScreenControllerInstance.MaintenanceControllerInstance.MaintanceScreenInstance.
+          RemoveScreen ();
+        }
         break;
       
       case AccountResponse.reset_account:

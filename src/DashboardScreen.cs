@@ -671,10 +671,10 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 			{
 				StopTournamentRewardAnimation();
 			}
-			// The back key then steps back one level: open overlay screen, tournament match list,
+			// Otherwise the back key steps back one level: open overlay screen, tournament match list,
 			// non-active panel, game ticker, profile sub-panel, exit popup, and finally asks to
 			// exit.
-			if (dashboardNavigator.CurrentKey != DashboardScreenTypes.NONE)
+			else if (dashboardNavigator.CurrentKey != DashboardScreenTypes.NONE)
 			{
 				dashboardNavigator.ClearScreen();
 			}

@@ -25,6 +25,7 @@ public class ScreenController : IScreenController
 	 * Screen Factories
 	 */
 	private ILandingControllerFactory landingControllerFactory;
+	private ILandingViewFactory landingViewFactory;
 	private IErrorControllerFactory errorControllerFactory;
 	private IDashboardControllerFactory dashboardControllerFactory;
 	private IMatchControllerFactory matchControllerFactory;
@@ -61,8 +62,13 @@ public class ScreenController : IScreenController
 		this.initMaintenanceScreen();
 		this.ShowLanding(false);
 		
-		// Local reminders are scheduled at startup and again each time the app resumes.
-		oneSignalFactory.Model.CreateLocalNotification(footballKingInstance);
+		// Local reminders are scheduled once the OneSignal id is known at startup, and again each
+		// time the app resumes.
+		oneSignalFactory.Model.OneSignalEventHandler += (sender, e) =>
+		{
+			if (e.Type == OneSignalEventArgs.EventTypes.REGISTER)
+				oneSignalFactory.Model.CreateLocalNotification(footballKingInstance);
+		};
 	}
 
 	/*
@@ -100,7 +106,6 @@ public class ScreenController : IScreenController
 		// User data is cleared before landing, so it starts from a fresh sign-in.
 		this.accountModelFactory.Model.ResetUserData();
 
-		ILandingViewFactory landingViewFactory = null;
 		if (this.landingControllerFactory == null)
 		{
 			landingViewFactory = new LandingViewFactory();
@@ -112,8 +117,7 @@ public class ScreenController : IScreenController
 		}
 		this.landingControllerFactory.Controller.Start();
 
-		// landingViewFactory is only set when a new landing controller was built in this call;
-		// with an existing controller it stays null here.
+		// landingViewFactory holds the view of the landing controller, new or existing.
 		if (isConnected == true)
 		{
 			landingViewFactory.View.ShowLoginScreen();

@@ -193,13 +193,16 @@ public class ProfileTests
 		{
 			quickMatch(game, 2, 0);
 			quickMatch(game, 3, 1);
+			game.Run("click m_NewMatchPanel/m_BClose");
 			Assert.True(game.TickUntil(() => GameHarness.Text("m_LevelUpScreen(Clone)/m_LevelUp") == "Level 2"));
 			game.Post("/_emit", "{\"event\":\"tournament_won\",\"to\":\"" + game.MyId() + "\",\"data\":{\"list\":[{\"tournamentid\":1,\"tournamentname\":\"Rookie Cup\",\"season\":\"1\",\"category\":\"2\",\"rewardtype\":\"COIN\",\"rewardqty\":250}]}}");
 			game.Post("/_leaderboard_close", "{\"period\":\"WEEK 1\"}");
 			game.Wait(1);
 			Assert.Equal(0, game.Received("claim_leaderboard"));
-			game.Run("tap");
+			// Back dismisses only the celebration on top; no exit popup opens with it.
+			game.Run("key Escape");
 			Assert.True(GameHarness.Active("m_LeaderboardRewardScreen(Clone)"));
+			Assert.False(GameHarness.Active("m_PExitAppPopup"));
 			Assert.Equal("Weekly Most Wins", GameHarness.Text("m_LeaderboardRewardScreen(Clone)/m_Subheader"));
 			Assert.False(GameHarness.Active("m_LevelUpScreen(Clone)"));
 			Assert.Equal("1", GameHarness.Text("m_LeaderboardRewardScreen(Clone)/m_Ranking"));
@@ -218,6 +221,9 @@ public class ProfileTests
 			Assert.Equal("2", (string)game.LastSent("claim_tournament")["rank"]);
 			game.Wait(11);
 			Assert.False(GameHarness.Active("m_TournamentRewardScreen(Clone)"));
+			Assert.False(GameHarness.Active("m_PExitAppPopup"));
+			game.Run("key Escape");
+			Assert.Equal("Do you really want to exit?", GameHarness.Text("m_TPopupMessage"));
 		}
 	}
 

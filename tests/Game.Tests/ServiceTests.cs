@@ -36,6 +36,12 @@ public class ServiceTests
 			Assert.True(game.TickUntil(() => GameHarness.Text("CVS_Maintenance_Code(Clone)/m_TMessage") == "Back at noon"));
 			Emit(game, "under_maintenance", "{\"maintenance\":0,\"message\":\"\"}");
 			Assert.True(game.TickUntil(() => GameHarness.Live<MaintenanceScreen>() == null));
+			// On the dashboard, the end of maintenance takes the notice down too.
+			game.SignIn("Mainz");
+			Emit(game, "under_maintenance", "{\"maintenance\":1,\"message\":\"Back at one\"}");
+			Assert.True(game.TickUntil(() => GameHarness.Text("CVS_Maintenance_Code(Clone)/m_TMessage") == "Back at one"));
+			Emit(game, "under_maintenance", "{\"maintenance\":0,\"message\":\"\"}");
+			Assert.True(game.TickUntil(() => GameHarness.Live<MaintenanceScreen>() == null));
 			Emit(game, "under_maintenance", "{\"maintenance\":1,\"message\":\"Again\"}");
 			Assert.True(game.TickUntil(() => GameHarness.Text("CVS_Maintenance_Code(Clone)/m_TMessage") == "Again"));
 			game.Run("click CVS_Maintenance_Code(Clone)/m_BContinue");
@@ -102,6 +108,9 @@ public class ServiceTests
 			Assert.True(game.TickUntil(() => GameHarness.Text(ErrorText) == "your account has already been migrated"));
 			Assert.True(game.TickUntil(() => sent("init_user") == users + 2));
 			Assert.Equal("", lastDuid());
+			// On the landing it shows the login panel again, and the error handler throws nothing.
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_LoginPanel")));
+			Assert.DoesNotContain("connectionHandler failure", game.Output);
 		}
 	}
 
@@ -142,18 +151,20 @@ public class ServiceTests
 	}
 
 	[Fact]
-	public void AResumeOnANewDayReplacesTheStoredRemindersWithThreeAndOnlyOnceADay()
+	public void AFirstStartAndAResumeOnANewDaySchedulesThreeRemindersOnlyOnceADay()
 	{
 		using (var game = new GameHarness())
 		{
+			// A first start schedules the three once the socket has connected and the push id is known.
 			SignIn(game);
+			Assert.True(game.TickUntil(() => game.State()["notifications"].AsArray().Count == 3 && LocalStorage.GetData(LocalStorage.LocalNotificationIdList)?.Split(',').Length == 3));
 			Assert.Equal(DateTime.Now.DayOfYear.ToString(), LocalStorage.GetData(LocalStorage.DayOfYear));
-			Assert.Empty(game.State()["notifications"].AsArray());
+			// A resume on a new day replaces them.
+			string first = LocalStorage.GetData(LocalStorage.LocalNotificationIdList);
 			LocalStorage.SetData(LocalStorage.DayOfYear, "0");
-			LocalStorage.SetData(LocalStorage.LocalNotificationIdList, "old-1");
 			game.Run("pause");
 			game.Run("resume");
-			Assert.True(game.TickUntil(() => game.State()["notifications"].AsArray().Count == 3 && LocalStorage.GetData(LocalStorage.LocalNotificationIdList)?.Split(',').Length == 3));
+			Assert.True(game.TickUntil(() => game.State()["notifications"].AsArray().Count == 3 && LocalStorage.GetData(LocalStorage.LocalNotificationIdList) is string ids && ids.Split(',').Length == 3 && !ids.Split(',').Intersect(first.Split(',')).Any()));
 
 			JsonArray notes = game.State()["notifications"].AsArray();
 			string player = (string)game.ServerLog().First(e => (string)e["event"] == "init_device")["data"]["device_token"];
