@@ -30,8 +30,8 @@ public class MatchModel : HTModel, IMatchModel
 	#endregion
 	
 	
-	public event EventHandler<MatchModelSocketEventArgs> MatchModelSocketEventHandler;
-    public event EventHandler<ModelMatchesEventArgs> MatchesEventHandler;
+	public event EventHandler<MatchModelSocketEventArgs> MatchModelSocketEventHandler = delegate { };
+    public event EventHandler<ModelMatchesEventArgs> MatchesEventHandler = delegate { };
     public event EventHandler<MatchModelEventArgs> MatchModelEventHandler;
 	public event EventHandler<UserEventArgs> UserEventHandler;
 	public event EventHandler<QuizUpdateEventArgs> QuizUpdateEventHandler;
@@ -677,6 +677,8 @@ public class MatchModel : HTModel, IMatchModel
 				requestList[index].SocketIOEventHandler(se);
 				requestList.RemoveAt(index);
 			}
+			// Every handled reply is announced with its data, as AccountModel's OnMessageResponse does.
+			MatchModelSocketEventHandler(this, new MatchModelSocketEventArgs(rp, se.data));
 		}
 		catch (Exception e)
 		{

@@ -117,6 +117,7 @@ public class UnitTestMain : MonoBehaviour
 			"tournament ended"
 		};
 		quiz.CheatsAllow = new CheatElement[] { };
+		quiz.HasPowerShot = "0";
 
 		// Decide which section to show
 		if (match.Status == HTMatch.MatchStatus.WAITING_FOR_ATTACK)
@@ -129,6 +130,7 @@ public class UnitTestMain : MonoBehaviour
 		}
 		else if (match.Status == HTMatch.MatchStatus.WAITING_FOR_DEFEND)
 		{
+			match.SpinCode = HTMatch.SpinEvent.ATTACK;
 			matchScreenInstance.UpdateQuizScreen (MatchScreen.MatchScreenType.Quiz, quiz);
 		}
 		// Subscribed after the first screen update, so events raised during UpdateScreen or
@@ -290,6 +292,7 @@ public class UnitTestMain : MonoBehaviour
 				// Matches by string equality against the local quiz options. If the selected text
 				// is not among them, the result is -1 and no branch runs, so no response is shown.
 				int optionIndex = System.Array.FindIndex (quiz.Options, t => t == e.Quiz.SelectedOption);
+				quiz.AnswerCorrect = optionIndex == 0;
 				if (optionIndex == 0) // First object is the correct answer
 				{
 					matchScreenInstance.ShowAnswerResponse (true);

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -25,7 +26,13 @@ public class EditorSceneTests
 			Assert.Equal("correct answer", GameHarness.Find<Text>("m_OptionLabel1").text);
 			game.Run("click m_BAnswer1");
 			Assert.Equal("Answer is correct. Opponent to defend", GameHarness.Find<Text>("m_RespondMessage").text);
+			Assert.True(game.TickUntil(() => GameHarness.Live<GAF.Core.GAFMovieClip>()?.gameObject.name.EndsWith("/ATTACK_SUCCESS") == true));
 			Assert.True(game.TickUntil(() => GameHarness.Live<DashboardScreen>() != null && GameHarness.Live<MatchScreen>() == null));
+			// A Defend card opens its question; a right answer saves the goal.
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_BDefend")));
+			game.Run("click m_BDefend");
+			game.Run("click m_BAnswer1");
+			Assert.StartsWith("Answer is correct. Goal saved!", GameHarness.Find<Text>("m_RespondMessage").text);
 			Assert.Empty(game.ServerLog());
 		}
 	}
@@ -49,6 +56,11 @@ public class EditorSceneTests
 			Assert.True(game.TickUntil(() => GameHarness.Find<Text>("Log/m_logPanel(Clone)") != null));
 			Assert.Contains("\"maxexppoint\"", GameHarness.Find<Text>("Log/m_logPanel(Clone)").text);
 			Assert.Equal(1, game.Received("get_profile"));
+			// A match request's reply is traced too, with no error.
+			game.Run("click list_match");
+			game.Run("click BTN_Send");
+			Assert.True(game.TickUntil(() => GameHarness.Live<SocketConnectionScreen>().GetComponentsInChildren<Text>().Any(t => t.name == "m_logPanel(Clone)" && t.text.Contains("\"type\":\"ACTIVE\""))));
+			Assert.DoesNotContain("onResponse Error", game.Output);
 			game.Run("click disconnect");
 			game.Run("click BTN_Send");
 			Assert.True(game.TickUntil(() => !labelled("get_profile") && labelled("connect")));
