@@ -203,9 +203,11 @@ namespace SocketIO
 			lock (gate) return client == c;
 		}
 
+		// WebSocket from the start: with polling, the package upgrades to a websocket after connecting, and an emit
+		// posted over polling while the server switches transports is refused and lost without an error.
 		SocketIOClient.SocketIO NewClient()
 		{
-			SocketIOClient.SocketIO c = new SocketIOClient.SocketIO(ServerUri(), new SocketIOClient.SocketIOOptions { Reconnection = false, ConnectionTimeout = TimeSpan.FromSeconds(10) });
+			SocketIOClient.SocketIO c = new SocketIOClient.SocketIO(ServerUri(), new SocketIOClient.SocketIOOptions { Reconnection = false, ConnectionTimeout = TimeSpan.FromSeconds(10), Transport = SocketIOClient.Common.TransportProtocol.WebSocket });
 			c.OnConnected += (s, e) => Opened(c);
 			c.OnDisconnected += (s, reason) =>
 			{

@@ -103,7 +103,7 @@ public class SignInTests
 	}
 
 	[Fact]
-	public void TheDayThatCanBeClaimedIsClaimedAndTheTutorialFollows()
+	public void TheDayIsClaimedOnTheLandingBeforeTheTutorialOrLaterFromTheMenu()
 	{
 		using (var game = new GameHarness())
 		{
@@ -122,6 +122,27 @@ public class SignInTests
 			{
 				if ((string)u["uuid"] == (string)claim["uuid"]) Assert.Equal(300, (int)u["coin"]);
 			}
+		}
+		// A player who closed the landing's reward claims the day from the dashboard Menu.
+		using (var game = new GameHarness())
+		{
+			game.Start();
+			Name(game, "Wanderers");
+			game.Run("click m_BSubmit");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
+			game.Wait(0.5f);
+			game.Run("click m_DailyReward(Clone)/m_BClose");
+			Assert.True(game.TickUntil(() => GameHarness.Active("Dashboard1(Clone)/m_Skip")));
+			game.Wait(0.3f);
+			game.Run("click Dashboard1(Clone)/m_Skip");
+			game.CloseBanner();
+			game.Run("click m_BMenu");
+			game.Wait(1);
+			game.Run("click m_BDailyReward");
+			Assert.True(game.TickUntil(() => GameHarness.Text("m_DailyRewardScreen(Clone)/m_Labels6") == "DAY 7"));
+			game.Wait(0.5f);
+			game.Run("click m_DailyRewardScreen(Clone)/m_RewardButtonList0");
+			Assert.True(game.TickUntil(() => game.Received("claim_reward") == 1 && (int)game.Me()["coin"] == 300));
 		}
 	}
 
@@ -201,6 +222,7 @@ public class SignInTests
 			game.Restart(newDevice: true);
 			game.Start();
 			game.Run("click m_BGuest");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_TeamNamePanel")));
 			foreach (var (name, message) in new[] { ("", "Please enter your team name!"), ("x1", "Please enter valid team name!"), ("Rovers", "Please enter different team name!") })
 			{
 				game.Run("type m_TeamNameInput " + name);
