@@ -17,6 +17,16 @@ public class SignInTests
 		game.Wait(0.5f);
 	}
 
+	// A new player from the start to the landing's daily reward.
+	static void ToReward(GameHarness game, string name)
+	{
+		game.Start();
+		Name(game, name);
+		game.Run("click m_BSubmit");
+		Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
+		game.Wait(0.5f);
+	}
+
 	static void AvatarAndReward(GameHarness game)
 	{
 		game.Run("click m_BSubmit");
@@ -107,11 +117,7 @@ public class SignInTests
 	{
 		using (var game = new GameHarness())
 		{
-			game.Start();
-			Name(game, "Rovers");
-			game.Run("click m_BSubmit");
-			Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
-			game.Wait(0.5f);
+			ToReward(game, "Rovers");
 			Assert.Equal("DAY 1", GameHarness.Find<Text>("m_DailyReward(Clone)/m_Labels0").text);
 			Assert.Equal("100 COIN", GameHarness.Find<Text>("m_DailyReward(Clone)/m_Rewards0").text);
 			game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
@@ -126,11 +132,7 @@ public class SignInTests
 		// A player who closed the landing's reward claims the day from the dashboard Menu.
 		using (var game = new GameHarness())
 		{
-			game.Start();
-			Name(game, "Wanderers");
-			game.Run("click m_BSubmit");
-			Assert.True(game.TickUntil(() => GameHarness.Active("m_DailyReward(Clone)")));
-			game.Wait(0.5f);
+			ToReward(game, "Wanderers");
 			game.Run("click m_DailyReward(Clone)/m_BClose");
 			Assert.True(game.TickUntil(() => GameHarness.Active("Dashboard1(Clone)/m_Skip")));
 			game.Wait(0.3f);
