@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -145,6 +146,18 @@ public class SignInTests
 			game.Wait(0.5f);
 			game.Run("click m_DailyRewardScreen(Clone)/m_RewardButtonList0");
 			Assert.True(game.TickUntil(() => game.Received("claim_reward") == 1 && (int)game.Me()["coin"] == 300));
+		}
+		// A reconnect while the landing's reward is up shows it again in place of the first one.
+		using (var game = new GameHarness())
+		{
+			ToReward(game, "Rangers");
+			game.Post("/_drop", "{}");
+			Assert.True(game.TickUntil(() => game.Output.Split("RESPONSE reward_list").Length == 3));
+			game.Wait(0.5f);
+			Assert.Single(EngineHost.Roots.SelectMany(r => r.GetComponentsInChildren<DailyRewardScreen>()).Where(s => s.gameObject.activeInHierarchy));
+			game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
+			Assert.True(game.TickUntil(() => GameHarness.Live<TutorialScreen>() != null));
+			Assert.Null(GameHarness.Live<DailyRewardScreen>());
 		}
 	}
 

@@ -53,9 +53,14 @@ namespace PELLAVEL.Extension.Controls
         public virtual void ShowScreen()
         {
             Active = true;
-            // Each show outside the hierarchy makes a new copy; ClearScreen destroys it.
+            // Each show outside the hierarchy makes a new copy in place of the one shown before;
+            // ClearScreen destroys it.
             if (!this.InHierarchy)
             {
+                if (this.ScreenElementInstance != null)
+                {
+                    GameObject.Destroy(ScreenElementInstance.gameObject);
+                }
                 ScreenElementInstance = GameObject.Instantiate(ScreenElement.gameObject);
                 ScreenElementInstance.SetActive(true);
             }
