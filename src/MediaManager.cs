@@ -228,7 +228,8 @@ public class MediaManager : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Waits until the clip ends, or the source is destroyed, and then frees the channel.
+	/// Waits until the clip ends, or the source is destroyed, and then frees the channel if it is
+	/// still this source's.
 	/// </summary>
 	IEnumerator onAudioComplete(SoundFXTypes type, AudioSource source)
 	{
@@ -236,6 +237,10 @@ public class MediaManager : MonoBehaviour
 		{
 			yield return null;
 		}
-		StopSoundFXChannel(type);
+		AudioSource current;
+		if(channelLibrary.TryGetValue(type, out current) && current == source)
+		{
+			StopSoundFXChannel(type);
+		}
 	}
 }
