@@ -93,7 +93,8 @@ namespace PELLAVEL.Extension.Controls
             IScreenNavigatorItem screen;
             if (HasScreen(key) && screens.TryGetValue(key, out screen))
             {
-                return screen.ScreenElementInstance;
+                // A screen in the hierarchy is the scene object itself; only copies set the instance.
+                return screen.InHierarchy ? screen.ScreenElement : screen.ScreenElementInstance;
             }
 
             return null;
