@@ -15,6 +15,7 @@ namespace PELLAVEL.Extension
         static Vector2 vector2Zero = new Vector2(0, 0);
         static Vector3 vector3Zero = new Vector3(0, 0, 0);
         static Vector3 vector3One = new Vector3(1, 1, 1);
+        static Dictionary<ScrollRect, UnityEngine.Events.UnityAction<Vector2>> hideListeners = new Dictionary<ScrollRect, UnityEngine.Events.UnityAction<Vector2>>();
 
         /// <summary>
         /// Creates a child panel whose edges sit exactly on the given anchors (all offsets zero),
@@ -101,8 +102,9 @@ namespace PELLAVEL.Extension
                     imgHeight = tempTexture.height;
                 }
 
-                // The sprite covers the whole texture, with its pivot at the bottom left.
-                image.sprite = Sprite.Create(tempTexture, new Rect(0, 0, tempTexture.width, tempTexture.height), Vector2.zero);
+                // The sprite covers the requested size, by default the whole texture, with its pivot
+                // at the bottom left.
+                image.sprite = Sprite.Create(tempTexture, new Rect(0, 0, imgWidth, imgHeight), Vector2.zero);
 
                 if (callback != null)
                 {
@@ -218,18 +220,26 @@ namespace PELLAVEL.Extension
                 //To fix this problem: we have to hide/show the object when user scrolling
                 if (hideObject)
                 {
-                    // Every call with hideObject adds one more listener, each holding its own row
-                    // array.
-                    scrollRect.onValueChanged.AddListener((Vector2 call) => {
+                    // Each call with hideObject replaces the listener of the previous call on the
+                    // same scroll view, so only the current rows are shown and hidden.
+                    UnityEngine.Events.UnityAction<Vector2> previous;
+                    if (hideListeners.TryGetValue(scrollRect, out previous))
+                    {
+                        scrollRect.onValueChanged.RemoveListener(previous);
+                    }
+                    hideListeners[scrollRect] = (Vector2 call) => {
                         for (int i = 0; i < contentRects.Length; i++)
                         {
-                            Vector3 topY = scrollRect.content.TransformPoint(new Vector3(0, scrollRect.content.localPosition.y + ((RectTransform)contentRects[i].transform).rect.height, 0));
-                            Vector3 bottomY= scrollRect.content.TransformPoint(new Vector3(0, scrollRect.content.localPosition.y - scrollRect.content.rect.height, 0));
+                            // The view's top and bottom in the content's own space: the content's
+                            // offset is undone, and the view's height is the visible span.
+                            Vector3 topY = scrollRect.content.TransformPoint(new Vector3(0, -scrollRect.content.localPosition.y + ((RectTransform)contentRects[i].transform).rect.height, 0));
+                            Vector3 bottomY= scrollRect.content.TransformPoint(new Vector3(0, -scrollRect.content.localPosition.y - ((RectTransform)scrollRect.transform).rect.height, 0));
                             // A row stays active only while its world y lies between the two
                             // computed limits.
                             contentRects[i].gameObject.SetActive(contentRects[i].transform.position.y < topY.y && contentRects[i].transform.position.y > bottomY.y);
                         }
-                    });
+                    };
+                    scrollRect.onValueChanged.AddListener(hideListeners[scrollRect]);
                 }
             }
         }
