@@ -133,6 +133,7 @@ public class GUIAnimLoop : MonoBehaviour
             guiAnim.m_RotationOut.EaseType = guiAnim.m_RotationIn.EaseType;
             guiAnim.m_RotationOut.Rotation = guiAnim.m_RotationIn.Rotation;
             guiAnim.m_RotationOut.Time = guiAnim.m_RotationIn.Time;
+            moveIn = false;
         }
 
         // Once the object is inactive, nothing more is played and the cycle ends.
