@@ -10,9 +10,7 @@ public static class GenericExtension
     public static T RandomEnumValue<T>()
     {
         var v = Enum.GetValues(typeof(T));
-        // A new time-seeded generator on every call, so calls made close together can return the
-        // same value.
-        return (T)v.GetValue(new System.Random().Next(v.Length));
+        return (T)v.GetValue(Random.Range(0, v.Length));
     }
 
     public static T RandomEnumValue<T>(int fr)
