@@ -19,6 +19,7 @@ public class UnitTestMain : MonoBehaviour
 	List<HTMatch> pendingMatched;
 	List<HTReward> rewards;
 	HTQuiz quiz;
+	Coroutine tournamentEndedTine;
 	/// <summary>
 	/// Shared by every user built with setTrophy set to true and returned as-is by
 	/// newTrophiesRecord, so the tester, opponents and the honours list all hold the same array
@@ -65,7 +66,8 @@ public class UnitTestMain : MonoBehaviour
 	{
 		// Only fires when 1 is released while Left Ctrl is still held. GetKeyUp is true for a
 		// single frame, so each press triggers one notification.
-		if (Input.GetKey (KeyCode.LeftControl) && Input.GetKeyUp ("1"))
+		// Nothing is shown while the dashboard is destroyed for the match screen.
+		if (Input.GetKey (KeyCode.LeftControl) && Input.GetKeyUp ("1") && (Object)dashboardScreenInstance != null)
 		{
 			newAchievementUnlock ();
 		}
@@ -140,13 +142,12 @@ public class UnitTestMain : MonoBehaviour
 
 	void tournamentEndedCountdown ()
 	{
-		StartCoroutine (tournamentEndedEnumerator ());
+		tournamentEndedTine = StartCoroutine (tournamentEndedEnumerator ());
 	}
 
 	/// <summary>
-	/// Runs as a coroutine on this MonoBehaviour. If this object is destroyed, or the match screen
-	/// is removed and a new one shown within 3 seconds, the message lands on whichever screen
-	/// matchScreenInstance points to at that time.
+	/// Runs as a coroutine on this MonoBehaviour; removeMatchScreen stops it, so the message only
+	/// lands on the match screen it was started for.
 	/// </summary>
 	IEnumerator tournamentEndedEnumerator ()
 	{
@@ -158,6 +159,8 @@ public class UnitTestMain : MonoBehaviour
 	void removeMatchScreen ()
 	{
 		matchScreenInstance.OnScreenEventUpdate -= onMatchScreenEventHandler;
+		if (tournamentEndedTine != null)
+			StopCoroutine (tournamentEndedTine);
 		Destroy (matchScreenInstance.gameObject);
 	}
 
