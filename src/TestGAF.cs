@@ -110,8 +110,8 @@ public class TestGAF : MonoBehaviour
 	{
 		gafAnimation.LoadAnimation(isHost, animationType);
 		gafAnimation.ShowAnimation(animationType);
-		// Subscribes again on every show, so after several shows one stop event calls the handler
-		// several times.
+		// Unsubscribed first, so one stop event calls the handler once however many shows came before.
+		gafAnimation.GAFAnimationEventHandler -= onAnimationEventHandler;
 		gafAnimation.GAFAnimationEventHandler += new System.EventHandler<GAFAnimationEvent>(onAnimationEventHandler);
 		// Hides the button canvas while the animation plays; stopAnimation shows it again.
 		m_canvas.enabled = false;
