@@ -280,7 +280,7 @@ public class SocketConnectionScreen : MonoBehaviour, ISocketConnectionScreen
 						{
 							d = new JSONObject(new Dictionary<string, string>()
 							                   {
-								{ "matchtype" , HTMatch.MatchType.FRIENDLY.ToString()},
+								{ "matchtype" , _match.Type.ToString()},
 								{ "match_id", _match.ID},
 								{ "round_id", _match.RoundID},
 								{ "attacker", User.UUID}
