@@ -154,7 +154,7 @@ public class SignInTests
 			game.Post("/_drop", "{}");
 			Assert.True(game.TickUntil(() => game.Output.Split("RESPONSE reward_list").Length == 3));
 			game.Wait(0.5f);
-			Assert.Single(EngineHost.Roots.SelectMany(r => r.GetComponentsInChildren<DailyRewardScreen>()).Where(s => s.gameObject.activeInHierarchy));
+			Assert.Single(EngineHost.Roots.SelectMany(r => r.GetComponentsInChildren<DailyRewardScreen>()), s => s.gameObject.activeInHierarchy);
 			game.Run("click m_DailyReward(Clone)/m_RewardButtonList0");
 			Assert.True(game.TickUntil(() => GameHarness.Live<TutorialScreen>() != null));
 			Assert.Null(GameHarness.Live<DailyRewardScreen>());
