@@ -86,6 +86,13 @@ namespace PELLAVEL.Extension
                 yield return 0;
             }
 
+            // A failed download is only logged; the image keeps its sprite and the callback is skipped.
+            if (!string.IsNullOrEmpty(www.error))
+            {
+                Debug.LogError(www.error);
+                yield break;
+            }
+
             try
             {
                 // A 1x1 placeholder; LoadImageIntoTexture resizes it to the downloaded picture.
