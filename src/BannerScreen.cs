@@ -213,8 +213,7 @@ public class BannerScreen : HTScreen
     }
 
     /// <summary>
-    /// Destroys the banner pages from the previous Init. The toggles made by Duplicate are not
-    /// removed here.
+    /// Destroys the banner pages from the previous Init and the page toggles made for them.
     /// </summary>
     private void removeContent()
     {
@@ -223,6 +222,7 @@ public class BannerScreen : HTScreen
             for (int i = 0; i < bannerContent.Length; i++)
             {
                 Destroy(bannerContent[i].gameObject);
+                Destroy(bannerToggle[i].gameObject);
             }
         }
         bannerContent = null;

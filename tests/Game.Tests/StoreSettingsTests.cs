@@ -94,6 +94,23 @@ public class StoreSettingsTests
 	}
 
 	[Fact]
+	public void ASecondInitOfTheCarouselReplacesItsPagesAndTheirToggles()
+	{
+		using (var game = dashboard("Banners"))
+		{
+			BannerScreen screen = GameHarness.Live<BannerScreen>();
+			screen.Init(new[]
+			{
+				new HTBanner("1", HTBanner.BannerCategories.EXTERNAL, game.Url + "/images/banner_news.png", "https://example.com/news", null),
+				new HTBanner("2", HTBanner.BannerCategories.STORE, game.Url + "/images/banner_store.png", null, null),
+			});
+			game.Wait(0.5f);
+			Assert.Equal(2, bannerButtons().Length);
+			Assert.Equal(2, screen.GetComponentsInChildren<Toggle>().Count(t => t.gameObject.activeInHierarchy));
+		}
+	}
+
+	[Fact]
 	public void SettingsApplyAtOnceAreSavedAndTheServersPushSetsThem()
 	{
 		using (var game = dashboard("Settlers"))
