@@ -73,9 +73,9 @@ public class DashboardHeaderPanel : MonoBehaviour {
 
         for (var i = 0; i < m_EnergyList.Length; i++)
         {
-            // Uses "<=" on StaminaTotal, so one more slot than the total stays visible. Slots past
-            // it are hidden and never shown again by later calls.
-            if(i <= user.StaminaTotal) {
+            // One slot per point of StaminaTotal stays visible. Slots past it are hidden and never
+            // shown again by later calls.
+            if(i < user.StaminaTotal) {
                 if(i < user.StaminaCurrent) 
                     m_IStamina[i].color = new Color32(229,48,30,255);
                 else

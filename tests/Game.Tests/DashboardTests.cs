@@ -159,6 +159,22 @@ public class DashboardTests
 	}
 
 	[Fact]
+	public void TheHeaderShowsOneStaminaSlotPerPointOfTheTotal()
+	{
+		EngineHost.Reset();
+		GameObject header = EngineHost.Build("header", "DashboardHeaderPanel\nm_EnergyList = 5\nm_IStamina = 5");
+		header.GetComponent<DashboardHeaderPanel>().UpdatePlayer(new HTUser("Rovers") { StaminaTotal = 3, StaminaCurrent = 2, ExpPointMax = 100 });
+		var shown = new List<bool>();
+		for (int i = 0; i < 5; i++)
+		{
+			shown.Add(header.transform.Find("m_EnergyList" + i).gameObject.activeSelf);
+		}
+		Assert.Equal(new[] { true, true, true, false, false }, shown);
+		Assert.Equal((Color)new Color32(149, 165, 165, 255), header.transform.Find("m_IStamina2").GetComponent<Image>().color);
+		EngineHost.Reset();
+	}
+
+	[Fact]
 	public void TheExpiryCountdownTicksEachSecondAndReportsTheCardThatReachesZero()
 	{
 		using (var game = new GameHarness())
