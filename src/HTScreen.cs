@@ -42,12 +42,10 @@ public class HTScreen : MainParent
 	{
 		gameObject.SetActive(true);
 
-		if (_animate) 
+		if (_animate && m_ScreenAnimation != null && m_ScreenAnimation.enabled) 
 		{
-			if(m_ScreenAnimation != null && m_ScreenAnimation.enabled) {
-				m_ScreenAnimation.Reset();
-				m_ScreenAnimation.MoveIn();
-			}
+			m_ScreenAnimation.Reset();
+			m_ScreenAnimation.MoveIn();
 			animationInCallback = _callback;
 		} 
 		else

@@ -175,6 +175,20 @@ public class DashboardTests
 	}
 
 	[Fact]
+	public void AnAnimatedShowWithTheScreenAnimationOffOrMissingStillCallsBack()
+	{
+		EngineHost.Reset();
+		HTScreen screen = EngineHost.Build("screen", "Canvas HTScreen").GetComponent<HTScreen>();
+		int called = 0;
+		screen.m_ScreenAnimation.enabled = false;
+		screen.ShowScreen(true, () => called++);
+		screen.m_ScreenAnimation = null;
+		screen.ShowScreen(true, () => called++);
+		Assert.Equal(2, called);
+		EngineHost.Reset();
+	}
+
+	[Fact]
 	public void TheExpiryCountdownTicksEachSecondAndReportsTheCardThatReachesZero()
 	{
 		using (var game = new GameHarness())
