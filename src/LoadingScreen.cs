@@ -64,7 +64,8 @@ public class LoadingScreen : MainParent
 		}
 		yield return new WaitForSeconds(1);
 		var data = new JSONObject(www.text);
-		AppManager.Instance.AppData = data;
+		// A failed request stores no app data, so the next scene sends the player back here.
+		AppManager.Instance.AppData = string.IsNullOrEmpty(www.error) ? data : null;
 		StartCoroutine(loadNextSceneEnumerator());
 	}
 

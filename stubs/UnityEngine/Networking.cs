@@ -73,6 +73,8 @@ namespace UnityEngine
 		public string url { get; private set; }
 		public bool isDone { get { return m_Call.Done; } }
 		public string text { get { return isDone ? Encoding.UTF8.GetString(m_Call.Bytes) : ""; } }
+		// As in Unity's WWW, a failed connection or an HTTP error status; null after a good download.
+		public string error { get { return isDone ? m_Call.Error : null; } }
 
 		// The texture stays a blank placeholder named after the URL, sized as the PNG says (else 8x8, as Unity's error image).
 		public void LoadImageIntoTexture(Texture2D tex)

@@ -37,6 +37,19 @@ public class StartTests
 	}
 
 	[Fact]
+	public void AFailedAppDataRequestStoresNoAppDataAndTheGameGoesBackToTheLoadingScene()
+	{
+		using (var game = new GameHarness("--no-appdata"))
+		{
+			game.Load("SCN_Loading_Code");
+			Assert.True(game.TickUntil(() => game.Output.Contains("App data not found!"), 10), game.Output);
+			Assert.True(game.TickUntil(() => GameHarness.Live<LoadingScreen>() != null));
+			Assert.Null(GameHarness.Live<FootballKing>());
+			Assert.Empty(game.ServerLog());
+		}
+	}
+
+	[Fact]
 	public void WithoutAppDataTheGameGoesBackToTheLoadingScene()
 	{
 		using (var game = new GameHarness())
