@@ -856,9 +856,9 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 	{
 		gameScreenNavigator.ShowScreen(PlayMode.Tournament);
 		m_TournamentGamesPanel.UpdateContent(_tournaments);
-		// This handler is added with += on each tournament update, so after n updates an expiry
-		// runs it n times.
-		m_TournamentGamesPanel.MatchExpiredHandler += delegate(HTTournament tournament) {
+		// This handler replaces the one set by the previous tournament update, so an expiry runs
+		// it once.
+		m_TournamentGamesPanel.MatchExpiredHandler = delegate(HTTournament tournament) {
 			// An open details screen is closed only if it shows the very tournament that expired,
 			// compared by reference.
 			if (dashboardNavigator.CurrentKey == DashboardScreenTypes.TOURNAMENT_DETAILS && tournamentDetailsScreen.Tournament == tournament)

@@ -113,6 +113,26 @@ public class TournamentTests
 	}
 
 	[Fact]
+	public void AfterSeveralListUpdatesAnExpiryReloadsTheListOnce()
+	{
+		using (var game = tournaments("Rovers"))
+		{
+			for (int i = 0; i < 2; i++)
+			{
+				TournamentMatchPanel[] before = cards();
+				game.Run("click m_BTournament");
+				Assert.True(game.TickUntil(() => cards() != before && cards()?.Length == 7));
+				game.Wait(0.5f);
+			}
+			int reloads = 0;
+			GameHarness.Live<DashboardScreen>().DashboardPanelEventHandler += (s, e) => { if (e.PlayModeType == DashboardScreen.PlayMode.Tournament) reloads++; };
+			cards()[0].TournamentMatch.CountDown = "00:00:01";
+			Assert.True(game.TickUntil(() => reloads > 0));
+			Assert.Equal(1, reloads);
+		}
+	}
+
+	[Fact]
 	public void JoiningTakesTheFeeAndDoneShowsThePlayerWaiting()
 	{
 		using (var game = tournaments("Rovers"))
