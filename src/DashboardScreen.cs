@@ -1306,6 +1306,12 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 		yield return new WaitForSeconds (delay);
 
 		MediaManager.Instance.PauseDashboardMusic();
+		// A level-up overlay still shown gives way to the new one, and its timeout with it.
+		if (levelUpScreen != null)
+		{
+			Destroy(levelUpScreen.gameObject);
+			StopCoroutine(levelUpOrder);
+		}
 		levelUpScreen = Instantiate(m_LevelUpScreen);
 		levelUpScreen.LevelUp.text = "Level " + user.Level;
 		MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.LEVEL_UP);

@@ -227,6 +227,23 @@ public class ProfileTests
 		}
 	}
 
+	[Fact]
+	public void ASecondLevelUpReplacesTheOverlayStillShown()
+	{
+		using (var game = GameHarness.Dashboard("Alpha"))
+		{
+			DashboardScreen dashboard = GameHarness.Live<DashboardScreen>();
+			dashboard.ShowLevelUpAnimation();
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_LevelUpScreen(Clone)")));
+			game.Wait(3);
+			dashboard.ShowLevelUpAnimation();
+			game.Wait(1);
+			Assert.Single(EngineHost.Roots, r => r.GetComponent<LevelUpScreen>() != null);
+			game.Wait(10);
+			Assert.False(GameHarness.Active("m_LevelUpScreen(Clone)"));
+		}
+	}
+
 	// The account model as the dashboard holds it, fed one server event at a time.
 	static AccountModel model()
 	{
