@@ -905,7 +905,8 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 			HTTournament tournament = System.Array.Find(_tournaments, t => {
 				return t.TournamentID == tournamentDetailsScreen.Tournament.TournamentID;
 			});
-			DashboardScreenEventHandler(this, new DashboardScreenEventArgs(MatchRequest.get_tournament_details, tournament));
+			if (tournament != null)
+				DashboardScreenEventHandler(this, new DashboardScreenEventArgs(MatchRequest.get_tournament_details, tournament));
 		}
 
 		DashboardScreenEventHandler(this, new DashboardScreenEventArgs(MatchRequest.count_match));
@@ -1022,7 +1023,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 						updateActiveMatchRouter = StartCoroutine(updateActiveMatch(3));
 					}
 				}
-				else if (gameScreenNavigator.CurrentKey == PlayMode.TournamentMatchList && !m_TournamentMatchListPanel.GameTickerActive)
+				else if (gameScreenNavigator.CurrentKey == PlayMode.TournamentMatchList && !m_TournamentMatchListPanel.GameTickerActive && updateActiveMatchRouter == null)
 				{
 					// This refresh reuses updateActiveMatchRouter, so it also clears that field
 					// when done and shares the one-pending-refresh slot with the active list.
@@ -1094,7 +1095,9 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 
 		// The banner dismisses itself after the ten-second countdown unless tapped or swiped
 		// first; removeNotification stops this coroutine, so the handle must be set before any
-		// dismissal can run.
+		// dismissal can run. A countdown still running for an earlier banner is stopped first.
+		if (notificationTine != null)
+			StopCoroutine(notificationTine);
 		notificationTine = StartCoroutine(notificationCountdown());
 	}
 
@@ -1597,7 +1600,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 								swipeType = Vector2.up * Mathf.Sign(direction.y);
 							}
 				
-							if (swipeType.x != 0.0f)
+							if (swipeType.x != 0.0f && m_NotificationPanel.activeSelf)
 							{
 								if (swipeType.x > 0.0f)
 								{
