@@ -73,6 +73,7 @@ public class ErrorScreen : MainParent , IErrorScreen {
 	public void ShowStaminaErrorMessage(float staminaRefreshTime)
 	{
 		this.gameObject.SetActive(true);
+		errorType = NodeServer.AppError.NONE;
 		transform.SetAsLastSibling();
 		m_Animation.MoveIn();
 		routineTracker = StartCoroutine(StaminaCountdown(staminaRefreshTime));

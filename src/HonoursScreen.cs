@@ -18,6 +18,7 @@ public class HonoursScreen : MonoBehaviour {
 			{
 				Destroy(trophies[i].gameObject);
 			}
+			trophies = null;
 		}
 	}
 
@@ -33,7 +34,7 @@ public class HonoursScreen : MonoBehaviour {
 			trophies[i] = m_TrophyPanel.transform.Duplicate().GetComponent<TrophyPanel>();
 			trophies[i].UpdateTrophyDetails(htt[i]);
 		}
-		m_TrophyPanel.gameObject.GetComponentInParent<Transform>().SetPositionY(0);
+		m_TrophyPanel.transform.parent.SetPositionY(0);
 		m_TrophyPanel.gameObject.SetActive(false);
 	}
 }
