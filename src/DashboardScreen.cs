@@ -856,9 +856,9 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 	{
 		gameScreenNavigator.ShowScreen(PlayMode.Tournament);
 		m_TournamentGamesPanel.UpdateContent(_tournaments);
-		// This handler is added with += on each tournament update, so after n updates an expiry
-		// runs it n times.
-		m_TournamentGamesPanel.MatchExpiredHandler += delegate(HTTournament tournament) {
+		// This handler replaces the one set by the previous tournament update, so an expiry runs
+		// it once.
+		m_TournamentGamesPanel.MatchExpiredHandler = delegate(HTTournament tournament) {
 			// An open details screen is closed only if it shows the very tournament that expired,
 			// compared by reference.
 			if (dashboardNavigator.CurrentKey == DashboardScreenTypes.TOURNAMENT_DETAILS && tournamentDetailsScreen.Tournament == tournament)
@@ -905,7 +905,8 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 			HTTournament tournament = System.Array.Find(_tournaments, t => {
 				return t.TournamentID == tournamentDetailsScreen.Tournament.TournamentID;
 			});
-			DashboardScreenEventHandler(this, new DashboardScreenEventArgs(MatchRequest.get_tournament_details, tournament));
+			if (tournament != null)
+				DashboardScreenEventHandler(this, new DashboardScreenEventArgs(MatchRequest.get_tournament_details, tournament));
 		}
 
 		DashboardScreenEventHandler(this, new DashboardScreenEventArgs(MatchRequest.count_match));
@@ -1022,7 +1023,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 						updateActiveMatchRouter = StartCoroutine(updateActiveMatch(3));
 					}
 				}
-				else if (gameScreenNavigator.CurrentKey == PlayMode.TournamentMatchList && !m_TournamentMatchListPanel.GameTickerActive)
+				else if (gameScreenNavigator.CurrentKey == PlayMode.TournamentMatchList && !m_TournamentMatchListPanel.GameTickerActive && updateActiveMatchRouter == null)
 				{
 					// This refresh reuses updateActiveMatchRouter, so it also clears that field
 					// when done and shares the one-pending-refresh slot with the active list.
@@ -1094,7 +1095,9 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 
 		// The banner dismisses itself after the ten-second countdown unless tapped or swiped
 		// first; removeNotification stops this coroutine, so the handle must be set before any
-		// dismissal can run.
+		// dismissal can run. A countdown still running for an earlier banner is stopped first.
+		if (notificationTine != null)
+			StopCoroutine(notificationTine);
 		notificationTine = StartCoroutine(notificationCountdown());
 	}
 
@@ -1306,6 +1309,12 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 		yield return new WaitForSeconds (delay);
 
 		MediaManager.Instance.PauseDashboardMusic();
+		// A level-up overlay still shown gives way to the new one, and its timeout with it.
+		if (levelUpScreen != null)
+		{
+			Destroy(levelUpScreen.gameObject);
+			StopCoroutine(levelUpOrder);
+		}
 		levelUpScreen = Instantiate(m_LevelUpScreen);
 		levelUpScreen.LevelUp.text = "Level " + user.Level;
 		MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.LEVEL_UP);
@@ -1591,7 +1600,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 								swipeType = Vector2.up * Mathf.Sign(direction.y);
 							}
 				
-							if (swipeType.x != 0.0f)
+							if (swipeType.x != 0.0f && m_NotificationPanel.activeSelf)
 							{
 								if (swipeType.x > 0.0f)
 								{
