@@ -135,8 +135,13 @@ public class FacebookModel : IFacebookModel {
 			Dictionary<string, object> friends;
 			Facebook.Unity.Utilities.TryGetValue(result.ResultDictionary, "friends", out friends);
 
+			// A failed request, a declined friends permission or a reply without friends gives an
+			// empty list.
 			List<object> friendsList;
-			Facebook.Unity.Utilities.TryGetValue(friends, "data", out friendsList);
+			if (!Facebook.Unity.Utilities.TryGetValue(friends, "data", out friendsList))
+			{
+				friendsList = new List<object>();
+			}
 
 			// The array is sized to the friend count and each id is written into its slot,
 			// replacing any earlier list.
@@ -175,8 +180,12 @@ public class FacebookModel : IFacebookModel {
 				Dictionary<string, object> friends;
 				Facebook.Unity.Utilities.TryGetValue(result.ResultDictionary, "friends", out friends);
 
+				// A declined friends permission or a reply without friends gives an empty list.
 				List<object> friendsList;
-				Facebook.Unity.Utilities.TryGetValue(friends, "data", out friendsList);
+				if (!Facebook.Unity.Utilities.TryGetValue(friends, "data", out friendsList))
+				{
+					friendsList = new List<object>();
+				}
 
 				fbProfile.FriendsID = new string[friendsList.Count];
 				for (int i = 0; i < friendsList.Count; i++)

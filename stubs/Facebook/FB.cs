@@ -119,8 +119,10 @@ namespace Facebook.Unity
 
 		static void LogIn(IEnumerable<string> permissions, FacebookDelegate<ILoginResult> callback)
 		{
-			List<string> granted = (AccessToken.CurrentAccessToken == null ? new List<string>() : AccessToken.CurrentAccessToken.Permissions.ToList());
-			granted.AddRange(permissions.Except(granted));
+			// A user keeps what was granted before; another user starts afresh.
+			List<string> granted = (AccessToken.CurrentAccessToken == null || AccessToken.CurrentAccessToken.UserId != UserId ? new List<string>() : AccessToken.CurrentAccessToken.Permissions.ToList());
+			// FB_DECLINED: comma list of permissions the user declines in the login dialog.
+			granted.AddRange(permissions.Except(granted).Except(Setting("FB_DECLINED", "").Split(',')));
 			AccessToken.CurrentAccessToken = new AccessToken { UserId = UserId, TokenString = "local-token-" + UserId, Permissions = granted };
 			UnityEngine.Debug.Log("FB: logged in as " + UserId + " (" + UserName + ")");
 			if (callback != null) callback(new Result(new Dictionary<string, object> { { "user_id", UserId }, { "access_token", AccessToken.CurrentAccessToken.TokenString }, { "permissions", string.Join(",", granted) } }));
@@ -149,7 +151,7 @@ namespace Facebook.Unity
 					if (name == "id") me["id"] = UserId;
 					else if (name == "name") me["name"] = UserName;
 					else if (name == "picture") me["picture"] = new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", Server() + "/fb/" + UserId + "/picture.png" }, { "is_silhouette", false } } } };
-					else if (name == "friends")
+					else if (name == "friends" && AccessToken.CurrentAccessToken.Permissions.Contains("user_friends"))
 					{
 						List<object> friends = Friends();
 						me["friends"] = new Dictionary<string, object> { { "data", friends }, { "summary", new Dictionary<string, object> { { "total_count", friends.Count } } } };

@@ -12,6 +12,7 @@ public class FacebookTests : IDisposable
 	public void Dispose()
 	{
 		User(null, null);
+		Environment.SetEnvironmentVariable("FB_DECLINED", null);
 	}
 
 	// The local Facebook user the stand-in signs in.
@@ -129,6 +130,25 @@ public class FacebookTests : IDisposable
 			Assert.True(game.TickUntil(() => GameHarness.Text("m_InviteSentPanel/TTeamName") == "Rovers"));
 			Assert.False(GameHarness.Active("m_FriendDetailPanel(Clone)"));
 			Assert.Equal("1", (string)game.LastSent("create_match")["challenge"]);
+		}
+	}
+
+	[Fact]
+	public void AUserWhoDeclinesTheFriendsPermissionIsLinkedAndSeesAnEmptyChallengeList()
+	{
+		using (var game = new GameHarness())
+		{
+			User("100000000000009", "Shy Player");
+			Environment.SetEnvironmentVariable("FB_DECLINED", "user_friends");
+			game.Start();
+			FacebookTeam(game, "Rovers");
+			Assert.Equal("100000000000009", (string)game.LastSent("link_account")["oauthid"]);
+			game.ClaimAndSkip();
+			game.CloseBanner();
+			game.Run("click m_StartFriendlyMatch");
+			game.Run("click m_BChallenge");
+			Assert.True(game.TickUntil(() => game.Received("get_friends_details") == 1 && !GameHarness.Active("m_ChallengeWithFriendPanel/m_AnimLoading")));
+			Assert.Equal("", (string)game.LastSent("get_friends_details")["list"]);
 		}
 	}
 
