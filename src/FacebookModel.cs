@@ -91,7 +91,8 @@ public class FacebookModel : IFacebookModel {
 	/// </summary>
 	public void LogInWithPublishPermissions()
 	{
-		if (fbProfile.ID != null)
+		// A stored ID skips the login only when the token already holds the publish permissions.
+		if (fbProfile.ID != null && Facebook.Unity.FB.IsLoggedIn && publishPermissionList.TrueForAll(new List<string>(Facebook.Unity.AccessToken.CurrentAccessToken.Permissions).Contains))
 		{
 			getUserDetail();
 		}
