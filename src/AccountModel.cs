@@ -330,9 +330,9 @@ public class AccountModel : HTModel, IAccountModel
         User.DailyRewards = null;
         isBannerViewed = false;
 
-        // In the editor the OS user name is sent as the device token, because no push registration
-        // takes place.
-        if (isEditor)
+        // In the editor, or without a push model, the OS user name is sent as the device token,
+        // because no push registration takes place.
+        if (isEditor || oneSignalModel == null)
         {
             Dictionary<String, String> data = new Dictionary<string, string>
             {

@@ -67,6 +67,26 @@ public class EditorSceneTests
 		}
 	}
 
+	[Fact]
+	public void SocketConsoleRequestWhileMarkedDisconnectedStartsTheDeviceHandshake()
+	{
+		using (var game = new GameHarness())
+		{
+			game.Load("TestConnectionMain");
+			game.Wait(0.5f);
+			game.Run("click connect");
+			game.Run("click BTN_Send");
+			Assert.True(game.TickUntil(() => labelled("get_profile")));
+			// An error without a code marks the socket disconnected; the next request signs the device in instead.
+			game.Post("/_emit", "{\"event\":\"error\",\"data\":{}}");
+			Assert.True(game.TickUntil(() => game.Output.Contains("name=error, data={}")));
+			game.Run("click get_profile");
+			game.Run("click BTN_Send");
+			Assert.True(game.TickUntil(() => game.Received("init_user") == 1));
+			Assert.Equal(0, game.Received("get_profile"));
+		}
+	}
+
 	// An active button showing this label (the console's request buttons are copies of one template).
 	static bool labelled(string label)
 	{
