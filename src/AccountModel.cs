@@ -1687,9 +1687,12 @@ public class AccountModel : HTModel, IAccountModel
 
         for (int i = 0; i < onlineStatus.Count; i++)
         {
-            // The full status list is appended without duplicate checks. Each onlineNewResponse,
-            // by contrast, adds a uuid only once.
-            OnlineUsersUUID.Add(onlineStatus[i].str);
+            // As in onlineNewResponse, a uuid already stored is not added again, so a list sent
+            // a second time leaves one copy for onlineRemoveResponse to remove.
+            if (OnlineUsersUUID.IndexOf(onlineStatus[i].str) == -1)
+            {
+                OnlineUsersUUID.Add(onlineStatus[i].str);
+            }
         }
 
         updatePlayerOnline();
