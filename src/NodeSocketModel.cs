@@ -121,7 +121,7 @@ public class HTSocketModel:IHTSocketModel
 	public void Request(HTSocketRequestType e)
 	{
 		// A connect or disconnect request is acted on only while the socket reports itself
-		// connected; otherwise the call only starts a connection.
+		// connected; otherwise any request but disconnect only starts a connection.
 		if (socket.IsConnected)
 		{
 			switch (e)
@@ -138,7 +138,7 @@ public class HTSocketModel:IHTSocketModel
 					break;
 			}
 		}
-		else
+		else if (e != HTSocketRequestType.disconnect)
 		{
 			socket.Connect();
 		}
