@@ -190,9 +190,15 @@ public class OneSignalModel : IOneSignalModel {
             {
                 Debug.Log("CancelNotification:" + LocalStorage.GetData(LocalStorage.LocalNotificationId));
                 Debug.Log("CancelNotification:" + ex.Message);
-                // ex.Response is null when no reply arrived, such as a timeout, and this line then
-                // throws inside the catch.
-                Debug.Log("CancelNotification:" + new StreamReader(ex.Response.GetResponseStream()).ReadToEnd());
+                // ex.Response is null when no reply arrived, such as a timeout; then there is no
+                // body to log.
+                if (ex.Response != null)
+                {
+                    using (var reader = new StreamReader(ex.Response.GetResponseStream()))
+                    {
+                        Debug.Log("CancelNotification:" + reader.ReadToEnd());
+                    }
+                }
             }
         }
 
@@ -268,7 +274,14 @@ public class OneSignalModel : IOneSignalModel {
         catch (WebException ex)
         {
             Debug.Log("WebException: " + ex.Message);
-            Debug.Log(new System.IO.StreamReader(ex.Response.GetResponseStream()).ReadToEnd());
+            // ex.Response is null when no reply arrived; then there is no body to log.
+            if (ex.Response != null)
+            {
+                using (var reader = new System.IO.StreamReader(ex.Response.GetResponseStream()))
+                {
+                    Debug.Log(reader.ReadToEnd());
+                }
+            }
         }
 
     }
@@ -422,7 +435,6 @@ public class OneSignalModel : IOneSignalModel {
 
         if (currentConnectionType == NodeServer.ConnectionType.LIVE)
         {
-            // Unlike the other REST calls, this header has no "Basic " prefix.
             www.SetRequestHeader("Authorization", ONESIGNAL_REST_API_LIVE);
         }
         else
