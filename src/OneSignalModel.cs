@@ -435,11 +435,11 @@ public class OneSignalModel : IOneSignalModel {
 
         if (currentConnectionType == NodeServer.ConnectionType.LIVE)
         {
-            www.SetRequestHeader("Authorization", ONESIGNAL_REST_API_LIVE);
+            www.SetRequestHeader("Authorization", "Basic " + ONESIGNAL_REST_API_LIVE);
         }
         else
         {
-            www.SetRequestHeader("Authorization", ONESIGNAL_REST_API_UAT);
+            www.SetRequestHeader("Authorization", "Basic " + ONESIGNAL_REST_API_UAT);
         }
 
         www.Send();

@@ -93,7 +93,7 @@ async function onHttp(req, res) {
   if (m === 'GET' && p === '/askfootball.json') flags.noAppData ? out(404, '') : out(200, appData());
   else if (m === 'GET' && p === '/json') out(200, geo.ip);
   else if (m === 'GET' && p === '/maps/api/geocode/json') out(200, geo.maps);
-  else if (p.startsWith('/api/v1/notifications')) onesignal(m, p, url, body, out);
+  else if (p.startsWith('/api/v1/notifications')) onesignal(m, p, url, body, out, req.headers.authorization);
   else if (m === 'GET' && p === '/_log') out(200, ctx.st.log);
   else if (m === 'GET' && p === '/_state') out(200, dumpState());
   else if (m === 'POST' && p === '/_reset') { ctx.reset(); forgetSockets(); out(200, { ok: true }); }
@@ -106,10 +106,13 @@ async function onHttp(req, res) {
 }
 
 // OneSignal REST: create (POST), cancel (DELETE /:id) and the paged list (GET ?limit&offset).
-function onesignal(m, p, url, body, out) {
+// An Authorization header must take the Basic scheme, as OneSignal's does.
+function onesignal(m, p, url, body, out, auth) {
   const notes = ctx.st.notes;
   const id = p.split('/')[4];
-  if (m === 'POST' && !id) {
+  if (auth !== undefined && !auth.startsWith('Basic ')) {
+    out(400, { errors: ['Please include a case-sensitive header of Authorization: Basic <YOUR-REST-API-KEY-HERE> with a valid REST API key.'] });
+  } else if (m === 'POST' && !id) {
     const note = Object.assign({ id: ctx.id('note-') + '-' + Date.now().toString(36) }, body);
     notes.push(note);
     out(200, { id: note.id, recipients: (body.include_player_ids || []).length });
