@@ -54,8 +54,7 @@ public class OnesignalComponent : MonoBehaviour {
 		header["Content-Type"] = "application/json";
 		header.Add("Authorization", "Basic " + ONESIGNAL_REST_API_UAT);
 
-		// offset goes up by one per call, so pages overlap: offset 1 skips only the first
-		// notification.
+		// offset moves past the notifications read, so each page starts where the last one ended.
 		WWW www = new WWW("https://onesignal.com/api/v1/notifications?app_id=" + ONESIGNAL_API_UAT + "&limit=" + limit + "&offset=" + offset, null, header);
 		
 		while(!www.isDone)
@@ -63,14 +62,15 @@ public class OnesignalComponent : MonoBehaviour {
 			yield return null;
 		}
 		
-		var dict = Json.Deserialize(www.text) as Dictionary<string, object>;
+		// An error body that is no JSON object reads as an empty reply.
+		var dict = Json.Deserialize(www.text) as Dictionary<string, object> ?? new Dictionary<string, object>();
 
 		object notifications;
 
-		// A reply without a notifications key leaves it null, and ToString then throws.
+		// A reply without a notifications key leaves it null, which logs as such.
 		dict.TryGetValue("notifications", out notifications);
 
-		Debug.Log(notifications.ToString());
+		Debug.Log(notifications);
 
 		if( notifications is List<object> )
 		{
@@ -94,7 +94,7 @@ public class OnesignalComponent : MonoBehaviour {
 			}
 		}
 
-		offset++;
+		offset += notifications is List<object> ? ((List<object>)notifications).Count : 0;
 
 		StartCoroutine (getNotifications ());
 	}

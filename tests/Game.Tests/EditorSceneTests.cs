@@ -1,3 +1,4 @@
+using System;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -134,10 +135,20 @@ public class EditorSceneTests
 	{
 		using (var game = new GameHarness())
 		{
-			game.Post("/api/v1/notifications", "{\"include_player_ids\":[\"player-a\",\"player-b\"]}");
+			game.Post("/api/v1/notifications", "{\"include_player_ids\":[\"player-a\"]}");
+			game.Post("/api/v1/notifications", "{\"include_player_ids\":[\"player-b\"]}");
 			game.Load("OnesignalComponent");
 			Assert.True(game.TickUntil(() => game.Output.Contains("player-b")));
 			Assert.Contains("player-a", game.Output);
+			// Each poll starts past the notifications read, so each player is logged once.
+			Assert.True(game.TickUntil(() => game.Output.Split("List`1").Length > 3));
+			Assert.Single(game.Output.Split('\n'), l => l.Trim() == "player-b");
+			// While the service is unreachable a poll logs no list, and the polling goes on.
+			Environment.SetEnvironmentVariable("GAME_SERVER", "http://127.0.0.1:1");
+			Assert.True(game.TickUntil(() => game.Output.Contains("Null")));
+			game.Post("/api/v1/notifications", "{\"include_player_ids\":[\"player-c\"]}");
+			Environment.SetEnvironmentVariable("GAME_SERVER", game.Url);
+			Assert.True(game.TickUntil(() => game.Output.Contains("player-c")));
 		}
 	}
 }
