@@ -674,8 +674,12 @@ public class MatchModel : HTModel, IMatchModel
 			}
 			else
 			{
-				requestList[index].SocketIOEventHandler(se);
+				// The entry leaves the queue before its handler runs, so the handler may send the
+				// same request again (as a stale tournament list does).
+				RequestData request = requestList[index];
 				requestList.RemoveAt(index);
+				index = -1;
+				request.SocketIOEventHandler(se);
 			}
 			// Every handled reply is announced with its data, as AccountModel's OnMessageResponse does.
 			MatchModelSocketEventHandler(this, new MatchModelSocketEventArgs(rp, se.data));

@@ -86,6 +86,19 @@ public class TournamentTests
 	}
 
 	[Fact]
+	public void AListReplyWithARunningTournamentWhoseCountdownIsUpIsRequestedAgain()
+	{
+		using (var game = GameHarness.Dashboard("Rovers"))
+		{
+			// This list reaches the client first and answers the tab's request.
+			game.Post("/_emit", "{\"event\":\"tournament_list\",\"data\":{\"list\":[{\"id\":4,\"name\":\"Masters Cup\",\"minlevel\":1,\"fee\":10,\"feeunit\":\"COIN\",\"status\":\"PLAYING\",\"joined\":0,\"countdown\":\"01:00:00:00\"}]}}");
+			System.Threading.Thread.Sleep(500);
+			game.Run("click m_BTournament");
+			Assert.True(game.TickUntil(() => game.Received("list_tournament") == 2 && cards()?.Length == 7, 5));
+		}
+	}
+
+	[Fact]
 	public void DetailsShowTheSignUpPageRulesAndRewardsAndCloseGoesBack()
 	{
 		using (var game = tournaments("Rovers"))
