@@ -151,7 +151,7 @@ module.exports = (ctx) => {
   }
 
   // Dates sit a few seconds off whole days (as a calendar's do): the client takes a countdown of
-  // exactly N days ("DD:00:00:00") for a stale one and drops the list.
+  // exactly N days ("DD:00:00:00") for a stale one and asks for the list again.
   const skewed = () => Date.now() - 17 * 1000;
 
   ctx.onReset.push(() => {

@@ -91,7 +91,7 @@ public class TournamentTests
 		using (var game = GameHarness.Dashboard("Rovers"))
 		{
 			// This list reaches the client first and answers the tab's request.
-			game.Post("/_emit", "{\"event\":\"tournament_list\",\"data\":{\"list\":[{\"id\":4,\"name\":\"Masters Cup\",\"minlevel\":1,\"fee\":10,\"feeunit\":\"COIN\",\"status\":\"PLAYING\",\"joined\":0,\"countdown\":\"01:00:00:00\"}]}}");
+			game.Post("/_emit", "{\"event\":\"tournament_list\",\"data\":{\"list\":[{\"id\":4,\"name\":\"Masters Cup\",\"minlevel\":1,\"fee\":10,\"feeunit\":\"COIN\",\"status\":\"PLAYING\",\"joined\":0,\"countdown\":\"00:00:00\"}]}}");
 			System.Threading.Thread.Sleep(500);
 			game.Run("click m_BTournament");
 			Assert.True(game.TickUntil(() => game.Received("list_tournament") == 2 && cards()?.Length == 7, 5));
