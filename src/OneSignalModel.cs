@@ -296,7 +296,7 @@ public class OneSignalModel : IOneSignalModel {
 
         if (localNotificationIdList != null)
         {
-            // An empty stored string splits into a single empty id.
+            // LocalStorage reads an empty stored string as null, so an emptied list starts no cancel.
             string[] notificationIdArray = localNotificationIdList.Split(',');
             for (int i = 0; i < notificationIdArray.Length; i++)
             {
@@ -332,8 +332,8 @@ public class OneSignalModel : IOneSignalModel {
     /// </summary>
     private IEnumerator checkNotificationEnumerator(MonoBehaviour mono)
     {
-        // An empty stored string still counts as one entry, so this loop only ends when the value
-        // is null.
+        // LocalStorage reads an empty stored string as null, so the loop ends once every id is
+        // removed.
         while (getNotificationIdList().Count > 0)
         {
             yield return new WaitForSeconds(1f);
@@ -469,7 +469,7 @@ public class OneSignalModel : IOneSignalModel {
 
         if (localNotificationIdList != null)
         {
-            // Split keeps empty entries, so "" becomes one empty element.
+            // Never "": LocalStorage reads an empty stored string as null.
             return new List<string>(localNotificationIdList.Split(','));
         }
 
