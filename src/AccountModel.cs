@@ -330,9 +330,9 @@ public class AccountModel : HTModel, IAccountModel
         User.DailyRewards = null;
         isBannerViewed = false;
 
-        // In the editor the OS user name is sent as the device token, because no push registration
-        // takes place.
-        if (isEditor)
+        // In the editor, or without a push model, the OS user name is sent as the device token,
+        // because no push registration takes place.
+        if (isEditor || oneSignalModel == null)
         {
             Dictionary<String, String> data = new Dictionary<string, string>
             {
@@ -1687,9 +1687,12 @@ public class AccountModel : HTModel, IAccountModel
 
         for (int i = 0; i < onlineStatus.Count; i++)
         {
-            // The full status list is appended without duplicate checks. Each onlineNewResponse,
-            // by contrast, adds a uuid only once.
-            OnlineUsersUUID.Add(onlineStatus[i].str);
+            // As in onlineNewResponse, a uuid already stored is not added again, so a list sent
+            // a second time leaves one copy for onlineRemoveResponse to remove.
+            if (OnlineUsersUUID.IndexOf(onlineStatus[i].str) == -1)
+            {
+                OnlineUsersUUID.Add(onlineStatus[i].str);
+            }
         }
 
         updatePlayerOnline();

@@ -190,9 +190,15 @@ public class OneSignalModel : IOneSignalModel {
             {
                 Debug.Log("CancelNotification:" + LocalStorage.GetData(LocalStorage.LocalNotificationId));
                 Debug.Log("CancelNotification:" + ex.Message);
-                // ex.Response is null when no reply arrived, such as a timeout, and this line then
-                // throws inside the catch.
-                Debug.Log("CancelNotification:" + new StreamReader(ex.Response.GetResponseStream()).ReadToEnd());
+                // ex.Response is null when no reply arrived, such as a timeout; then there is no
+                // body to log.
+                if (ex.Response != null)
+                {
+                    using (var reader = new StreamReader(ex.Response.GetResponseStream()))
+                    {
+                        Debug.Log("CancelNotification:" + reader.ReadToEnd());
+                    }
+                }
             }
         }
 
@@ -268,7 +274,14 @@ public class OneSignalModel : IOneSignalModel {
         catch (WebException ex)
         {
             Debug.Log("WebException: " + ex.Message);
-            Debug.Log(new System.IO.StreamReader(ex.Response.GetResponseStream()).ReadToEnd());
+            // ex.Response is null when no reply arrived; then there is no body to log.
+            if (ex.Response != null)
+            {
+                using (var reader = new System.IO.StreamReader(ex.Response.GetResponseStream()))
+                {
+                    Debug.Log(reader.ReadToEnd());
+                }
+            }
         }
 
     }
@@ -283,7 +296,7 @@ public class OneSignalModel : IOneSignalModel {
 
         if (localNotificationIdList != null)
         {
-            // An empty stored string splits into a single empty id.
+            // LocalStorage reads an empty stored string as null, so an emptied list starts no cancel.
             string[] notificationIdArray = localNotificationIdList.Split(',');
             for (int i = 0; i < notificationIdArray.Length; i++)
             {
@@ -319,8 +332,8 @@ public class OneSignalModel : IOneSignalModel {
     /// </summary>
     private IEnumerator checkNotificationEnumerator(MonoBehaviour mono)
     {
-        // An empty stored string still counts as one entry, so this loop only ends when the value
-        // is null.
+        // LocalStorage reads an empty stored string as null, so the loop ends once every id is
+        // removed.
         while (getNotificationIdList().Count > 0)
         {
             yield return new WaitForSeconds(1f);
@@ -422,12 +435,11 @@ public class OneSignalModel : IOneSignalModel {
 
         if (currentConnectionType == NodeServer.ConnectionType.LIVE)
         {
-            // Unlike the other REST calls, this header has no "Basic " prefix.
-            www.SetRequestHeader("Authorization", ONESIGNAL_REST_API_LIVE);
+            www.SetRequestHeader("Authorization", "Basic " + ONESIGNAL_REST_API_LIVE);
         }
         else
         {
-            www.SetRequestHeader("Authorization", ONESIGNAL_REST_API_UAT);
+            www.SetRequestHeader("Authorization", "Basic " + ONESIGNAL_REST_API_UAT);
         }
 
         www.Send();
@@ -457,7 +469,7 @@ public class OneSignalModel : IOneSignalModel {
 
         if (localNotificationIdList != null)
         {
-            // Split keeps empty entries, so "" becomes one empty element.
+            // Never "": LocalStorage reads an empty stored string as null.
             return new List<string>(localNotificationIdList.Split(','));
         }
 
