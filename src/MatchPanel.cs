@@ -158,13 +158,16 @@ public class MatchPanel : MonoBehaviour {
 			m_PlayerThumbnail.sprite = Sprite.Create (_player.ThumbnailTexture, new Rect (0, 0, _player.ThumbnailTexture.width, _player.ThumbnailTexture.height), Vector2.zero);
 		}
 
-		// Each call adds another Button and listener, so repeated UpdatePlayer calls on one panel
-		// stack click handlers.
-		Button playerThumbnail = m_PlayerThumbnail.gameObject.AddComponent<Button>();
-		playerThumbnail.onClick.AddListener( () => {
-			// Reads the fields when clicked, so it reports the latest match set by UpdateGame.
-			OnOpponentDetailHander(player, match );
-		});
+		// The thumbnail gets its Button and listener on the first call only; the listener reads
+		// the fields, so later calls need no other.
+		Button playerThumbnail = m_PlayerThumbnail.gameObject.GetComponent<Button>();
+		if (playerThumbnail == null) {
+			playerThumbnail = m_PlayerThumbnail.gameObject.AddComponent<Button>();
+			playerThumbnail.onClick.AddListener( () => {
+				// Reads the fields when clicked, so it reports the latest match set by UpdateGame.
+				OnOpponentDetailHander(player, match );
+			});
+		}
 
 		m_TPlayerName.text = _player.TeamName;
 

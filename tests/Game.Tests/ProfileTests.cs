@@ -89,6 +89,27 @@ public class ProfileTests
 		}
 	}
 
+	[Fact]
+	public void AMatchCardUpdatedAgainOpensTheOpponentsProfileOncePerTap()
+	{
+		using (var game = GameHarness.Dashboard("Alpha"))
+		{
+			game.Run("click m_StartFriendlyMatch");
+			game.Run("click m_BQuickMatch");
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_QuickMatchPanel/m_BBack")));
+			game.Run("click m_QuickMatchPanel/m_BBack");
+			const string Card = "m_CurrentGamesPanel/m_FriendlyMatchPanel(Clone)";
+			Assert.True(game.TickUntil(() => GameHarness.Active(Card + "/m_PlayerThumbnail")));
+			JsonNode m = mine(game);
+			string opponent = (string)m[(string)m["host"] == game.MyId() ? "guest" : "host"];
+			GameHarness.Find<MatchPanel>(Card).UpdatePlayer(new HTUser { UUID = opponent, TeamName = (string)game.User(opponent)["name"] });
+			game.Run("click " + Card + "/m_PlayerThumbnail");
+			Assert.True(game.TickUntil(() => GameHarness.Active(Profile + "m_OpponentProfile/m_PlayerName")));
+			game.Wait(1);
+			Assert.Equal(1, game.Received("get_profile"));
+		}
+	}
+
 	// The rows a list holds: the active copies of a template under a path, with one label each.
 	static System.Collections.Generic.List<string> rows(string path, string label)
 	{
