@@ -243,6 +243,13 @@ public class MatchScreen : MainParent, IMatchScreen
 			// countdown keeps running instead of being restarted.
 			if(respinCount ==0)
 				UnlockAction();
+			// The wheel animation is dropped once it has stopped, so a later spin on this screen
+			// gets a new one.
+			if(this.gafWheelAnim == null)
+			{
+				this.gafWheelAnim = new GAFAnimation(Camera.main, this);
+				this.gafWheelAnim.GAFAnimationEventHandler += this.onGAFWheelAnimationEventHandler;
+			}
 			switch(this.matchDetail.SpinCode)
 			{
 				case HTMatch.SpinEvent.ATTACK:
@@ -319,9 +326,10 @@ public class MatchScreen : MainParent, IMatchScreen
 		gafWheelAnim.GAFAnimationEventHandler -= this.onGAFWheelAnimationEventHandler;
 		gafWheelAnim = null;
 		// Offside ends the turn without a category or quiz, the same rule MatchScreenHandler
-		// applies.
+		// applies, so the next wheel may again offer a respin.
 		if(matchDetail.SpinCode == HTMatch.SpinEvent.OFFSIDE)
 		{
+			this.respinCount = 0;
 			OnScreenEventUpdate(this, new MatchScreenEventArgs(MatchScreenEventType.ExitSpinWheel));
 		} else
 		{
@@ -579,6 +587,7 @@ public class MatchScreen : MainParent, IMatchScreen
 		switch(action)
 		{
 			case HTMatch.SpinEvent.OFFSIDE:
+				this.respinCount = 0;
 				OnScreenEventUpdate(this, new MatchScreenEventArgs(MatchScreenEventType.ExitSpinWheel));
 			break;
 			default:

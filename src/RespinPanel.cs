@@ -53,11 +53,12 @@ public class RespinPanel : MonoBehaviour
     #region Class Method
 
     /// <summary>
-    /// Listeners are added on every call, and both clicks remove all listeners, so a fresh set is
-    /// needed each time the panel is shown.
+    /// Each call replaces the listeners of an earlier showing, and both clicks remove all
+    /// listeners, so a fresh set is needed each time the panel is shown.
     /// </summary>
     public void InitRespin(int _respinCoin, bool canRespin)
     {
+        RemoveButtonListener();
         gameObject.SetActive(true);
         m_Animation.MoveIn();
         m_BRespin.gameObject.SetActive(canRespin);

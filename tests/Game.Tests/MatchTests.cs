@@ -350,6 +350,42 @@ public class MatchTests
 		return go.GetComponent<MatchScreen>();
 	}
 
+	// What the screen asks of its listener, which the tests below stand in for.
+	static System.Collections.Generic.List<MatchScreen.MatchScreenEventType> listen(MatchScreen match)
+	{
+		var events = new System.Collections.Generic.List<MatchScreen.MatchScreenEventType>();
+		match.OnScreenEventUpdate += (s, e) => events.Add(e.Type);
+		return events;
+	}
+
+	[Fact]
+	public void AfterARespinLandsOffsideTheNextWheelOffersARespinPlaysItsEventAndContinuesOnce()
+	{
+		using (var game = new GameHarness())
+		{
+			var match = screen(game);
+			var events = listen(match);
+			match.User = new HTUser { Coin = 100 };
+			HTMatch wheel(HTMatch.SpinEvent code) => new HTMatch { IsHost = true, SpinCode = code, WheelSpinDuration = 1, RespinPrice = 20, CanRespin = true, Opponent = new HTUser() };
+			match.UpdateScreen(MatchScreen.MatchScreenType.OpenWheel, wheel(HTMatch.SpinEvent.DIVING));
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_BRespin")));
+			game.Wait(1);
+			game.Run("click m_BRespin");
+			match.UpdateScreen(MatchScreen.MatchScreenType.OpenWheel, wheel(HTMatch.SpinEvent.OFFSIDE));
+			game.Wait(3);
+			match.RespinTimeup(); // the server's respin time-out, with no click
+			Assert.True(game.TickUntil(() => events.Contains(MatchScreen.MatchScreenEventType.ExitSpinWheel), 10));
+
+			match.UpdateScreen(MatchScreen.MatchScreenType.OpenWheel, wheel(HTMatch.SpinEvent.ATTACK));
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_BRespin"), 10));
+			game.Wait(1);
+			events.Clear();
+			game.Run("click m_BContinue");
+			Assert.Equal(new[] { MatchScreen.MatchScreenEventType.SpinContinue }, events);
+			Assert.True(game.TickUntil(() => playing() == "GAF/Host/ATTACK", 10));
+		}
+	}
+
 	[Fact]
 	public void SpinCodeLandsTheWheelInItsSectorAndEachServerCodeHasItsEvent()
 	{
