@@ -36,6 +36,7 @@ public class MatchCatagoryPanel : MonoBehaviour
 		{
 			Button btn = m_BCatagoryArr[i];
 			if (i < _categories.Count) {
+				btn.gameObject.SetActive(true);
 				m_CategoriesLabel[i].text = _categories[i].GetField("name").str;
 				int _index = (int)_categories[i].GetField("id").n;
 				btn.onClick.AddListener (() => {

@@ -103,9 +103,8 @@ public class MatchDetailsPanel : MonoBehaviour
 
 				List<HTTrophy> trophyImages = getTrophyImages (User.Trophies);
 
-				// Index i into the trophy image array assumes the filtered list is never longer
-				// than that array; extra trophies would throw.
-				for (int i = 0; i < trophyImages.Count; i++) {
+				// Only as many trophies are shown as there are trophy images; the rest are left out.
+				for (int i = 0; i < trophyImages.Count && i < m_HostTrophy.Length; i++) {
 					// ImageURL is dereferenced here before the null check inside, so a trophy with
 					// a null ImageURL throws on this line.
 					if (trophyImages [i].ImageURL.Contains ("http") || trophyImages [i].ImageURL != string.Empty) {
@@ -146,7 +145,7 @@ public class MatchDetailsPanel : MonoBehaviour
 
 				List<HTTrophy> trophyImages = getTrophyImages (Match.Opponent.Trophies);
 
-				for (int i = 0; i < trophyImages.Count; i++) {
+				for (int i = 0; i < trophyImages.Count && i < m_GuestTrophy.Length; i++) {
 					if (trophyImages [i].ImageURL.Contains ("http") || trophyImages [i].ImageURL != string.Empty) {
 						if (trophyImages [i].ImageURL != null) {
 							if (trophyImages [i].Amount > 0) {

@@ -130,6 +130,7 @@ public class MatchQuestionPanel : MonoBehaviour
 	{
 		// Question & options
 		showQuestion(quiz.Question, quiz.QuestionImageURL);
+		m_QuestionCatagory.text = "" + quiz.CategoryName;
 		m_OptionLabel1.text = quiz.Options[0];
 		m_OptionLabel2.text = quiz.Options[1];
 		m_OptionLabel3.text = quiz.Options[2];

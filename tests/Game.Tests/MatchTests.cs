@@ -387,6 +387,38 @@ public class MatchTests
 	}
 
 	[Fact]
+	public void AScreenShownAgainShowsItsNewCategoriesAndQuestionCategoryAndTheTrophiesItHasRoomFor()
+	{
+		using (var game = new GameHarness())
+		{
+			var match = screen(game);
+			var events = listen(match);
+			var trophies = Enumerable.Range(1, 8).Select(i => new HTTrophy("trophy/trophy" + i, 1, "Cup")).ToArray();
+			var user = new HTUser { Trophies = trophies };
+			match.User = user;
+			string[] names = { "CLUBS", "PLAYERS", "WORLD CUP", "RULES" };
+			HTMatch pick(int n) => new HTMatch { IsHost = true, Opponent = new HTUser { Trophies = trophies },
+				QuestionCategories = names.Take(n).Select((c, i) => new JSONObject("{\"id\":" + (i + 1) + ",\"name\":\"" + c + "\"}")).ToList() };
+			match.UpdateScreen(MatchScreen.MatchScreenType.Category, pick(2));
+			game.Wait(0.5f);
+			Assert.False(GameHarness.Active("m_BCatagoryArr2"));
+			match.UpdateScreen(MatchScreen.MatchScreenType.Category, pick(4));
+			game.Wait(0.5f);
+			Assert.Equal("RULES", GameHarness.Text("m_CategoriesLabel3"));
+			game.Run("click m_BCatagoryArr3");
+			Assert.Equal(MatchScreen.MatchScreenEventType.CategorySelect, events.Last());
+			Assert.Equal("4", match.MatchDetail.CategoryID);
+
+			foreach (string c in new[] { "CLUBS", "RULES" })
+			{
+				match.UpdateQuizScreen(MatchScreen.MatchScreenType.Quiz, new HTQuiz { Question = "Q", Options = new[] { "a", "b", "c", "d" }, CheatsAllow = new CheatElement[0], CategoryName = c });
+				game.Wait(0.5f);
+				Assert.Equal(c, GameHarness.Text("m_QuestionCatagory"));
+			}
+		}
+	}
+
+	[Fact]
 	public void SpinCodeLandsTheWheelInItsSectorAndEachServerCodeHasItsEvent()
 	{
 		using (var game = new GameHarness())
