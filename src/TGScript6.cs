@@ -143,11 +143,12 @@ public class TGScript6 : MonoBehaviour {
                 // Restarting resets the shown expiry to 12 hours for the opponent's new turn.
                 m_TimeSimulator = StartCoroutine(ExpiryTimerSim());
             break;
-            // Counting freezes at 11, the last index. Each further tap on 11 adds another Defend
-            // listener, so one click may raise the switch more than once.
+            // Counting freezes at 11, the last index. Each further tap on 11 replaces the Defend
+            // listener, so one click raises the switch once.
             case 11:
                 DialogToggle = false;
                 TouchPointer.SetActive(false);
+                m_BDefend.GetComponent<Button>().onClick.RemoveAllListeners();
                 m_BDefend.GetComponent<Button>().onClick.AddListener(() =>
                 {
                     MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.BUTTON_CLICK, false);

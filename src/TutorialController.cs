@@ -24,10 +24,11 @@ public class TutorialController : ITutorialController
 	public IScreenController ScreenControllerInstance { private get; set; }
 
 	/// <summary>
-	/// Only the screen is destroyed; the account subscription remains.
+	/// The screen is destroyed and the account subscription removed.
 	/// </summary>
 	public void OnDestroy()
 	{
+		this.accountModel.AccountEventHandler -= onAccountModelEventHandler;
 		UnityEngine.Object.Destroy (tutorialScreen.gameObject);
 	}
 
