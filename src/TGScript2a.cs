@@ -18,7 +18,8 @@ public class TGScript2a : MonoBehaviour {
         m_Skip.onClick.AddListener(() =>
         {
             onQuickMatch2EventHandler(TutorialScreen.TutorialScreens.SkipTutorial, true);
-            // Skip comes before clearing AllState, the same order as the other tutorial screens.
+            // Skip comes before clearing AllState, as on TGScript2; AllState only hides the step
+            // screens, so the order does not change what is shown.
             onQuickMatch2EventHandler(TutorialScreen.TutorialScreens.AllState, false);
         });
     }
