@@ -350,6 +350,74 @@ public class MatchTests
 		return go.GetComponent<MatchScreen>();
 	}
 
+	// What the screen asks of its listener, which the tests below stand in for.
+	static System.Collections.Generic.List<MatchScreen.MatchScreenEventType> listen(MatchScreen match)
+	{
+		var events = new System.Collections.Generic.List<MatchScreen.MatchScreenEventType>();
+		match.OnScreenEventUpdate += (s, e) => events.Add(e.Type);
+		return events;
+	}
+
+	[Fact]
+	public void AfterARespinLandsOffsideTheNextWheelOffersARespinPlaysItsEventAndContinuesOnce()
+	{
+		using (var game = new GameHarness())
+		{
+			var match = screen(game);
+			var events = listen(match);
+			match.User = new HTUser { Coin = 100 };
+			HTMatch wheel(HTMatch.SpinEvent code) => new HTMatch { IsHost = true, SpinCode = code, WheelSpinDuration = 1, RespinPrice = 20, CanRespin = true, Opponent = new HTUser() };
+			match.UpdateScreen(MatchScreen.MatchScreenType.OpenWheel, wheel(HTMatch.SpinEvent.DIVING));
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_BRespin")));
+			game.Wait(1);
+			game.Run("click m_BRespin");
+			match.UpdateScreen(MatchScreen.MatchScreenType.OpenWheel, wheel(HTMatch.SpinEvent.OFFSIDE));
+			game.Wait(3);
+			match.RespinTimeup(); // the server's respin time-out, with no click
+			Assert.True(game.TickUntil(() => events.Contains(MatchScreen.MatchScreenEventType.ExitSpinWheel), 10));
+
+			match.UpdateScreen(MatchScreen.MatchScreenType.OpenWheel, wheel(HTMatch.SpinEvent.ATTACK));
+			Assert.True(game.TickUntil(() => GameHarness.Active("m_BRespin"), 10));
+			game.Wait(1);
+			events.Clear();
+			game.Run("click m_BContinue");
+			Assert.Equal(new[] { MatchScreen.MatchScreenEventType.SpinContinue }, events);
+			Assert.True(game.TickUntil(() => playing() == "GAF/Host/ATTACK", 10));
+		}
+	}
+
+	[Fact]
+	public void AScreenShownAgainShowsItsNewCategoriesAndQuestionCategoryAndTheTrophiesItHasRoomFor()
+	{
+		using (var game = new GameHarness())
+		{
+			var match = screen(game);
+			var events = listen(match);
+			var trophies = Enumerable.Range(1, 8).Select(i => new HTTrophy("trophy/trophy" + i, 1, "Cup")).ToArray();
+			var user = new HTUser { Trophies = trophies };
+			match.User = user;
+			string[] names = { "CLUBS", "PLAYERS", "WORLD CUP", "RULES" };
+			HTMatch pick(int n) => new HTMatch { IsHost = true, Opponent = new HTUser { Trophies = trophies },
+				QuestionCategories = names.Take(n).Select((c, i) => new JSONObject("{\"id\":" + (i + 1) + ",\"name\":\"" + c + "\"}")).ToList() };
+			match.UpdateScreen(MatchScreen.MatchScreenType.Category, pick(2));
+			game.Wait(0.5f);
+			Assert.False(GameHarness.Active("m_BCatagoryArr2"));
+			match.UpdateScreen(MatchScreen.MatchScreenType.Category, pick(4));
+			game.Wait(0.5f);
+			Assert.Equal("RULES", GameHarness.Text("m_CategoriesLabel3"));
+			game.Run("click m_BCatagoryArr3");
+			Assert.Equal(MatchScreen.MatchScreenEventType.CategorySelect, events.Last());
+			Assert.Equal("4", match.MatchDetail.CategoryID);
+
+			foreach (string c in new[] { "CLUBS", "RULES" })
+			{
+				match.UpdateQuizScreen(MatchScreen.MatchScreenType.Quiz, new HTQuiz { Question = "Q", Options = new[] { "a", "b", "c", "d" }, CheatsAllow = new CheatElement[0], CategoryName = c });
+				game.Wait(0.5f);
+				Assert.Equal(c, GameHarness.Text("m_QuestionCatagory"));
+			}
+		}
+	}
+
 	[Fact]
 	public void SpinCodeLandsTheWheelInItsSectorAndEachServerCodeHasItsEvent()
 	{
