@@ -50,16 +50,18 @@ public class TournamentJoinSuccess : MonoBehaviour
 
 
     private IEnumerator countdownTimer() {
+        int left = tournament.CountDown.HoursToSeconds();
         while (true)
         {
             yield return new WaitForSeconds(1);
             if (tournament.NextDate == null)
             {
                 // Writes the countdown back into the tournament, so others holding the same object
-                // see the updated time. Clamped at zero so the loop stops rather than going
-                // negative.
+                // see the updated time. The tournament list counts the same object down while it
+                // runs, so this loop keeps its own count and writes the lower of the two. Clamped
+                // at zero so the loop stops rather than going negative.
                 int s = tournament.CountDown.HoursToSeconds();
-                s = Mathf.Max(0, s);
+                s = Mathf.Max(0, Mathf.Min(s, --left));
                 tournament.CountDown = s.SecondsToHours();
                 m_CountdownInfo.text = "TOURNAMENT STARTING IN \n" + tournament.CountDown;
 

@@ -121,6 +121,10 @@ public class TournamentTests
 			Assert.Equal("1", (string)game.LastSent("join_tournament")["tournament"]);
 			Assert.Equal("10 COIN DEDUCTED", GameHarness.Text(Details + "m_Deduction"));
 			Assert.StartsWith("TOURNAMENT STARTING IN", GameHarness.Text(Details + "m_CountdownInfo"));
+			// The list behind the panel counts the same tournament down: still one second a second.
+			int left = cards()[0].TournamentMatch.CountDown.HoursToSeconds();
+			game.Wait(3);
+			Assert.InRange(left - cards()[0].TournamentMatch.CountDown.HoursToSeconds(), 2, 3);
 			Assert.True(game.TickUntil(() => GameHarness.Text("m_TCoin") == "290"));
 			int counts = game.Received("count_match");
 			game.Run("click m_BDone");
@@ -266,6 +270,20 @@ public class TournamentRuleTests
 				Assert.Equal(status, signup.transform.Find("m_EnrollmentStatus").GetComponent<Text>().text);
 				Assert.True(signup.transform.Find(b).gameObject.activeSelf);
 			}
+		}
+	}
+
+	[Fact]
+	public void TheJoinedPanelCountsTheTournamentDownOnItsOwn()
+	{
+		using (var game = new GameHarness())
+		{
+			var panel = EngineHost.Build("joined", "TournamentJoinSuccess").GetComponent<TournamentJoinSuccess>();
+			var tournament = new HTTournament { CountDown = "00:01:00", Fee = 10 };
+			panel.InitPanel(tournament);
+			game.Wait(2.5f);
+			Assert.Equal("00:00:58", tournament.CountDown);
+			Assert.Equal("TOURNAMENT STARTING IN \n00:00:58", panel.transform.Find("m_CountdownInfo").GetComponent<Text>().text);
 		}
 	}
 
