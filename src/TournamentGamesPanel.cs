@@ -64,6 +64,10 @@ public class TournamentGamesPanel : MonoBehaviour
     public void UpdateContent(HTTournament[] tournaments)
     {
         removeContent();
+        // Any earlier loop is stopped so that only one loop counts down at a time, and none runs
+        // on after the cards are gone.
+        if (expiringLoop != null)
+            StopCoroutine(expiringLoop);
         m_ComingSoon.gameObject.SetActive(tournaments.Length == 0);
         if (tournaments.Length > 0)
         {
@@ -85,9 +89,6 @@ public class TournamentGamesPanel : MonoBehaviour
                 TournamentMatchPanels[i] = panel;
             });
 
-            // Any earlier loop is stopped so that only one loop counts down at a time.
-            if (expiringLoop != null)
-                StopCoroutine(expiringLoop);
             expiringLoop = StartCoroutine(countDownRouter());
         }
     }

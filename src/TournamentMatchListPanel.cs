@@ -146,6 +146,8 @@ public class TournamentMatchListPanel : MonoBehaviour
 				currentGamePanels[i] = panel;
 			});
 		}
+		else
+			currentGamePanels = new MatchPanel[0];
 		if (expiringTimeTine != null)
 			StopCoroutine(expiringTimeTine);
 		// In the ended case, a refresh is asked for once after 10 seconds. Otherwise each match

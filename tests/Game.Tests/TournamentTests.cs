@@ -288,6 +288,24 @@ public class TournamentRuleTests
 	}
 
 	[Fact]
+	public void ListsLeftWithoutCardsCountDownWithoutErrors()
+	{
+		using (var game = new GameHarness())
+		{
+			var games = EngineHost.Build("games", "TournamentGamesPanel\nm_SVTournamentPanels: ScrollRect\nm_SVTournamentPanels.content: RectTransform").GetComponent<TournamentGamesPanel>();
+			game.Wait(0.1f);
+			games.UpdateContent(new[] { new HTTournament { Status = HTTournament.TournamentStatusType.OPEN_FOR_ENROL, CountDown = "01:00:00" } });
+			games.UpdateContent(new HTTournament[0]);
+			// A tournament whose matches are not loaded yet.
+			var list = EngineHost.Build("list", "TournamentMatchListPanel\nm_TournamentMatchesContainer: ScrollRect\nm_TournamentMatchesContainer.content: RectTransform").GetComponent<TournamentMatchListPanel>();
+			list.ShowPanel(new HTTournament { Name = "Rookie Cup", Status = HTTournament.TournamentStatusType.PLAYING, CountDown = "01:00:00" });
+			game.Wait(1.5f);
+			Assert.DoesNotContain("Exception", game.Output);
+			Assert.Empty(list.CurrentGamePanels);
+		}
+	}
+
+	[Fact]
 	public void TheCountdownTitleNamesTheNextStepInDaysOrTime()
 	{
 		var t = new HTTournament { Status = HTTournament.TournamentStatusType.OPEN_FOR_ENROL, CountDown = "00:09:30" };
