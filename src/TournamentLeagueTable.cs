@@ -21,15 +21,12 @@ public class TournamentLeagueTable : MonoBehaviour
 
     void Start () {
         m_LeagueDataReference.gameObject.SetActive(false);
-        // The listener is added only if the back button is active at Start; if it starts hidden,
-        // the button never gets a listener even if shown later.
-        if (m_BBack.gameObject.activeSelf)
-        {
-            m_BBack.onClick.AddListener(() => {
-                MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.BUTTON_CLICK);
-                OnBackHandler();
-            });
-        }
+        // The listener is added whether or not the back button is shown yet, so it works once
+        // a later Init shows it.
+        m_BBack.onClick.AddListener(() => {
+            MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.BUTTON_CLICK);
+            OnBackHandler();
+        });
     }
 
     public void Init(HTTournament tournament, bool backNavigationEnabled) {
@@ -42,7 +39,8 @@ public class TournamentLeagueTable : MonoBehaviour
         m_BBack.gameObject.SetActive(backNavigationEnabled);
         m_PersonalLeagueData.InitPanel(tournament.PersonalScoreboard);
 
-        // Rows are rebuilt on every update; the copies made earlier are removed only in OnDisable.
+        // Rows are rebuilt on every update; the copies made earlier go first.
+        OnDisable();
         opponentLeagueData = new TournamentLeagueList[tournament.OtherScoreboards.Length];
 
         for (int i = 0; i < tournament.OtherScoreboards.Length; i++) {
@@ -53,14 +51,14 @@ public class TournamentLeagueTable : MonoBehaviour
 
     void OnDisable()
     {
-        // Removal relies on OtherScoreboards having the same length as when the rows were built.
-        if (tournament != null
-            && tournament.OtherScoreboards != null)
+        // The rows built last are removed, however many scoreboards the tournament holds now.
+        if (opponentLeagueData != null)
         {
-            for (int i = 0; i < tournament.OtherScoreboards.Length; i++)
+            for (int i = 0; i < opponentLeagueData.Length; i++)
             {
                 Destroy(opponentLeagueData[i].gameObject);
             }
+            opponentLeagueData = null;
         } 
     }
 }

@@ -185,7 +185,7 @@ public class TournamentTests
 		}
 	}
 
-	static int rows()
+	internal static int rows()
 	{
 		int n = 0;
 		foreach (Transform t in GameHarness.Live<TournamentLeagueTable>().GetComponentsInChildren<Transform>())
@@ -302,6 +302,28 @@ public class TournamentRuleTests
 			game.Wait(1.5f);
 			Assert.DoesNotContain("Exception", game.Output);
 			Assert.Empty(list.CurrentGamePanels);
+		}
+	}
+
+	[Fact]
+	public void TheLeagueTableKeepsOneRowPerOpponentAndBackWorksOnceShown()
+	{
+		using (var game = new GameHarness())
+		{
+			EngineHost.Build("MediaManager", "MediaManager");
+			var table = EngineHost.Build("table", "TournamentLeagueTable").GetComponent<TournamentLeagueTable>();
+			int back = 0;
+			table.OnBackHandler += () => back++;
+			var row = new LeagueScoreboard("1", null, "Rovers", "0", "0", "0", "0", "0", "0", "0");
+			var tournament = new HTTournament { PersonalScoreboard = row, OtherScoreboards = new[] { row, row } };
+			// First shown without back navigation, then updated with it.
+			table.Init(tournament, false);
+			game.Wait(0.2f);
+			table.Init(tournament, true);
+			game.Wait(0.2f);
+			Assert.Equal(2, TournamentTests.rows());
+			game.Run("click m_BBack");
+			Assert.Equal(1, back);
 		}
 	}
 
