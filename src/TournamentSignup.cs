@@ -41,6 +41,7 @@ public class TournamentSignup : MonoBehaviour
     private HTUser user;
     private HTTournament tournament;
     private bool CanJoin;
+    private Coroutine countdownLoop;
 
     /// <summary>
     /// Listeners are added once here, so InitSignup can run many times without stacking handlers.
@@ -186,10 +187,11 @@ public class TournamentSignup : MonoBehaviour
         else
             m_BWaiting.gameObject.SetActive(true);
         // The countdown is refreshed every second only when NextDate is null, and otherwise it is
-        // set once. The coroutine is not stored, so each call that takes this path starts another
-        // loop.
+        // set once. The loop of an earlier call is stopped first, so only one runs.
+        if (countdownLoop != null)
+            StopCoroutine(countdownLoop);
         if (tournament.NextDate == null)
-            StartCoroutine(startCountdown());
+            countdownLoop = StartCoroutine(startCountdown());
         else
             m_Countdown.text = tournament.ExpiringTimeTitle;
     }
