@@ -154,6 +154,10 @@ public class TournamentTests
 			Assert.Equal("1", (string)game.LastSent("join_tournament")["tournament"]);
 			Assert.Equal("10 COIN DEDUCTED", GameHarness.Text(Details + "m_Deduction"));
 			Assert.StartsWith("TOURNAMENT STARTING IN", GameHarness.Text(Details + "m_CountdownInfo"));
+			// The list behind the panel counts the same tournament down: still one second a second.
+			int left = cards()[0].TournamentMatch.CountDown.HoursToSeconds();
+			game.Wait(3);
+			Assert.InRange(left - cards()[0].TournamentMatch.CountDown.HoursToSeconds(), 2, 3);
 			Assert.True(game.TickUntil(() => GameHarness.Text("m_TCoin") == "290"));
 			int counts = game.Received("count_match");
 			game.Run("click m_BDone");
@@ -214,7 +218,7 @@ public class TournamentTests
 		}
 	}
 
-	static int rows()
+	internal static int rows()
 	{
 		int n = 0;
 		foreach (Transform t in GameHarness.Live<TournamentLeagueTable>().GetComponentsInChildren<Transform>())
@@ -299,6 +303,60 @@ public class TournamentRuleTests
 				Assert.Equal(status, signup.transform.Find("m_EnrollmentStatus").GetComponent<Text>().text);
 				Assert.True(signup.transform.Find(b).gameObject.activeSelf);
 			}
+		}
+	}
+
+	[Fact]
+	public void TheJoinedPanelCountsTheTournamentDownOnItsOwn()
+	{
+		using (var game = new GameHarness())
+		{
+			var panel = EngineHost.Build("joined", "TournamentJoinSuccess").GetComponent<TournamentJoinSuccess>();
+			var tournament = new HTTournament { CountDown = "00:01:00", Fee = 10 };
+			panel.InitPanel(tournament);
+			game.Wait(2.5f);
+			Assert.Equal("00:00:58", tournament.CountDown);
+			Assert.Equal("TOURNAMENT STARTING IN \n00:00:58", panel.transform.Find("m_CountdownInfo").GetComponent<Text>().text);
+		}
+	}
+
+	[Fact]
+	public void ListsLeftWithoutCardsCountDownWithoutErrors()
+	{
+		using (var game = new GameHarness())
+		{
+			var games = EngineHost.Build("games", "TournamentGamesPanel\nm_SVTournamentPanels: ScrollRect\nm_SVTournamentPanels.content: RectTransform").GetComponent<TournamentGamesPanel>();
+			game.Wait(0.1f);
+			games.UpdateContent(new[] { new HTTournament { Status = HTTournament.TournamentStatusType.OPEN_FOR_ENROL, CountDown = "01:00:00" } });
+			games.UpdateContent(new HTTournament[0]);
+			// A tournament whose matches are not loaded yet.
+			var list = EngineHost.Build("list", "TournamentMatchListPanel\nm_TournamentMatchesContainer: ScrollRect\nm_TournamentMatchesContainer.content: RectTransform").GetComponent<TournamentMatchListPanel>();
+			list.ShowPanel(new HTTournament { Name = "Rookie Cup", Status = HTTournament.TournamentStatusType.PLAYING, CountDown = "01:00:00" });
+			game.Wait(1.5f);
+			Assert.DoesNotContain("Exception", game.Output);
+			Assert.Empty(list.CurrentGamePanels);
+		}
+	}
+
+	[Fact]
+	public void TheLeagueTableKeepsOneRowPerOpponentAndBackWorksOnceShown()
+	{
+		using (var game = new GameHarness())
+		{
+			EngineHost.Build("MediaManager", "MediaManager");
+			var table = EngineHost.Build("table", "TournamentLeagueTable").GetComponent<TournamentLeagueTable>();
+			int back = 0;
+			table.OnBackHandler += () => back++;
+			var row = new LeagueScoreboard("1", null, "Rovers", "0", "0", "0", "0", "0", "0", "0");
+			var tournament = new HTTournament { PersonalScoreboard = row, OtherScoreboards = new[] { row, row } };
+			// First shown without back navigation, then updated with it.
+			table.Init(tournament, false);
+			game.Wait(0.2f);
+			table.Init(tournament, true);
+			game.Wait(0.2f);
+			Assert.Equal(2, TournamentTests.rows());
+			game.Run("click m_BBack");
+			Assert.Equal(1, back);
 		}
 	}
 
