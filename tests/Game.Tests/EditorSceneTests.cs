@@ -41,13 +41,8 @@ public class EditorSceneTests
 	[Fact]
 	public void SocketConsoleSendsSampleRequestsAndTracesTheReplies()
 	{
-		using (var game = new GameHarness())
+		using (var game = connectedConsole())
 		{
-			game.Load("TestConnectionMain");
-			game.Wait(0.5f);
-			game.Run("click connect");
-			game.Run("click BTN_Send");
-			Assert.True(game.TickUntil(() => labelled("get_profile")));
 			game.Run("click init_device");
 			game.Run("click BTN_Send");
 			Assert.True(game.TickUntil(() => game.Received("init_user") == 1));
@@ -71,13 +66,8 @@ public class EditorSceneTests
 	[Fact]
 	public void SocketConsoleRequestWhileMarkedDisconnectedStartsTheDeviceHandshake()
 	{
-		using (var game = new GameHarness())
+		using (var game = connectedConsole())
 		{
-			game.Load("TestConnectionMain");
-			game.Wait(0.5f);
-			game.Run("click connect");
-			game.Run("click BTN_Send");
-			Assert.True(game.TickUntil(() => labelled("get_profile")));
 			// An error without a code marks the socket disconnected; the next request signs the device in instead.
 			game.Post("/_emit", "{\"event\":\"error\",\"data\":{}}");
 			Assert.True(game.TickUntil(() => game.Output.Contains("name=error, data={}")));
@@ -86,6 +76,18 @@ public class EditorSceneTests
 			Assert.True(game.TickUntil(() => game.Received("init_user") == 1));
 			Assert.Equal(0, game.Received("get_profile"));
 		}
+	}
+
+	// The socket console, connected: its request buttons are up.
+	static GameHarness connectedConsole()
+	{
+		var game = new GameHarness();
+		game.Load("TestConnectionMain");
+		game.Wait(0.5f);
+		game.Run("click connect");
+		game.Run("click BTN_Send");
+		Assert.True(game.TickUntil(() => labelled("get_profile")));
+		return game;
 	}
 
 	// An active button showing this label (the console's request buttons are copies of one template).
