@@ -78,7 +78,7 @@ public class ChallengeWithFriendPanel : PanelParent
 				// Each row captures its own friend, so a tap challenges that friend.
 				container.ChallengeFriendRequest(friends[i]);
 			});
-			friendDetailPanels[i] = panel as FriendDetailPanel;
+			friendDetailPanels[i] = panel;
 		});
     }
 
