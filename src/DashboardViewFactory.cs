@@ -8,7 +8,7 @@ public class DashboardViewFactory : IDashboardViewFactory
     public DashboardViewFactory()
 	{
         GameObject screenPrefab = Resources.Load<GameObject>("CVS_Dashboard_Code");
-        GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab) as GameObject;
+        GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab);
 
         View = screenInstance.GetComponent<DashboardScreen>();
     }
