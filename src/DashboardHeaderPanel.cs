@@ -65,10 +65,10 @@ public class DashboardHeaderPanel : MonoBehaviour {
         m_TLevel.text = "LVL " + user.Level;
         m_TCash.text = user.Cash.ToString("N0");
         m_TCoin.text = user.Coin.ToString("N0");
-        m_SExp.value = ((float)user.ExpPoint / (float)user.ExpPointMax);
+        m_SExp.value = ((float)user.ExpPoint / user.ExpPointMax);
         // The label is capped at 99 percent even when the slider is full, so a full bar never
         // reads 100.
-        float _percentage = Mathf.Min(99, ((float)user.ExpPoint / (float)user.ExpPointMax) * 100);
+        float _percentage = Mathf.Min(99, ((float)user.ExpPoint / user.ExpPointMax) * 100);
         m_TExp.text = _percentage.ToString("F2") + "%";
 
         for (var i = 0; i < m_EnergyList.Length; i++)
