@@ -8,7 +8,7 @@ public class ErrorScreenFactory : IErrorScreenFactory
     public ErrorScreenFactory()
     {
         GameObject screenPrefab = Resources.Load<GameObject>("CVS_Error_Msg_Code");
-        GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab) as GameObject;
+        GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab);
 
         View = screenInstance.GetComponent<ErrorScreen>();
     }
