@@ -8,7 +8,7 @@ public class LandingViewFactory : ILandingViewFactory
 	public LandingViewFactory ()
 	{
 		GameObject screenPrefab = Resources.Load<GameObject>("CVS_Landing_Code");
-		GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab) as GameObject;
+		GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab);
 
         View = screenInstance.GetComponent<LandingScreen>();
 	}
