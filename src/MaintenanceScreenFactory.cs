@@ -6,7 +6,7 @@ public class MaintenanceScreenFactory : IMaintenaceScreenFactory {
     /// </summary>
     public MaintenanceScreenFactory() {
         GameObject screenPrefab = Resources.Load<GameObject>("CVS_Maintenance_Code");
-        GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab) as GameObject;
+        GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab);
 
         View = screenInstance.GetComponent<MaintenanceScreen>();
     }
