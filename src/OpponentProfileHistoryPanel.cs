@@ -30,7 +30,7 @@ public class OpponentProfileHistoryPanel : ProfilePanelBase {
 
 	public event Action BackEventHandler = delegate {};
 	
-	OpponentHistoryPanel[] opponentDetailPanels;
+	OpponentHistoryPanel[] opponentHistoryPanels;
 
 	void Start()
 	{
@@ -54,11 +54,11 @@ public class OpponentProfileHistoryPanel : ProfilePanelBase {
 	#if !ENABLE_FBSDK
 
 	void OnDisable() {
-		if (opponentDetailPanels!=null) {
-			for (var i = 0 ; i < opponentDetailPanels.Length;i++) {
-				GameObject.Destroy(opponentDetailPanels[i].gameObject);
+		if (opponentHistoryPanels!=null) {
+			for (var i = 0 ; i < opponentHistoryPanels.Length;i++) {
+				GameObject.Destroy(opponentHistoryPanels[i].gameObject);
 			}
-		opponentDetailPanels = null;
+		opponentHistoryPanels = null;
 		}
 	}
 	#endif
@@ -78,7 +78,7 @@ public class OpponentProfileHistoryPanel : ProfilePanelBase {
 		m_GameTickerPanel.gameObject.SetActive(false);
 		m_TournamentGameTickerPanel.gameObject.SetActive(false);
 
-		opponentDetailPanels = new OpponentHistoryPanel[_matches.Count];
+		opponentHistoryPanels = new OpponentHistoryPanel[_matches.Count];
 		var prefabs = new RectTransform[_matches.Count];
 		for(var i = 0; i < prefabs.Length;i++) {
 			if (_matches[i].Type == HTMatch.MatchType.FRIENDLY) {
@@ -96,7 +96,7 @@ public class OpponentProfileHistoryPanel : ProfilePanelBase {
 				showGameTickerPanel(match);
 			};
 
-			opponentDetailPanels[i] = ohp;
+			opponentHistoryPanels[i] = ohp;
 		} , 80,false);
 	#endif
 	}
