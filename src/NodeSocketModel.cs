@@ -95,7 +95,7 @@ public class HTSocketModel:IHTSocketModel
 		catch (System.Exception e)
 		{
 			Debug.Log("GameErrorType Exception: " + e.Message);
-			return 0;
+			return GameErrorType.NONE;
 		}
 	}
 
