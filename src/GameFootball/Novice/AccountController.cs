@@ -49,10 +49,10 @@ namespace GameFootball.Novice
 		{
 			if (e.RequestType == typeof(NodeServer.AccountRequest))
 			{
-				accountModel.Request ((NodeServer.AccountRequest)e.AccountType, e.Data);
+				accountModel.Request (e.AccountType, e.Data);
 			} else if (e.RequestType == typeof(NodeServer.MatchRequest))
 			{
-				matchModel.Request ((NodeServer.MatchRequest)e.MatchType, e.Data);
+				matchModel.Request (e.MatchType, e.Data);
 			}
 		}
 
