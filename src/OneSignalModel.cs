@@ -465,7 +465,6 @@ public class OneSignalModel : IOneSignalModel {
     private List<string> getNotificationIdList()
     {
         string localNotificationIdList = LocalStorage.GetData(LocalStorage.LocalNotificationIdList);
-        List<string> notificationIdList = new List<string>();
 
         if (localNotificationIdList != null)
         {
