@@ -73,17 +73,17 @@ public class SocketConnectionScreen : MonoBehaviour, ISocketConnectionScreen
                 {
                     // Enum.Parse is case-sensitive here and IsDefined has already confirmed the
                     // name.
-                    var _type = (HTSocketModel.HTSocketRequestType)(int)Enum.Parse(typeof(HTSocketModel.HTSocketRequestType), eventInput.text);
+                    var _type = (HTSocketModel.HTSocketRequestType)Enum.Parse(typeof(HTSocketModel.HTSocketRequestType), eventInput.text);
                     OnSocketConnectionScreenEvent(this, new SocketConnectionScreenEventArgs(_type, d));
                 }
                 else if (Enum.IsDefined(typeof(NodeServer.AccountRequest), eventInput.text))
                 {
-                    var _type = (NodeServer.AccountRequest)(int)Enum.Parse(typeof(NodeServer.AccountRequest), eventInput.text);
+                    var _type = (NodeServer.AccountRequest)Enum.Parse(typeof(NodeServer.AccountRequest), eventInput.text);
                     OnSocketConnectionScreenEvent(this, new SocketConnectionScreenEventArgs(_type, d));
                 }
                 else if (Enum.IsDefined(typeof(NodeServer.MatchRequest), eventInput.text))
                 {
-                    var _type = (NodeServer.MatchRequest)(int)Enum.Parse(typeof(NodeServer.MatchRequest), eventInput.text);
+                    var _type = (NodeServer.MatchRequest)Enum.Parse(typeof(NodeServer.MatchRequest), eventInput.text);
                     OnSocketConnectionScreenEvent(this, new SocketConnectionScreenEventArgs(_type, d));
                 }
             }
@@ -121,7 +121,7 @@ public class SocketConnectionScreen : MonoBehaviour, ISocketConnectionScreen
             // empty.
             if (Enum.IsDefined(typeof(NodeServer.AccountRequest), _request))
             {
-                var _type = (NodeServer.AccountRequest)(int)Enum.Parse(typeof(NodeServer.AccountRequest), _request);
+                var _type = (NodeServer.AccountRequest)Enum.Parse(typeof(NodeServer.AccountRequest), _request);
                 switch (_type)
                 {
                     case NodeServer.AccountRequest.init_device:
@@ -223,7 +223,7 @@ public class SocketConnectionScreen : MonoBehaviour, ISocketConnectionScreen
                     _pendingMatch = User.PendingMatches[UnityEngine.Random.Range(0,User.PendingMatches.Count)];
                 }
                 
-                var _type = (NodeServer.MatchRequest)(int)Enum.Parse(typeof(NodeServer.MatchRequest), _request);
+                var _type = (NodeServer.MatchRequest)Enum.Parse(typeof(NodeServer.MatchRequest), _request);
                 switch (_type)
                 {
                     case NodeServer.MatchRequest.list_match:
