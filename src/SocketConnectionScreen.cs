@@ -401,15 +401,13 @@ public class SocketConnectionScreen : MonoBehaviour, ISocketConnectionScreen
         {
             // Looks names up by value 1 to n-1 ("none", value 0 in both enums, is no request), which
             // assumes both enums run in order; a gap yields null names.
-            string x = Enum.GetName(typeof(NodeServer.AccountRequest), i);
-            addRequestButton(x);
+            addRequestButton(Enum.GetName(typeof(NodeServer.AccountRequest), i));
         }
         
         list = Enum.GetNames(typeof(NodeServer.MatchRequest));
         for (int i = 1; i < list.Length; i++)
         {
-            string x = Enum.GetName(typeof(NodeServer.MatchRequest), i);
-            addRequestButton(x);
+            addRequestButton(Enum.GetName(typeof(NodeServer.MatchRequest), i));
         }
         
         addRequestButton(HTSocketModel.HTSocketRequestType.disconnect.ToString());
