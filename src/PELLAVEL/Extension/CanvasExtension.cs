@@ -239,7 +239,7 @@ namespace PELLAVEL.Extension
                         {
                             // The view's top and bottom in the content's own space: the content's
                             // offset is undone, and the view's height is the visible span.
-                            Vector3 topY = scrollRect.content.TransformPoint(new Vector3(0, -scrollRect.content.localPosition.y + ((RectTransform)contentRects[i].transform).rect.height, 0));
+                            Vector3 topY = scrollRect.content.TransformPoint(new Vector3(0, -scrollRect.content.localPosition.y + contentRects[i].rect.height, 0));
                             Vector3 bottomY= scrollRect.content.TransformPoint(new Vector3(0, -scrollRect.content.localPosition.y - ((RectTransform)scrollRect.transform).rect.height, 0));
                             // A row stays active only while its world y lies between the two
                             // computed limits.
