@@ -36,7 +36,6 @@ public class ScrollRectComponent {
 			// Records where the content sat when the drag began; gotoHorizontalIndex compares
 			// against it to decide whether the page changed.
 			containerPosition = container.content.anchoredPosition;
-			var comp = ((RectTransform) container.transform);
 			// Halts any snap still running so it does not fight the new drag.
 			if (containerScrollTine != null) {
 				container.StopCoroutine (containerScrollTine);
