@@ -54,13 +54,13 @@ public class FootballKing : MonoBehaviour, IFootballKing
 
         if (AppManager.Instance.AppData != null)
         {
-            JSONObject appManager = AppManager.Instance.AppData;
+            JSONObject appData = AppManager.Instance.AppData;
             // Expects AppData to contain build.android, keyed by installed bundle version.
-            JSONObject androidBuild = appManager.GetField ("build").GetField ("android");
+            JSONObject androidBuild = appData.GetField ("build").GetField ("android");
 
-            if(appManager.HasField ("playstore"))
+            if(appData.HasField ("playstore"))
             {
-                playstoreURL = appManager.GetField ("playstore").str;
+                playstoreURL = appData.GetField ("playstore").str;
             }
             // If the installed version has no entry, no connection is made and only the update
             // panel is shown.
