@@ -30,43 +30,43 @@ public class GUIAnimLoop : MonoBehaviour
     /// </summary>
     IEnumerator isPlaying()
     {
-        bool moveInComplete = false;
+        bool tracksComplete = false;
         // Checked once per frame; a disabled track counts as finished, so the loop waits on in and
         // out tracks alike.
-        while (moveInComplete == false)
+        while (tracksComplete == false)
         {
-            moveInComplete = true;
+            tracksComplete = true;
             if (guiAnim.m_MoveIn.Enable && !guiAnim.m_MoveIn.Done)
             {
-                moveInComplete = false;
+                tracksComplete = false;
             }
             if (guiAnim.m_MoveOut.Enable && !guiAnim.m_MoveOut.Done)
             {
-                moveInComplete = false;
+                tracksComplete = false;
             }
             if (guiAnim.m_ScaleIn.Enable && !guiAnim.m_ScaleIn.Done)
             {
-                moveInComplete = false;
+                tracksComplete = false;
             }
             if (guiAnim.m_ScaleOut.Enable && !guiAnim.m_ScaleOut.Done)
             {
-                moveInComplete = false;
+                tracksComplete = false;
             }
             if (guiAnim.m_RotationIn.Enable && !guiAnim.m_RotationIn.Done)
             {
-                moveInComplete = false;
+                tracksComplete = false;
             }
             if (guiAnim.m_RotationOut.Enable && !guiAnim.m_RotationOut.Done)
             {
-                moveInComplete = false;
+                tracksComplete = false;
             }
             if (guiAnim.m_FadeIn.Enable && !guiAnim.m_FadeIn.Done)
             {
-                moveInComplete = false;
+                tracksComplete = false;
             }
             if (guiAnim.m_FadeOut.Enable && !guiAnim.m_FadeOut.Done)
             {
-                moveInComplete = false;
+                tracksComplete = false;
             }
             yield return 0;
         }
