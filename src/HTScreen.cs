@@ -11,7 +11,7 @@ public class HTScreen : MainParent
 	{
 		base.Awake();
 		if (GameCanvas != null) {
-			GameCanvas.sortingOrder = 10;
+			GameCanvas.sortingOrder = (int)CanvasOrder.Popup;
 		}
 		if (m_ScreenAnimation != null)
 		{
