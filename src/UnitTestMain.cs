@@ -387,7 +387,7 @@ public class UnitTestMain : MonoBehaviour
 
 		// Score fields are strings. The seventh one is prefixed with "-", so it always reads as a
 		// non-positive value such as "-42".
-		LeagueScoreboard persolnalScoreboard = new LeagueScoreboard (
+		LeagueScoreboard personalScoreboard = new LeagueScoreboard (
                                                    "1", null, "PLAYER", string.Empty + Random.Range (0, 100), string.Empty + Random.Range (0, 100),
                                                    string.Empty + Random.Range (0, 100), string.Empty + Random.Range (0, 100),
                                                    string.Empty + Random.Range (0, 100), "-" + Random.Range (0, 100), string.Empty + Random.Range (0, 100)
@@ -442,7 +442,7 @@ public class UnitTestMain : MonoBehaviour
 		}
 
 		_tournament.Rewards = tournamentRewards;
-		_tournament.PersonalScoreboard = persolnalScoreboard;
+		_tournament.PersonalScoreboard = personalScoreboard;
 		_tournament.OtherScoreboards = otherScoreboards;
 
 		return _tournament;
