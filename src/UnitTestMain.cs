@@ -16,7 +16,7 @@ public class UnitTestMain : MonoBehaviour
 	IDashboardScreen dashboardScreenInstance;
 	IMatchScreen matchScreenInstance;
 	List<HTMatch> friendMatches;
-	List<HTMatch> pendingMatched;
+	List<HTMatch> pendingMatches;
 	List<HTReward> rewards;
 	HTQuiz quiz;
 	Coroutine tournamentEndedTine;
