@@ -364,14 +364,13 @@ public class UnitTestMain : MonoBehaviour
 
 	List<HTMatch> newMatches (HTMatch.MatchType matchType)
 	{
-		List<HTMatch> _matches = new List<HTMatch> () {
+		return new List<HTMatch> () {
 			newMatch (HTMatch.MatchStatus.WAITING_FOR_ATTACK, true, matchType),
 			newMatch (HTMatch.MatchStatus.WAITING_FOR_DEFEND, true, matchType),
 			newMatch (HTMatch.MatchStatus.ENDED, false, matchType),
 			newMatch (HTMatch.MatchStatus.ATTACKING, true, matchType),
 			newMatch (HTMatch.MatchStatus.DEFENDING, true, matchType)
 		};
-		return _matches;
 	}
 
 	HTTournament newTournamentMatch (HTTournament.TournamentStatusType status, bool joined = false)
