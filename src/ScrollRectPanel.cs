@@ -21,7 +21,7 @@ public class ScrollRectPanel : MonoBehaviour, IDragHandler, IBeginDragHandler, I
     
     private ScrollRect scrollRect;
     
-    private ScrollRect[] scollContainers;
+    private ScrollRect[] scrollContainers;
     
     // Use this for initialization
     void Start()
@@ -30,7 +30,7 @@ public class ScrollRectPanel : MonoBehaviour, IDragHandler, IBeginDragHandler, I
         scrollRect = GetComponent<ScrollRect>();
         scrollRect.enabled = true;
         // The result includes this object's own ScrollRect, which isContainerEnabled skips.
-        scollContainers = GetComponentsInChildren<ScrollRect>();
+        scrollContainers = GetComponentsInChildren<ScrollRect>();
         m_PNLCover.gameObject.SetActive(false);
         isContainerEnabled(true);
     }
@@ -93,11 +93,11 @@ public class ScrollRectPanel : MonoBehaviour, IDragHandler, IBeginDragHandler, I
     /// </summary>
     private void isContainerEnabled(bool enabled)
     {
-        for (int i = 0; i < scollContainers.Length; i++)
+        for (int i = 0; i < scrollContainers.Length; i++)
         {
-            if (scollContainers[i] != scrollRect)
+            if (scrollContainers[i] != scrollRect)
             {
-                scollContainers[i].viewport.GetComponent<Image>().raycastTarget = enabled;
+                scrollContainers[i].viewport.GetComponent<Image>().raycastTarget = enabled;
             }
         }
     }
