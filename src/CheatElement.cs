@@ -1,4 +1,4 @@
-// Project type rebuilt from its callers: one cheat of a question as the server offers it.
+// One cheat of a question as the server offers it.
 /// <summary>
 /// A cheat offered with a question: its code (a HTQuiz.CheatCodeType name), its coin price as
 /// text and whether it may be used now. Kept a class, so the skipped slots of

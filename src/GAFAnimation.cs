@@ -1,4 +1,4 @@
-// Project type rebuilt from its callers: loads, shows and stops the match cut-scenes through the GAF player.
+// Loads, shows and stops the match cut-scenes through the GAF player.
 using UnityEngine;
 using System;
 using System.Collections;

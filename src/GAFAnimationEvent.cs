@@ -1,4 +1,4 @@
-// Project type rebuilt from its callers: what a GAFAnimation tells its listeners.
+// What a GAFAnimation tells its listeners.
 using System;
 
 /// <summary>

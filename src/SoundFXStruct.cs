@@ -1,4 +1,4 @@
-// Project type rebuilt from its callers: one entry of MediaManager's serialized sound list.
+// One entry of MediaManager's serialized sound list.
 using UnityEngine;
 using System;
 
