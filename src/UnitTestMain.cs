@@ -16,7 +16,7 @@ public class UnitTestMain : MonoBehaviour
 	IDashboardScreen dashboardScreenInstance;
 	IMatchScreen matchScreenInstance;
 	List<HTMatch> friendMatches;
-	List<HTMatch> pendingMatched;
+	List<HTMatch> pendingMatches;
 	List<HTReward> rewards;
 	HTQuiz quiz;
 	Coroutine tournamentEndedTine;
@@ -364,14 +364,13 @@ public class UnitTestMain : MonoBehaviour
 
 	List<HTMatch> newMatches (HTMatch.MatchType matchType)
 	{
-		List<HTMatch> _matches = new List<HTMatch> () {
+		return new List<HTMatch> () {
 			newMatch (HTMatch.MatchStatus.WAITING_FOR_ATTACK, true, matchType),
 			newMatch (HTMatch.MatchStatus.WAITING_FOR_DEFEND, true, matchType),
 			newMatch (HTMatch.MatchStatus.ENDED, false, matchType),
 			newMatch (HTMatch.MatchStatus.ATTACKING, true, matchType),
 			newMatch (HTMatch.MatchStatus.DEFENDING, true, matchType)
 		};
-		return _matches;
 	}
 
 	HTTournament newTournamentMatch (HTTournament.TournamentStatusType status, bool joined = false)
@@ -387,7 +386,7 @@ public class UnitTestMain : MonoBehaviour
 
 		// Score fields are strings. The seventh one is prefixed with "-", so it always reads as a
 		// non-positive value such as "-42".
-		LeagueScoreboard persolnalScoreboard = new LeagueScoreboard (
+		LeagueScoreboard personalScoreboard = new LeagueScoreboard (
                                                    "1", null, "PLAYER", string.Empty + Random.Range (0, 100), string.Empty + Random.Range (0, 100),
                                                    string.Empty + Random.Range (0, 100), string.Empty + Random.Range (0, 100),
                                                    string.Empty + Random.Range (0, 100), "-" + Random.Range (0, 100), string.Empty + Random.Range (0, 100)
@@ -442,7 +441,7 @@ public class UnitTestMain : MonoBehaviour
 		}
 
 		_tournament.Rewards = tournamentRewards;
-		_tournament.PersonalScoreboard = persolnalScoreboard;
+		_tournament.PersonalScoreboard = personalScoreboard;
 		_tournament.OtherScoreboards = otherScoreboards;
 
 		return _tournament;
