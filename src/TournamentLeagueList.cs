@@ -52,8 +52,7 @@ public class TournamentLeagueList : MonoBehaviour
     {
         // Throws if Placement is not an integer. Zero or a negative value means no rank and shows
         // "-"; 3 shows "#3".
-        int placement0 = int.Parse(ls.Placement);
-        if (placement0 > 0)
+        if (int.Parse(ls.Placement) > 0)
         {
             Placement = "#" + ls.Placement;
         }
