@@ -128,26 +128,26 @@ public class TournamentSignup : MonoBehaviour
             m_Description.text = tournament.Description;
         if (tournament.Champion != null)
         {
-            HTUser HTUser = tournament.Champion;
+            HTUser champion = tournament.Champion;
             m_DefendingChampionPanel.SetActive(true);
-            if (HTUser.ThumbnailURL != null)
-                m_Champion_Thumbnail.LoadImage(this, HTUser.ThumbnailURL);
+            if (champion.ThumbnailURL != null)
+                m_Champion_Thumbnail.LoadImage(this, champion.ThumbnailURL);
             // An empty champion field shows a placeholder instead of a blank label. A null name
             // passes this test and is assigned as it is.
-            if (HTUser.TeamName == string.Empty)
+            if (champion.TeamName == string.Empty)
                 m_Champion_TeamName.text = "-";
             else
-                m_Champion_TeamName.text = HTUser.TeamName;
+                m_Champion_TeamName.text = champion.TeamName;
 
-            if (HTUser.Name == string.Empty)
+            if (champion.Name == string.Empty)
                 m_Champion_SocialName.text = "-";
             else
-                m_Champion_SocialName.text = HTUser.Name;
+                m_Champion_SocialName.text = champion.Name;
 
-            if (HTUser.CountryCode == string.Empty)
+            if (champion.CountryCode == string.Empty)
                 m_Champion_CountryCode.text = "N/A";
             else
-                m_Champion_CountryCode.text = HTUser.CountryCode;
+                m_Champion_CountryCode.text = champion.CountryCode;
         }
         else
             m_DefendingChampionPanel.SetActive(false);
