@@ -27,7 +27,7 @@ public class TournamentMatchPanel : MonoBehaviour
 	[SerializeField] private Text m_CounterLabel;
     [SerializeField] private Image m_Trophy;
 
-	private string expiringTimeTile;
+	private string expiringTimeTitle;
 	private string expiringTime;
 
 	public HTTournament TournamentMatch { get; private set; }
