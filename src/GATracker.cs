@@ -1,4 +1,4 @@
-// Project type rebuilt from its callers: the game's analytics front, handing screens and events to GoogleAnalyticsV4.
+// The game's analytics front, handing screens and events to GoogleAnalyticsV4.
 /// <summary>
 /// One tracker for the whole game. Screens and events go to the GoogleAnalyticsV4 it is given
 /// (only on the live server); without one they are only remembered.

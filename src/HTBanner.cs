@@ -1,4 +1,4 @@
-// Project type rebuilt from its callers: one dashboard banner from the server's banner list.
+// One dashboard banner from the server's banner list.
 /// <summary>
 /// A banner: its picture, where a click leads and, for a tournament banner, the tournament link.
 /// </summary>

@@ -1,4 +1,4 @@
-// Project type rebuilt from its callers: this device's server id and push token.
+// This device's server id and push token.
 /// <summary>
 /// The device as the server knows it. Like HTUser, one of the connection flags picks the local
 /// preference key, and the DUID the server issues is kept there per environment.

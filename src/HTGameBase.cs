@@ -1,4 +1,4 @@
-// Project type rebuilt from its callers: what a match and a tournament share in the game lists.
+// What a match and a tournament share in the game lists.
 /// <summary>
 /// Common part of a match and a tournament: the other side, the time left to act and the title
 /// shown on a card.

@@ -1,4 +1,4 @@
-// Project type rebuilt from its callers: the result and ticker of one played match.
+// The result and ticker of one played match.
 /// <summary>
 /// Result of a match from the user's side, with its ticker rows as [time, text] pairs.
 /// </summary>

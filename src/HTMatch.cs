@@ -1,4 +1,4 @@
-// Project type rebuilt from its callers: one match as the lists, the wheel and the quiz use it.
+// One match as the lists, the wheel and the quiz use it.
 using UnityEngine;
 using System;
 using System.Collections.Generic;
