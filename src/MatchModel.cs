@@ -83,7 +83,7 @@ public class MatchModel : HTModel, IMatchModel
             new RequestData(false, MatchRequest.get_unfinished_match_result, MatchResponse.unfinished_match_result, unfinishedMatchResultResponse),
 			new RequestData(false, MatchRequest.list_past_matches, MatchResponse.past_match_list, pastMatchListResponse),
             new RequestData(false, MatchRequest.nudge_opponent, MatchResponse.nudged_opponent, nudgeOpponentResponse),
-            new RequestData(true, MatchRequest.none, MatchResponse.attack_now, attachNowResponse),
+            new RequestData(true, MatchRequest.none, MatchResponse.attack_now, attackNowResponse),
             new RequestData(true, MatchRequest.none, MatchResponse.choose_category_now, chooseCategoryResponse),
             new RequestData(true, MatchRequest.none, MatchResponse.opponent_turn, opponentTurnResponse),
             new RequestData(true, MatchRequest.none, MatchResponse.spinned_wheel, spinnedWheelResponse),
@@ -901,7 +901,7 @@ public class MatchModel : HTModel, IMatchModel
 	/// attack_now is acted on only after this client opened or accepted a match. Pushes for other
 	/// matches are ignored. Both flags are cleared, so a second push is ignored too.
 	/// </summary>
-	private void attachNowResponse(SocketIOEvent se)
+	private void attackNowResponse(SocketIOEvent se)
 	{
 		if (isOpenGame || isAcceptMatch)
 		{
