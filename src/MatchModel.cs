@@ -739,7 +739,7 @@ public class MatchModel : HTModel, IMatchModel
             }
 
             match.ID = getJsonObjectString(json, "matchid");
-			match.IsHost = (int)json.GetField("host").f == 1 ? true : false;
+			match.IsHost = (int)json.GetField("host").f == 1;
 			
 			match.Opponent = new HTUser(json.GetField("opponent").str);
 			match.Opponent.UUID = json.GetField("opponentid").str;
@@ -859,7 +859,7 @@ public class MatchModel : HTModel, IMatchModel
 			us.TotalMatchWin = getJSONObjectInt(js[i], "win") ;
 			us.TotalMatchDraw = getJSONObjectInt(js[i], "draw") ;
 			us.TotalMatchLose = getJSONObjectInt(js[i], "lost") ;
-            us.IsActive = getJSONObjectInt(js[i], "active") == 1 ? true : false;
+            us.IsActive = getJSONObjectInt(js[i], "active") == 1;
             if (us.IsActive)
             {
 				HTMatch match = new HTMatch();
