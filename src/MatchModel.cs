@@ -1468,7 +1468,7 @@ public class MatchModel : HTModel, IMatchModel
 	/// </summary>
 	private void pastMatchListResponse(SocketIOEvent se)
 	{
-		List<HTMatch> users = new List<HTMatch>();
+		List<HTMatch> matches = new List<HTMatch>();
 		List<JSONObject> js = se.data.GetField("list").list;
 		
 		for (int i = 0; i < js.Count; i++)
@@ -1492,9 +1492,9 @@ public class MatchModel : HTModel, IMatchModel
 				match.TournamentName = js[i].GetField("name").str;
 			}
 
-			users.Add(match);
+			matches.Add(match);
 		}
-        MatchesEventHandler(this, new ModelMatchesEventArgs(MatchResponse.past_match_list, users, opponent));
+        MatchesEventHandler(this, new ModelMatchesEventArgs(MatchResponse.past_match_list, matches, opponent));
 	}
 
 	/// <summary>
