@@ -1614,7 +1614,7 @@ public class MatchModel : HTModel, IMatchModel
 	
 	private LeagueScoreboard getLeagueScoreBoard(JSONObject js)
 	{
-		LeagueScoreboard leagueScoreboard = new LeagueScoreboard()
+		return new LeagueScoreboard()
 		{
 			TeamName = getJsonObjectString(js, "name"),
 			ThumbnailUrl = getJsonObjectString(js, "photo"),
@@ -1627,8 +1627,6 @@ public class MatchModel : HTModel, IMatchModel
 			GoalDifference = getJsonObjectString(js, "goaldifference"),
 			Points = getJsonObjectString(js, "point")
 		};
-		
-		return leagueScoreboard;
 	}
 	
 	/// <summary>
