@@ -182,7 +182,7 @@ public class MatchQuestionPanel : MonoBehaviour
 			Image[] Guides = Buttons[i].GetComponentsInChildren<Image>(true);
 			for (int j = 0; j < Guides.Length; j++) {
 				if (Guides[j].tag == "Guide"){
-					Guides[j].gameObject.SetActive((i == answerIndex) ? true : false);
+					Guides[j].gameObject.SetActive(i == answerIndex);
 				}
 			}
 		}
