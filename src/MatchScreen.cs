@@ -646,7 +646,7 @@ public class MatchScreen : MainParent, IMatchScreen
 		string message = string.Empty;
 		// 90 is treated as full time, so any result at that lapsed time appends the final score
 		// line.
-		bool lastQuestion = (matchDetail.LapsedTime == 90);
+		bool lastQuestion = (matchDetail.LapsedTime == MatchDetailsPanel.MAX_GAME_TIME);
 		int hostScore = int.Parse(matchDetail.HostScore);
 		int guestScore = int.Parse(matchDetail.GuestScore);
 	
