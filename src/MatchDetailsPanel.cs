@@ -172,20 +172,20 @@ public class MatchDetailsPanel : MonoBehaviour
 
 		List<HTTrophy> trophyImageList = new List<HTTrophy>();
 
-		int traitRareindex = System.Array.FindIndex(trophies, delegate(HTTrophy t) {
+		int gloveIndex = System.Array.FindIndex(trophies, delegate(HTTrophy t) {
 			return t.ImageURL.IndexOf("glove") > -1;
 		});
 
-		if (traitRareindex > -1) {
-			trophyImageList.Add(trophies[traitRareindex]);
+		if (gloveIndex > -1) {
+			trophyImageList.Add(trophies[gloveIndex]);
 		}
 
-		int likeIndex = System.Array.FindIndex(trophies, delegate(HTTrophy t) {
+		int shoeIndex = System.Array.FindIndex(trophies, delegate(HTTrophy t) {
 			return t.ImageURL.IndexOf("shoe") > -1;
 		});
 
-		if (likeIndex > -1) {
-			trophyImageList.Add(trophies[likeIndex]);
+		if (shoeIndex > -1) {
+			trophyImageList.Add(trophies[shoeIndex]);
 		}
 
 		for (int i = 0; i < trophies.Length; i++){
