@@ -1,4 +1,4 @@
-// Project type rebuilt from its callers: the question being played and the answer to it.
+// The question being played and the answer to it.
 /// <summary>
 /// One shared quiz object per match model, refilled by show_question and updated by
 /// checked_answer, the cheat replies and the countdowns.
