@@ -38,11 +38,11 @@ public class MatchCatagoryPanel : MonoBehaviour
 			if (i < _categories.Count) {
 				btn.gameObject.SetActive(true);
 				m_CategoriesLabel[i].text = _categories[i].GetField("name").str;
-				int _index = (int)_categories[i].GetField("id").n;
+				int _categoryId = (int)_categories[i].GetField("id").n;
 				btn.onClick.AddListener (() => {
 					if(categoryEnabled){
 						categoryEnabled = false;
-						OnCatagoryClick (_index);
+						OnCatagoryClick (_categoryId);
 					}
 				});
 			} else {

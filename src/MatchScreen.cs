@@ -166,10 +166,10 @@ public class MatchScreen : MainParent, IMatchScreen
 			OnScreenEventUpdate(this, new MatchScreenEventArgs(MatchScreenEventType.Respin, this.matchDetail));
 	    };
 		
-		m_MatchCatagoryPanel.OnCatagoryClick += (int _index) => 
+		m_MatchCatagoryPanel.OnCatagoryClick += (int _categoryId) => 
 	    {			
-			// The category is sent as the string form of the panel's index.
-			this.matchDetail.CategoryID = _index.ToString();
+			// The category is sent as the string form of its id.
+			this.matchDetail.CategoryID = _categoryId.ToString();
 			OnScreenEventUpdate(this, new MatchScreenEventArgs(MatchScreenEventType.CategorySelect, this.matchDetail));		
 	    };
 		
