@@ -83,7 +83,7 @@ public class MatchModel : HTModel, IMatchModel
             new RequestData(false, MatchRequest.get_unfinished_match_result, MatchResponse.unfinished_match_result, unfinishedMatchResultResponse),
 			new RequestData(false, MatchRequest.list_past_matches, MatchResponse.past_match_list, pastMatchListResponse),
             new RequestData(false, MatchRequest.nudge_opponent, MatchResponse.nudged_opponent, nudgeOpponentResponse),
-            new RequestData(true, MatchRequest.none, MatchResponse.attack_now, attachNowResponse),
+            new RequestData(true, MatchRequest.none, MatchResponse.attack_now, attackNowResponse),
             new RequestData(true, MatchRequest.none, MatchResponse.choose_category_now, chooseCategoryResponse),
             new RequestData(true, MatchRequest.none, MatchResponse.opponent_turn, opponentTurnResponse),
             new RequestData(true, MatchRequest.none, MatchResponse.spinned_wheel, spinnedWheelResponse),
@@ -739,7 +739,7 @@ public class MatchModel : HTModel, IMatchModel
             }
 
             match.ID = getJsonObjectString(json, "matchid");
-			match.IsHost = (int)json.GetField("host").f == 1 ? true : false;
+			match.IsHost = (int)json.GetField("host").f == 1;
 			
 			match.Opponent = new HTUser(json.GetField("opponent").str);
 			match.Opponent.UUID = json.GetField("opponentid").str;
@@ -859,7 +859,7 @@ public class MatchModel : HTModel, IMatchModel
 			us.TotalMatchWin = getJSONObjectInt(js[i], "win") ;
 			us.TotalMatchDraw = getJSONObjectInt(js[i], "draw") ;
 			us.TotalMatchLose = getJSONObjectInt(js[i], "lost") ;
-            us.IsActive = getJSONObjectInt(js[i], "active") == 1 ? true : false;
+            us.IsActive = getJSONObjectInt(js[i], "active") == 1;
             if (us.IsActive)
             {
 				HTMatch match = new HTMatch();
@@ -901,7 +901,7 @@ public class MatchModel : HTModel, IMatchModel
 	/// attack_now is acted on only after this client opened or accepted a match. Pushes for other
 	/// matches are ignored. Both flags are cleared, so a second push is ignored too.
 	/// </summary>
-	private void attachNowResponse(SocketIOEvent se)
+	private void attackNowResponse(SocketIOEvent se)
 	{
 		if (isOpenGame || isAcceptMatch)
 		{
@@ -1468,7 +1468,7 @@ public class MatchModel : HTModel, IMatchModel
 	/// </summary>
 	private void pastMatchListResponse(SocketIOEvent se)
 	{
-		List<HTMatch> users = new List<HTMatch>();
+		List<HTMatch> matches = new List<HTMatch>();
 		List<JSONObject> js = se.data.GetField("list").list;
 		
 		for (int i = 0; i < js.Count; i++)
@@ -1492,9 +1492,9 @@ public class MatchModel : HTModel, IMatchModel
 				match.TournamentName = js[i].GetField("name").str;
 			}
 
-			users.Add(match);
+			matches.Add(match);
 		}
-        MatchesEventHandler(this, new ModelMatchesEventArgs(MatchResponse.past_match_list, users, opponent));
+        MatchesEventHandler(this, new ModelMatchesEventArgs(MatchResponse.past_match_list, matches, opponent));
 	}
 
 	/// <summary>
@@ -1614,7 +1614,7 @@ public class MatchModel : HTModel, IMatchModel
 	
 	private LeagueScoreboard getLeagueScoreBoard(JSONObject js)
 	{
-		LeagueScoreboard leagueScoreboard = new LeagueScoreboard()
+		return new LeagueScoreboard()
 		{
 			TeamName = getJsonObjectString(js, "name"),
 			ThumbnailUrl = getJsonObjectString(js, "photo"),
@@ -1627,8 +1627,6 @@ public class MatchModel : HTModel, IMatchModel
 			GoalDifference = getJsonObjectString(js, "goaldifference"),
 			Points = getJsonObjectString(js, "point")
 		};
-		
-		return leagueScoreboard;
 	}
 	
 	/// <summary>

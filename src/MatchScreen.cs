@@ -166,10 +166,10 @@ public class MatchScreen : MainParent, IMatchScreen
 			OnScreenEventUpdate(this, new MatchScreenEventArgs(MatchScreenEventType.Respin, this.matchDetail));
 	    };
 		
-		m_MatchCatagoryPanel.OnCatagoryClick += (int _index) => 
+		m_MatchCatagoryPanel.OnCatagoryClick += (int _categoryId) => 
 	    {			
-			// The category is sent as the string form of the panel's index.
-			this.matchDetail.CategoryID = _index.ToString();
+			// The category is sent as the string form of its id.
+			this.matchDetail.CategoryID = _categoryId.ToString();
 			OnScreenEventUpdate(this, new MatchScreenEventArgs(MatchScreenEventType.CategorySelect, this.matchDetail));		
 	    };
 		
@@ -646,7 +646,7 @@ public class MatchScreen : MainParent, IMatchScreen
 		string message = string.Empty;
 		// 90 is treated as full time, so any result at that lapsed time appends the final score
 		// line.
-		bool lastQuestion = (matchDetail.LapsedTime == 90);
+		bool lastQuestion = (matchDetail.LapsedTime == MatchDetailsPanel.MAX_GAME_TIME);
 		int hostScore = int.Parse(matchDetail.HostScore);
 		int guestScore = int.Parse(matchDetail.GuestScore);
 	
