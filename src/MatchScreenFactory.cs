@@ -8,7 +8,7 @@ public class MatchScreenFactory : IMatchScreenFactory
     public MatchScreenFactory()
 	{
         GameObject screenPrefab = Resources.Load<GameObject>("CVS_Match_Code");
-        GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab) as GameObject;
+        GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab);
 
         View = screenInstance.GetComponent<MatchScreen>();
     }

@@ -6,7 +6,7 @@ public class TutorialScreenFactory : ITutorialScreenFactory {
     /// </summary>
     public TutorialScreenFactory() {
         GameObject screenPrefab = Resources.Load<GameObject>("CVS_Tutorial_Code");
-        GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab) as GameObject;
+        GameObject screenInstance = MonoBehaviour.Instantiate(screenPrefab);
 
         View = screenInstance.GetComponent<TutorialScreen>();
     }
