@@ -19,7 +19,7 @@ public class CurrentGamesPanel : DashboardPanelBase, IDashboardPanel
         }
     }
 
-    private Coroutine expiringTimeTine;
+    private Coroutine expiringTimeRoutine;
 
     /// <summary>
     /// Unity stops a MonoBehaviour's coroutines when it is disabled, so the stored handle is
@@ -28,9 +28,9 @@ public class CurrentGamesPanel : DashboardPanelBase, IDashboardPanel
     public override void OnDisable()
     {
         base.OnDisable();
-        if (expiringTimeTine != null)
+        if (expiringTimeRoutine != null)
         {
-            StopCoroutine(expiringTimeTine);
+            StopCoroutine(expiringTimeRoutine);
         }
     }
 
@@ -56,11 +56,11 @@ public class CurrentGamesPanel : DashboardPanelBase, IDashboardPanel
         m_GameTickerPanel.gameObject.SetActive(false);
         m_GameContainer.gameObject.SetActive(true);
         base.UpdateContent(_matches);
-        if (expiringTimeTine != null)
+        if (expiringTimeRoutine != null)
         {
-            StopCoroutine(expiringTimeTine);
+            StopCoroutine(expiringTimeRoutine);
         }
-        expiringTimeTine = StartCoroutine(expiringTimeCountdown());
+        expiringTimeRoutine = StartCoroutine(expiringTimeCountdown());
     }
 
     public void ShowGameTicker(HTMatch _match)

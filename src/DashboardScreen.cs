@@ -130,15 +130,15 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 
 	private float appTimer;
 
-	private Coroutine levelUpOrder;
+	private Coroutine levelUpRoutine;
 
-	private Coroutine leaderboardRewardOrder;
+	private Coroutine leaderboardRewardRoutine;
 
-	private Coroutine tournamentRewardOrder;
+	private Coroutine tournamentRewardRoutine;
 
-	private Coroutine updateActiveMatchRouter;
+	private Coroutine updateActiveMatchRoutine;
 
-	private Coroutine updateMatchCounterRouter;
+	private Coroutine updateMatchCounterRoutine;
 
 	private Coroutine animateAchievementPopup;
 
@@ -166,7 +166,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 
 	private HTUser user;
 
-	private Coroutine notificationTine;
+	private Coroutine notificationRoutine;
 
 	private ScreenNavigator<PlayMode> gameScreenNavigator;
 
@@ -182,7 +182,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 
 	private PopupType popupType = PopupType.NONE;
 
-	private Coroutine levelupRouter;
+	private Coroutine levelUpAnimationRoutine;
 
 	private DeviceSettingData deviceSetting;
 
@@ -456,7 +456,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 		// Tapping the banner cancels its countdown and slides it out; the move-out callback then
 		// deactivates it.
 		m_NotificationPanel.GetComponent<Button>().onClick.AddListener(() => {
-			StopCoroutine(notificationTine);
+			StopCoroutine(notificationRoutine);
 			m_NotificationPanel.GetComponent<GEAnim>().MoveOut();
 		});
 		m_PExitAppPopup.SetActive(false);
@@ -640,10 +640,10 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 	/// </summary>
 	void OnDestroy()
 	{
-		if (updateActiveMatchRouter != null)
-			StopCoroutine(updateActiveMatchRouter);
-		if (updateMatchCounterRouter != null)
-			StopCoroutine(updateMatchCounterRouter);
+		if (updateActiveMatchRoutine != null)
+			StopCoroutine(updateActiveMatchRoutine);
+		if (updateMatchCounterRoutine != null)
+			StopCoroutine(updateMatchCounterRoutine);
 		if (levelUpScreen != null)
 			StopLevelUpAnimation();
 		dashboardNavigator.RemoveAllScreens();
@@ -1018,16 +1018,16 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 					// Only one delayed refresh of the active list may be pending; the null check
 					// on the router stops a burst of notifications from stacking refreshes, and
 					// the list is left alone while a game ticker is showing.
-					if (!m_CurrentGamesPanel.GameTickerActive && updateActiveMatchRouter == null)
+					if (!m_CurrentGamesPanel.GameTickerActive && updateActiveMatchRoutine == null)
 					{
-						updateActiveMatchRouter = StartCoroutine(updateActiveMatch(3));
+						updateActiveMatchRoutine = StartCoroutine(updateActiveMatch(3));
 					}
 				}
-				else if (gameScreenNavigator.CurrentKey == PlayMode.TournamentMatchList && !m_TournamentMatchListPanel.GameTickerActive && updateActiveMatchRouter == null)
+				else if (gameScreenNavigator.CurrentKey == PlayMode.TournamentMatchList && !m_TournamentMatchListPanel.GameTickerActive && updateActiveMatchRoutine == null)
 				{
-					// This refresh reuses updateActiveMatchRouter, so it also clears that field
+					// This refresh reuses updateActiveMatchRoutine, so it also clears that field
 					// when done and shares the one-pending-refresh slot with the active list.
-					updateActiveMatchRouter = StartCoroutine(updateTournamentListMatch(3));
+					updateActiveMatchRoutine = StartCoroutine(updateTournamentListMatch(3));
 				}
 			}
 
@@ -1037,9 +1037,9 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 
 			// Match counts are requested at most once per three-second window however many
 			// notifications arrive in it.
-			if (updateMatchCounterRouter == null)
+			if (updateMatchCounterRoutine == null)
 			{
-				updateMatchCounterRouter = StartCoroutine(updateMatchCounter(3));
+				updateMatchCounterRoutine = StartCoroutine(updateMatchCounter(3));
 			}
 		}
 	}
@@ -1096,9 +1096,9 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 		// The banner dismisses itself after the ten-second countdown unless tapped or swiped
 		// first; removeNotification stops this coroutine, so the handle must be set before any
 		// dismissal can run. A countdown still running for an earlier banner is stopped first.
-		if (notificationTine != null)
-			StopCoroutine(notificationTine);
-		notificationTine = StartCoroutine(notificationCountdown());
+		if (notificationRoutine != null)
+			StopCoroutine(notificationRoutine);
+		notificationRoutine = StartCoroutine(notificationCountdown());
 	}
 
 	private void checkAchievementUnlock()
@@ -1130,14 +1130,14 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 	{
 		yield return new WaitForSeconds(delay);
 		ShowActiveMatchesPanel();
-		updateActiveMatchRouter = null;
+		updateActiveMatchRoutine = null;
 	}
 
 	private IEnumerator updateTournamentListMatch(int delay)
 	{
 		yield return new WaitForSeconds(delay);
 		showGamePanel(PlayMode.TournamentMatchList);
-		updateActiveMatchRouter = null;
+		updateActiveMatchRoutine = null;
 	}
 
 	/// <summary>
@@ -1148,7 +1148,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 	{
 		yield return new WaitForSeconds(delay);
 		DashboardScreenEventHandler(this, new DashboardScreenEventArgs(MatchRequest.count_match));
-		updateMatchCounterRouter = null;
+		updateMatchCounterRoutine = null;
 		if (gameScreenNavigator.CurrentKey == PlayMode.Tournament)
 		{
 			showGamePanel(PlayMode.Tournament);
@@ -1161,7 +1161,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 	/// </summary>
 	private void removeNotification(ePosMove moveTo = ePosMove.UpperCenter)
 	{
-		StopCoroutine(notificationTine);
+		StopCoroutine(notificationRoutine);
 		GEAnim geAnim = m_NotificationPanel.GetComponent<GEAnim>();
 		geAnim.Reset();
 		geAnim.m_MoveOut.MoveTo = moveTo;
@@ -1300,8 +1300,8 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 	/// </summary>
 	public void ShowLevelUpAnimation(float delay = 0)
 	{
-		if (levelupRouter == null) {
-			levelupRouter = StartCoroutine (showLevelUpAnimation (delay));
+		if (levelUpAnimationRoutine == null) {
+			levelUpAnimationRoutine = StartCoroutine (showLevelUpAnimation (delay));
 		}
 	}
 
@@ -1313,16 +1313,16 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 		if (levelUpScreen != null)
 		{
 			Destroy(levelUpScreen.gameObject);
-			StopCoroutine(levelUpOrder);
+			StopCoroutine(levelUpRoutine);
 		}
 		levelUpScreen = Instantiate(m_LevelUpScreen);
 		levelUpScreen.LevelUp.text = "Level " + user.Level;
 		MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.LEVEL_UP);
 		// The level-up screen closes itself after ten seconds unless a tap or the back key stops
 		// it first.
-		levelUpOrder = StartCoroutine(levelupHandler());
+		levelUpRoutine = StartCoroutine(levelupHandler());
 
-		levelupRouter = null;
+		levelUpAnimationRoutine = null;
 	}
 
 	/// <summary>
@@ -1335,7 +1335,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 		MediaManager.Instance.PlayDashboardMusic();
 		Destroy(levelUpScreen.gameObject);
 		levelUpScreen = null;
-		StopCoroutine(levelUpOrder);
+		StopCoroutine(levelUpRoutine);
 		DashboardScreenEventHandler(this, new DashboardScreenEventArgs(DashboardScreenEventArgs.RequestTypes.RewardClaimed));
 	}
 
@@ -1345,7 +1345,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 		leaderboardRewardScreen = Instantiate(m_LeaderboardRewardScreen);
 		leaderboardRewardScreen.SetType(htr);
 		MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.LEVEL_UP);
-		leaderboardRewardOrder = StartCoroutine(showLeaderboardRewardAnimation());
+		leaderboardRewardRoutine = StartCoroutine(showLeaderboardRewardAnimation());
 	}
 
 	private IEnumerator showLeaderboardRewardAnimation()
@@ -1359,7 +1359,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 		MediaManager.Instance.PlayDashboardMusic();
 		Destroy(leaderboardRewardScreen.gameObject);
 		leaderboardRewardScreen = null;
-		StopCoroutine(leaderboardRewardOrder);
+		StopCoroutine(leaderboardRewardRoutine);
 		DashboardScreenEventHandler(this, new DashboardScreenEventArgs(DashboardScreenEventArgs.RequestTypes.RewardClaimed));
 	}
 
@@ -1369,7 +1369,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 		tournamentRewardScreen = Instantiate(m_TournamentRewardScreen);
 		tournamentRewardScreen.SetType(htr);
 		MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.LEVEL_UP);
-		tournamentRewardOrder = StartCoroutine(showTournamentRewardAnimation());
+		tournamentRewardRoutine = StartCoroutine(showTournamentRewardAnimation());
 	}
 
 	private IEnumerator showTournamentRewardAnimation()
@@ -1383,7 +1383,7 @@ public class DashboardScreen : MainParent, DailyRewardScreenDelegate, IDashboard
 		MediaManager.Instance.PlayDashboardMusic();
 		Destroy(tournamentRewardScreen.gameObject);
 		tournamentRewardScreen = null;
-		StopCoroutine(tournamentRewardOrder);
+		StopCoroutine(tournamentRewardRoutine);
 		DashboardScreenEventHandler(this, new DashboardScreenEventArgs(DashboardScreenEventArgs.RequestTypes.RewardClaimed));
 	}
 

@@ -5,16 +5,16 @@ using PELLAVEL.Extension;
 
 public class PendingGamesPanel : DashboardPanelBase, IDashboardPanel {
 
-	private Coroutine expiringTimeTine;
+	private Coroutine expiringTimeRoutine;
 
 	public override void UpdateContent(List<HTMatch> _matches){
 		m_GameContainer.gameObject.SetActive (true);
 		base.UpdateContent (_matches);
-		if (expiringTimeTine != null) {
-			StopCoroutine (expiringTimeTine);
+		if (expiringTimeRoutine != null) {
+			StopCoroutine (expiringTimeRoutine);
 		}
 		// Restarts the countdown so only one coroutine ticks after each refresh.
-		expiringTimeTine = StartCoroutine (expiringTimeCountdown ());
+		expiringTimeRoutine = StartCoroutine (expiringTimeCountdown ());
 	}
 
 	private IEnumerator expiringTimeCountdown(){
