@@ -39,7 +39,7 @@ public class OneSignalModel : IOneSignalModel {
     /// Holds the running wait-then-create coroutine so a repeat call can stop it before starting
     /// another.
     /// </summary>
-    private Coroutine notificationCourotine;
+    private Coroutine notificationRoutine;
 
     public event EventHandler<OneSignalEventArgs> OneSignalEventHandler;
 
@@ -317,12 +317,12 @@ public class OneSignalModel : IOneSignalModel {
             cancelNotification(mono);
 
             //refresh if already called //
-            if (notificationCourotine != null)
+            if (notificationRoutine != null)
             {
-                mono.StopCoroutine(notificationCourotine);
+                mono.StopCoroutine(notificationRoutine);
             }
 
-            notificationCourotine = mono.StartCoroutine(checkNotificationEnumerator(mono));
+            notificationRoutine = mono.StartCoroutine(checkNotificationEnumerator(mono));
         }
     }
 
