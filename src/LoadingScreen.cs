@@ -16,7 +16,7 @@ public class LoadingScreen : MainParent
 	
 	private AsyncOperation m_Async;
 	
-	private Coroutine localeRouter;
+	private Coroutine localeRoutine;
 	public override void Awake()
 	{
 		gameObject.SetActive(true);
@@ -72,8 +72,8 @@ public class LoadingScreen : MainParent
 	private void checkLocale()
 	{
 		if(LocalStorage.GetData(LocalStorage.AdministrativeAreaLevel) == null){
-			if(localeRouter == null){
-				localeRouter = StartCoroutine(getLocaleEnumerator());
+			if(localeRoutine == null){
+				localeRoutine = StartCoroutine(getLocaleEnumerator());
 			}
 		}else{
 			StartCoroutine(checkVersionEnumerator());

@@ -15,7 +15,7 @@ public class ScrollRectComponent {
 
 	private ScrollRect container;
 	private GameObject[] contents;
-	private Coroutine containerScrollTine;
+	private Coroutine containerScrollRoutine;
 	private Vector2 containerPosition;
 	private int currentIndex;
 
@@ -37,8 +37,8 @@ public class ScrollRectComponent {
 			// against it to decide whether the page changed.
 			containerPosition = container.content.anchoredPosition;
 			// Halts any snap still running so it does not fight the new drag.
-			if (containerScrollTine != null) {
-				container.StopCoroutine (containerScrollTine);
+			if (containerScrollRoutine != null) {
+				container.StopCoroutine (containerScrollRoutine);
 			}
 		});
 
@@ -47,7 +47,7 @@ public class ScrollRectComponent {
 		endDrag.callback.AddListener ((eventData) => {
 			// The index argument is ignored; the target page comes from currentIndex and the drag
 			// distance.
-			containerScrollTine = container.StartCoroutine (gotoHorizontalIndex (container, contents, 0));
+			containerScrollRoutine = container.StartCoroutine (gotoHorizontalIndex (container, contents, 0));
 		});
 
 		EventTrigger trigger = container.gameObject.AddComponent<EventTrigger> ();

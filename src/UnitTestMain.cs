@@ -19,7 +19,7 @@ public class UnitTestMain : MonoBehaviour
 	List<HTMatch> pendingMatches;
 	List<HTReward> rewards;
 	HTQuiz quiz;
-	Coroutine tournamentEndedTine;
+	Coroutine tournamentEndedRoutine;
 	/// <summary>
 	/// Shared by every user built with setTrophy set to true and returned as-is by
 	/// newTrophiesRecord, so the tester, opponents and the honours list all hold the same array
@@ -142,7 +142,7 @@ public class UnitTestMain : MonoBehaviour
 
 	void tournamentEndedCountdown ()
 	{
-		tournamentEndedTine = StartCoroutine (tournamentEndedEnumerator ());
+		tournamentEndedRoutine = StartCoroutine (tournamentEndedEnumerator ());
 	}
 
 	/// <summary>
@@ -159,8 +159,8 @@ public class UnitTestMain : MonoBehaviour
 	void removeMatchScreen ()
 	{
 		matchScreenInstance.OnScreenEventUpdate -= onMatchScreenEventHandler;
-		if (tournamentEndedTine != null)
-			StopCoroutine (tournamentEndedTine);
+		if (tournamentEndedRoutine != null)
+			StopCoroutine (tournamentEndedRoutine);
 		Destroy (matchScreenInstance.gameObject);
 	}
 
