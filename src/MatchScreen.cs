@@ -92,7 +92,7 @@ public class MatchScreen : MainParent, IMatchScreen
 	
 	private HTMatch matchDetail;
 	private int respinCount = 0;
-	private Coroutine continueTine;
+	private Coroutine continueRoutine;
 	private HTQuiz quiz;
 	private HTUser user;
 	private GATracker gaTracker = GATracker.Instance;
@@ -386,8 +386,8 @@ public class MatchScreen : MainParent, IMatchScreen
 			
 			this.m_PopupMessage.SetActive(true);
 			
-			if (continueTine != null)
-				StopCoroutine (continueTine);
+			if (continueRoutine != null)
+				StopCoroutine (continueRoutine);
 				
 			if (routineHandler != null)
 				StopCoroutine (routineHandler);
@@ -566,12 +566,12 @@ public class MatchScreen : MainParent, IMatchScreen
 	
 	void UnlockAction()
 	{
-		if(continueTine != null)
+		if(continueRoutine != null)
 		{
-			StopCoroutine(continueTine);
+			StopCoroutine(continueRoutine);
 		}
 		
-		continueTine = StartCoroutine(checkRespinTimer(this.m_RespinPanel,
+		continueRoutine = StartCoroutine(checkRespinTimer(this.m_RespinPanel,
 		                                           ()=>
 		                                           {
 			MatchScreenHandler(this.matchDetail.SpinCode);

@@ -54,7 +54,7 @@ public class MovingWheelPanel : MonoBehaviour
     
     private Tween m_Tween;
     
-    private Coroutine timerTineTracker;
+    private Coroutine timerRoutine;
     
     private FunctionLoader m_functionLoad;
     
@@ -162,7 +162,7 @@ public class MovingWheelPanel : MonoBehaviour
                     break;
         }
         // The handle is stored so the completion callback can stop the clock flicker.
-        timerTineTracker = StartCoroutine(TimeRandomizer());
+        timerRoutine = StartCoroutine(TimeRandomizer());
         MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.WHEEL_SPIN, true);
 
         m_Tween.OnComplete(() =>
@@ -170,7 +170,7 @@ public class MovingWheelPanel : MonoBehaviour
                                 // The flicker is stopped before the finished event fires, so
                                 // listeners can set the clock text without it being overwritten
                                 // the next frame.
-                                StopCoroutine(timerTineTracker);
+                                StopCoroutine(timerRoutine);
                                 FinishedWheelSpinHandler();
                                 MediaManager.Instance.StopAllSoundFX();
                            });

@@ -41,7 +41,7 @@ public class TGScript3 : MonoBehaviour {
     private int m_Duration = 0;
 
     private Tween m_Tween;
-    private Coroutine timerTineTracker;
+    private Coroutine timerRoutine;
     /// <summary>
     /// Set through InitDashboard, which has to run before Start, because Start reads TeamName and
     /// ThumbnailURL.
@@ -198,7 +198,7 @@ public class TGScript3 : MonoBehaviour {
         // it lands on the sector.
         m_Tween = WheelSpin.transform.DORotate(new Vector3(0, 0, m_ResultAngle), SPINDURATION, RotateMode.FastBeyond360);
 
-        timerTineTracker = StartCoroutine(TimeRandomizer());
+        timerRoutine = StartCoroutine(TimeRandomizer());
 
         MediaManager.Instance.PlaySoundFX(MediaManager.SoundFXTypes.WHEEL_SPIN, true);
 
@@ -206,7 +206,7 @@ public class TGScript3 : MonoBehaviour {
         {
             // Stops the random clock first; the fixed 45:00 set below would otherwise be
             // overwritten on the next frame.
-            StopCoroutine(timerTineTracker);
+            StopCoroutine(timerRoutine);
             MediaManager.Instance.StopAllSoundFX();
 
             m_DialogBox.SetActive(true);
