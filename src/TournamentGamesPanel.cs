@@ -89,11 +89,11 @@ public class TournamentGamesPanel : MonoBehaviour
                 TournamentMatchPanels[i] = panel;
             });
 
-            expiringLoop = StartCoroutine(countDownRouter());
+            expiringLoop = StartCoroutine(countDownRoutine());
         }
     }
 
-    private IEnumerator countDownRouter()
+    private IEnumerator countDownRoutine()
     {
         while (true)
         {

@@ -38,7 +38,7 @@ public class TournamentMatchListPanel : MonoBehaviour
 	}
 
 	private HTTournament tournament;
-	private Coroutine expiringTimeTine;
+	private Coroutine expiringTimeRoutine;
 
 
 	public bool GameTickerActive
@@ -101,8 +101,8 @@ public class TournamentMatchListPanel : MonoBehaviour
                 Destroy(currentGamePanels[i].gameObject);
             }
             currentGamePanels = null;
-            if (expiringTimeTine != null)
-                StopCoroutine(expiringTimeTine);
+            if (expiringTimeRoutine != null)
+                StopCoroutine(expiringTimeRoutine);
         }
 	}
 
@@ -148,14 +148,14 @@ public class TournamentMatchListPanel : MonoBehaviour
 		}
 		else
 			currentGamePanels = new MatchPanel[0];
-		if (expiringTimeTine != null)
-			StopCoroutine(expiringTimeTine);
+		if (expiringTimeRoutine != null)
+			StopCoroutine(expiringTimeRoutine);
 		// In the ended case, a refresh is asked for once after 10 seconds. Otherwise each match
 		// counts down every second.
 		if (countdownEnded)
-			expiringTimeTine = StartCoroutine(delayToRefresh ());
+			expiringTimeRoutine = StartCoroutine(delayToRefresh ());
 		else
-			expiringTimeTine = StartCoroutine(expiringTimeCountdown());
+			expiringTimeRoutine = StartCoroutine(expiringTimeCountdown());
 	}
 	private IEnumerator expiringTimeCountdown()
 	{
