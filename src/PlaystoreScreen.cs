@@ -75,7 +75,7 @@ public class PlaystoreScreen : HTScreen, IPlaystoreScreen
     private GameObject[] stores = null;
 
 
-    private Coroutine containerScrollTine = null;
+    private Coroutine containerScrollRoutine = null;
 
     public event EventHandler<PlaystoreScreenEventArgs> PlaystoreScreenEventHandler;
 
